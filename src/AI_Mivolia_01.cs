@@ -1,0 +1,174 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// とことん戦わない触手
+/// </summary>
+public class AI_Mivolia_01 : IAIBase
+{
+	public AI_Mivolia_01 ()
+	{
+	}
+
+	/// <summary>
+	/// This follows the same scan as the Nuclia opponents. Idle allies are ranked just after
+	/// attackers, ahead of neutral and enemy cells.
+	/// </summary>
+	public void GoAI(CellBase thisCell, CellAI ai) {
+		int seed = ai.GetSeed(thisCell); //種の数
+		float seedDistance = ai.GetSeedDistance (thisCell); //一つの種の根と根を隔てる距離
+		float maxRange = (seed - 5) * seedDistance; //今の種の数で作れる最大距離
+
+		//状況確認
+		List<CellBase> allTarget = ai.GetAllTargets (thisCell); //自陣で任務をしているセルたち
+		List<Tentacler> allTargetTo = ai.GetAllTargetTo (thisCell); //自陣に向かっているものたち
+
+		List<Tentacler> allTargetAttackTo = ai.FilterAttack(allTargetTo); //自陣に攻めてくるものたち
+		List<Tentacler> allTargetSupplyTo = ai.FilterSupply(allTargetTo); //自陣を通り過ぎる補給
+
+		List<Tentacler> allTentaclers = ai.GetAllTentaclers (thisCell); //自陣の上陸部隊すべて
+		List<Tentacler> allSupply = ai.FilterSupply(allTentaclers); //補給
+		List<Tentacler> unknown = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
+		List<Tentacler> allOnlyAttack = ai.FilterOnlyAttack(allTentaclers); //攻撃専用上陸部隊
+		List<CellBase> riskSupplyTarget = ai.TentaclersToTargetCells (allSupply); //持ち帰りたい補給の目標地点
+		ai.SortRisk (riskSupplyTarget, false); //危険度順に並び換え(安全順)
+
+
+		List<Tentacler> onlyAttackTo = ai.FilterOnlyAttack (allTargetAttackTo); //攻撃目的で向かってくるもの
+		List<CellBase> toEnemy = ai.TentaclersToCells (onlyAttackTo); //攻撃目的で向かってくるもののいるセル
+		toEnemy = ai.FilterReachable (thisCell, toEnemy, maxRange); //届く距離のものに絞る
+		List<CellBase> allToEnemy = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
+		// Only the non-FATTY attackers are sorted. toEnemy keeps its original order because it is
+		// used only for the removal below.
+		ai.SortDistance (thisCell, allToEnemy); //距離順に並び換え(近い順)
+
+		List<CellBase> freeEnemy = ai.Difference (ai.GetAllEnemyCells (thisCell), allTarget); //だれかがいるのもいないのも
+		// Attackers, including FATTY ones, are taken out of freeEnemy, so each cell sits in at
+		// most one attack list.
+		freeEnemy = ai.Difference (freeEnemy, toEnemy); //今再帰している敵は除く
+		freeEnemy = ai.FilterReachable (thisCell, freeEnemy, maxRange); //届く範囲に抽出
+		ai.SortRisk (freeEnemy, true); //危険度順に並び換え(危険順)
+
+		List<CellBase> free = ai.Difference (ai.GetAllNeuCells (), allTarget); //中立地帯
+		free = ai.FilterReachable (thisCell, free, maxRange); //届く範囲に抽出
+		ai.SortDistance (thisCell, free); //距離順に並び換え(近い順)
+
+		List<CellBase> allSupplyTarget = ai.TentaclersToCells (allTargetSupplyTo); //持ってきてもらう、補給
+		List<CellBase> safe = ai.Difference (ai.GetAllAlly (thisCell), allTarget); //待機中の目的のない自陣
+		safe = ai.Difference (safe, allSupplyTarget); //補給先は除く
+		// Helping an ally keeps 10 seeds in reserve. Below 10 seeds the range is negative and this
+		// list is empty.
+		safe = ai.FilterReachable (thisCell, safe, (seed - 10) * seedDistance); //届く範囲に抽出
+		ai.SortDistance (thisCell, safe); //距離順に並び換え(近い順)
+
+		Tentacler available = ai.GetAvailableTentacler (thisCell); //上陸部隊を準備
+
+		if (allTargetAttackTo.Count <= allTargetSupplyTo.Count) { //防
+			if (seed < 1) { //ワープ時 全部帰還
+				ai.SetReturn (allTentaclers);
+			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
+				if (allSupply.Count > 0) {
+					ai.SetReturn (allSupply);
+				} else if (unknown.Count > 0) {
+					ai.SetReturn (unknown);
+				}
+			} else if (seed > 5 && seed <= 60) { //初動から生き残り
+				// Index 0 is the safest supply target. Its link returns only when that cell's risk
+				// is below -1.5.
+				if (allSupply.Count > 0 && ai.GetRisk(riskSupplyTarget[0]) < - 1.5f) {
+					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
+				}
+
+				// Enemy cells that are not attacking are the last choice, after attackers, allies
+				// above the risk limit and neutrals.
+				if (available != null && allToEnemy.Count > 0) {
+					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
+					ai.SetTarget (thisCell, safe[0]);
+				} else if (available != null && free.Count > 0) {
+					ai.SetTarget (thisCell, free [0]);
+				} else if (available != null && freeEnemy.Count > 0) {
+					ai.SetTarget (thisCell, freeEnemy [0]);
+				}
+			} else if (seed > 60) { //60超 序盤
+				if (allSupply.Count > 0 && ai.GetRisk(riskSupplyTarget[0]) < - 2f) {
+					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
+				}
+
+				// In defence with more than 60 seeds, every linked attack that fits the trim rule
+				// is shortened and reported to Mission.
+				if (allOnlyAttack.Count > 0) { //餓死寸前：攻撃以外を余裕で触手を切る
+					foreach (Tentacler one in allOnlyAttack) {
+						if (ai.GetTentaclerState(one) == Tentacler.State.LINKED
+							&& ai.GetSeed(ai.GetTargetCell(one)) < ai.GetTentaclerDistance(one) / seedDistance + 5
+						) {
+							ai.CutDistance (one, ai.GetTentaclerDistance(one)-(ai.GetSeed(ai.GetTargetCell(one))+2)*seedDistance);
+							GameObject.FindGameObjectWithTag("Mission").GetComponent<Mission>().EnemyCut(ai.GetTargetCell(one));
+						}
+					}
+				}
+
+				if (available != null && allToEnemy.Count > 0) {
+					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0f) {
+					ai.SetTarget (thisCell, safe[0]);
+				} else if (available != null && free.Count > 0) {
+					ai.SetTarget (thisCell, free [0]);
+				} else if (available != null && freeEnemy.Count > 0) {
+					ai.SetTarget (thisCell, freeEnemy [0]);
+				}
+			}
+		} else if (allTargetAttackTo.Count > allTargetSupplyTo.Count) { //攻
+			if (seed < 1) { //ワープ時 全部帰還
+				ai.SetReturn(allTentaclers);
+			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
+				if (allSupply.Count > 0 || unknown.Count > 0) {
+					ai.SetReturn(allSupply);
+					ai.SetReturn(unknown);
+				} else if (allOnlyAttack.Count > 0 ) {
+					ai.SetReturn(allOnlyAttack);
+				}
+			} else if (seed > 5 && seed <= 60) { //初動から生き残り
+				// Under attack the supply risk limit is -1, stricter than the -1.5 in defence.
+				if (allSupply.Count > 0 && ai.GetRisk(riskSupplyTarget[0]) < - 1f) {
+					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
+				}
+
+				if (available != null && allToEnemy.Count > 0) {
+					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.8) {
+					ai.SetTarget (thisCell, safe[0]);
+				} else if (available != null && free.Count > 0) {
+					ai.SetTarget (thisCell, free [0]);
+				} else if (available != null && freeEnemy.Count > 0) {
+					ai.SetTarget (thisCell, freeEnemy [0]);
+				}
+			} else if (seed > 60) { //60超 序盤
+				if (allSupply.Count > 0 && ai.GetRisk(riskSupplyTarget[0]) < - 1.5f) {
+					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
+				}
+
+				// Under attack, trimming in this band is not reported to Mission.
+				if (allOnlyAttack.Count > 0) { //餓死寸前：攻撃以外を余裕で触手を切る
+					foreach (Tentacler one in allOnlyAttack) {
+						if (ai.GetTentaclerState(one) == Tentacler.State.LINKED
+							&& ai.GetSeed(ai.GetTargetCell(one)) < ai.GetTentaclerDistance(one) / seedDistance + 5
+						) {
+							ai.CutDistance (one, ai.GetTentaclerDistance(one)-(ai.GetSeed(ai.GetTargetCell(one))+2)*seedDistance);
+						}
+					}
+				}
+
+				if (available != null && allToEnemy.Count > 0) {
+					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
+					ai.SetTarget (thisCell, safe[0]);
+				} else if (available != null && free.Count > 0) {
+					ai.SetTarget (thisCell, free [0]);
+				} else if (available != null && freeEnemy.Count > 0) {
+					ai.SetTarget (thisCell, freeEnemy [0]);
+				}
+			}
+		}
+	}
+}

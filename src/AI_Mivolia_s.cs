@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Aggressive routine: attacks the riskiest reachable enemy once seed exceeds 30, then trims
+/// over-long attack links. It never retreats.
+/// </summary>
+public class AI_Mivolia_s : IAIBase
+{
+    public AI_Mivolia_s() { }
+
+    public void GoAI( CellBase thisCell, CellAI ai )
+    {
+        var allTarInToAtk	= ai.FilterAttack( ai.GetAllTargetTo( thisCell ) );
+        var allTentacler	= ai.GetAllTentaclers( thisCell );
+        var ownerSupply		= ai.FilterSupply( allTentacler );
+        var ownerAtk = ai.FilterOnlyAttack( allTentacler );
+        var ownerSupplyCells	= ai.TentaclersToTargetCells( ownerSupply );
+        ai.SortRisk( ownerSupplyCells, false );
+        var inToAtk	= ai.FilterOnlyAttack( allTarInToAtk );
+        var inToAtkCell	= ai.TentaclersToCells( inToAtk );
+        inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
+        var ownerNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
+        ai.SortDistance( thisCell, ownerNotFatty );
+        var all	= ai.Difference( ai.GetAllEnemyCells( thisCell ), ai.GetAllTargets( thisCell ) );
+        all				= ai.FilterReachable( thisCell, all, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
+        all				= ai.Difference( all, inToAtkCell );
+        ai.SortRisk( all, true );
+        var allNeu	= ai.Difference(ai.GetAllNeuCells(),ai.GetAllTargets(thisCell));
+        allNeu			= ai.FilterReachable(thisCell,allNeu,( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ));
+        ai.SortDistance( thisCell, allNeu );
+        var allAllyCell	= ai.Difference(ai.GetAllAlly(thisCell),ai.GetAllTargets(thisCell));
+        allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( ai.GetSeed( thisCell ) - 10 ) * ai.GetSeedDistance( thisCell ) );
+        ai.SortDistance( thisCell, allAllyCell );
+
+        // all was sorted with SortRisk(true), so all[0] is the cell the attack goes to.
+        if ( ai.GetSeed( thisCell ) > 30 && all.Count > 0)
+        {
+            ai.SetTarget( thisCell, all[0] );
+        }
+
+        if ( ownerAtk.Count > 0 )
+        {
+            foreach ( var t in ownerAtk )
+            {
+                // Cuts when the target's seed is below link length / seedDis + 5. As in the other
+                // routines, state is read from the first link only.
+                if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / ai.GetSeedDistance( thisCell ) + 5.0f )
+                {
+                    ai.CutDistance( t, ai.GetTentaclerDistance( t ) - ( ai.GetSeed( ai.GetTargetCell( t ) ) + 2 ) * ai.GetSeedDistance( thisCell ) );
+				}
+            }
+        }
+    }
+}

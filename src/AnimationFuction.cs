@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AnimationMessage {
+	public GameObject target;
+	public string functionName;
+}
+
+/// <summary>
+/// Each animation event call forwards one message, stepping through am in order; after the last
+/// entry further events do nothing.
+/// </summary>
+public class AnimationFuction : MonoBehaviour {
+	public AnimationMessage[] am;
+	
+	private int i = 0;
+
+	void AnimationMessageEvent() {
+		if(am != null && i < am.Length) {
+			// DontRequireReceiver keeps a misnamed function from raising an error.
+			am[i].target.SendMessage(am[i].functionName, SendMessageOptions.DontRequireReceiver);
+			i++;
+		}
+	}
+	
+}

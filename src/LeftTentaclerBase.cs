@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class LeftTentaclerBase : MonoBehaviour {
+	public GameObject receiver;
+	
+	private void OnTriggerEnter(Collider other) {
+	
+	}
+	
+	private void OnCollisionEnter(Collision collision) {
+		if (receiver != null) {
+			receiver.SendMessage("OnCollisionCut", collision);
+		}
+	}
+}

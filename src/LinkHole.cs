@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public abstract class LinkHole : PausibleBehaviour {
+    public int tID = -1;
+    private Collider mcollider;
+
+    protected abstract void OnLinked(GameObject obj);
+    protected abstract void OnUnlinked(GameObject obj);
+    public abstract void OnInjectSeed(object[] aParam);
+
+    public void Awake() {
+	    // Requires a child named "LinkHole" with a Collider.
+	    mcollider = Utils.getChildObj(gameObject, "LinkHole").GetComponent<Collider>();
+    }
+	
+    public void Start() {
+        GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().RegistLinkable(this);
+    }
+
+    protected override void PausibleUpdate() {
+    }
+
+    /// <summary>
+    /// For a capsule, the point is pulled back from the centre by the radius toward origin, so it
+    /// lies on the rim; other colliders use the centre; with no collider, (-100, -100, -100) is
+    /// returned.
+    /// </summary>
+    public Vector3 GetLinkPoint(Vector3 origin) {
+        if (mcollider != null) {
+            Vector3 point = mcollider.bounds.center, result = point;
+            if (mcollider is CapsuleCollider) {
+                CapsuleCollider capsuleCollider = (CapsuleCollider)mcollider;
+                Line2 line = new Line2(origin, point);
+                Vector2 result2 = line.PositionWithAngle(line.Distance() - capsuleCollider.radius, line.Angle());
+                result = Utils.vector2to3(result2, result.z);
+            }
+            return result;
+        }
+        return new Vector3(-100.0f, -100.0f, -100.0f);
+    }
+
+    public Bounds GetBounds() {
+        return gameObject.GetComponent<Collider>().bounds;
+    }
+}

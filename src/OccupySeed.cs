@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Accumulated seed for one tribe; a new entry starts at zero.
+/// </summary>
+public class OccupySeed {
+	public int seed;
+	public CellInformation.Tribe tribe = CellInformation.Tribe.NEUTRALITY;
+	
+	public OccupySeed(CellInformation.Tribe tribe) {
+		this.tribe = tribe;
+		seed = 0;
+	}
+}
