@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 /// <summary>
 /// Singleton-style reporter: Awake stores the latest instance so other scripts can call

@@ -58,7 +58,7 @@ public class BuffManager : PausibleBehaviour {
 					cell.AddSeed((int)buff.values[0],(CellBase.Tribe)((int)(buff.objs[0])),(CellBase.Character)((int)(buff.objs[1])),(IAIBase)buff.objs[2],(float)buff.objs[3]);
 				}
 			}else if(buff.type == Buff.Type.CHANGE_TO_CHLORY) {
-				GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard> ().ChangeToActiveCell(cellBase,CellBase.Tribe.CHLORY, CellBase.Character.CHLORY,0);
+				GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard> ().ChangeToActiveCell(cellBase,CellBase.Tribe.CHLORY, CellBase.Character.CHLORY,0,null,-1f);
 			}
 			if (buff.effectPrefab != null)
 				buff.effectObj = InstanciateEffect(buff);

@@ -132,7 +132,7 @@ public class CellAI : PausibleBehaviour {
 		if(tentaclers != null) {
 			foreach(Tentacler t in tentaclers)
 			{
-				if(t.state != Tentacler.State.INACTIVE && t.targetLinkHole != null && t.targetLinkHole is CellBase)
+				if(t.state != Tentacler.State.NONE && t.targetLinkHole != null && t.targetLinkHole is CellBase)
 				{
 					targets.Add(t.targetLinkHole as CellBase);
 				}
@@ -344,7 +344,7 @@ public class CellAI : PausibleBehaviour {
 			ActiveCell ac = cell as ActiveCell;
 			foreach(var t in ac.tentaclerList)
 			{
-				if(t.state == Tentacler.State.INACTIVE)
+				if(t.state == Tentacler.State.NONE)
 					count++;
 			}
 		}
@@ -463,7 +463,7 @@ public class CellAI : PausibleBehaviour {
 	{
 		foreach(Tentacler t in tentaclers)
 		{
-			if(t != null && t.state != Tentacler.State.INACTIVE)
+			if(t != null && t.state != Tentacler.State.NONE)
 				t.SetReturning();
 		}
 	}

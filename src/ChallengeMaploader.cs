@@ -551,7 +551,7 @@ public class ChallengeMaploader : MonoBehaviour
                 commentScr.eventMsg = tutorialData.eventMsg;
                 commentScr.endPause = tutorialData.endPause;
                 commentScr.basePosition = (tutorialData.basePos == TutorialData.BasePos.LEFT) 
-                    ? TutorialComment.BasePosition.BOTTOM_LEFT : TutorialComment.BasePosition.BOTTOM_CENTER;
+                    ? TutorialComment.BasePosition.LEFT : TutorialComment.BasePosition.CENTER;
                 commentScr.position = pos;
                 commentScr.subMsg = tutorialData.subMsg;
                 commentScr.linkurl = tutorialData.linkurl;

@@ -45,7 +45,7 @@ public class GameBoard : PausibleBehaviour
 	
 	public List<TentaclerTarget> targets = new List<TentaclerTarget>();
 	
-	public CellBase.Tribe ControllableTribe = CellBase.Tribe.LINK;
+	public CellBase.Tribe ControllableTribe = CellBase.Tribe.CHLORY;
 	
 	private GameObject focus;
 	
@@ -537,7 +537,7 @@ public class GameBoard : PausibleBehaviour
 					Fail();
 				}
 				else if(msg == "neutrality"){
-					if(tribe == CellBase.Tribe.LINK){
+					if(tribe == CellBase.Tribe.CHLORY){
 						if(gameType == 1){
 							gameManager.StartCoroutine("ShowSuccess");
 						}else{

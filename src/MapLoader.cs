@@ -407,7 +407,7 @@ public class MapLoader : MonoBehaviour {
 				guiTextureToObject.position.y = tutorialData.pos.y;
 				guiTextureToObject.scale = tutorialData.scale;
 
-                guiTextureToObject.basePosition = tutorialData.basePos == TutorialData.BasePos.LEFT ? GUITextureToObject.BasePosition.LEFT : GUITextureToObject.BasePosition.RIGHT;
+                guiTextureToObject.basePosition = tutorialData.basePos == TutorialData.BasePos.LEFT ? GUITextureToObject.BasePosition.CENTER_LEFT : GUITextureToObject.BasePosition.CENTER_RIGHT;
 
 				tutorial.appearMsg = tutorialData.appearMsg;
 				tutorial.disappearMsg = tutorialData.disappearMsg;
@@ -444,7 +444,7 @@ public class MapLoader : MonoBehaviour {
 				tutorialComment.pause = tutorialData.pause;
 				tutorialComment.eventMsg = tutorialData.eventMsg;
 				tutorialComment.endPause = tutorialData.endPause;
-                tutorialComment.basePosition = tutorialData.basePos == TutorialData.BasePos.LEFT ? TutorialComment.BasePosition.LEFT : TutorialComment.BasePosition.RIGHT;
+                tutorialComment.basePosition = tutorialData.basePos == TutorialData.BasePos.LEFT ? TutorialComment.BasePosition.LEFT : TutorialComment.BasePosition.CENTER;
 				tutorialComment.position = pos;
                 tutorialComment.subMsg = tutorialData.subMsg;
 

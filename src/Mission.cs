@@ -174,11 +174,11 @@ public class Mission : MonoBehaviour {
 	public void CellChange(CellBase precell, CellBase.Tribe tribe2) //precell = 이전 핀, tribe2 = 바뀐 속성
 	{
 		// Losing any CHLOLY cell permanently fails 301, since nothing sets slot 0 back to true.
-		if(precell.tribe == CellBase.Tribe.CHLOLY)
+		if(precell.tribe == CellBase.Tribe.CHLORY)
 		{
 			ActionMission[0] = false;
 		}
-		if((precell.tribe == CellBase.Tribe.NEUTRALITY)&&(CellBase.Tribe.CHLOLY == tribe2))	//중립의 핀을 공략
+		if((precell.tribe == CellBase.Tribe.NEUTRALITY)&&(CellBase.Tribe.CHLORY == tribe2))	//중립의 핀을 공략
 		{
 			ActionMission [1] = true;
 			
@@ -186,7 +186,7 @@ public class Mission : MonoBehaviour {
 		}
 		// Neutral cells are excluded, so the first capture from an enemy tribe chooses which of
 		// 401-404 is granted.
-		if(!checkMission400 && (CellBase.Tribe.CHLOLY == tribe2) && precell.tribe != CellBase.Tribe.NEUTRALITY)
+		if(!checkMission400 && (CellBase.Tribe.CHLORY == tribe2) && precell.tribe != CellBase.Tribe.NEUTRALITY)
 		{
 			if(precell.tribe == CellBase.Tribe.MIVOLIA)
 			{
@@ -234,7 +234,7 @@ public class Mission : MonoBehaviour {
 		}
 		// Only the cell cut within the last 0.7 seconds counts; linkhole keeps the last cut target
 		// even after checkcut is cleared.
-		if(checkcut == true && (CellBase.Tribe.CHLOLY == tribe2) && linkhole == precell.gameObject.GetComponent<LinkHole>())
+		if(checkcut == true && (CellBase.Tribe.CHLORY == tribe2) && linkhole == precell.gameObject.GetComponent<LinkHole>())
 		{
 			if(precell.tribe != CellBase.Tribe.NEUTRALITY)
 			{
@@ -254,7 +254,7 @@ public class Mission : MonoBehaviour {
 		
 		
 		// 이달의 핀 중립핀 점령하기
-		if (CellBase.Tribe.NEUTRALITY == precell.tribe && CellBase.Tribe.CHLOLY == tribe2) 
+		if (CellBase.Tribe.NEUTRALITY == precell.tribe && CellBase.Tribe.CHLORY == tribe2) 
 		{
 			neut = neut + 1;
 			// This uses an equality test, so it fires once when the count reaches neutnum; if
@@ -540,7 +540,7 @@ public class Mission : MonoBehaviour {
 	
 	public void Link(CellBase.Tribe tribe1, CellBase.Tribe tribe2)
 	{
-		if(CellBase.Tribe.CHLOLY == tribe1 && CellBase.Tribe.CHLOLY == tribe2) //이달의 핀 잇기(자신의 핀 n->n+1)
+		if(CellBase.Tribe.CHLORY == tribe1 && CellBase.Tribe.CHLORY == tribe2) //이달의 핀 잇기(자신의 핀 n->n+1)
 		{
 			ActionMission [10] = true;
 			panel.ShowPanel("701");
@@ -562,7 +562,7 @@ public class Mission : MonoBehaviour {
 
 	public void EnemyCut(CellBase target)
 	{
-		if(CellBase.Tribe.CHLOLY == target.tribe) //이달의 핀
+		if(CellBase.Tribe.CHLORY == target.tribe) //이달의 핀
 		{
 		}
 	}

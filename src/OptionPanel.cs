@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Security;
 using System.Security.Cryptography;
-using MiniJSON;
 
 public class OptionPanel : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using JsonFx.Json;
 
 public class Singleton<T> : MonoBehaviour where T :MonoBehaviour
 {

@@ -326,8 +326,8 @@ public class StageSuccessPanel : MonoBehaviour {
     {
         PreferencesManager.SetItemReward(levelIndex, true);
 
-        PreferencesManager.SetItem((int)Item.Type.Skill, StaticManager.skill1 + 3);
-        Singleton<DialogManager>.Instance.ShowSkillRewardDialog("skill_reward1", (int)Item.Type.Skill, 3, method);
+        PreferencesManager.SetItem((int)Item.Type.SEED_SPEED_DOWN, StaticManager.skill1 + 3);
+        Singleton<DialogManager>.Instance.ShowSkillRewardDialog("skill_reward1", (int)Item.Type.SEED_SPEED_DOWN, 3, method);
     }
 
     IEnumerator SoundC()

@@ -83,7 +83,7 @@ public class SwitchButton : LinkHole
                         }
                     }
 
-                    if (!bPlayMoveSound && mv.gameObject.name.Contains("Wall") && mv.type == Movement.Type.POINT_TO_POINT)
+                    if (!bPlayMoveSound && mv.gameObject.name.Contains("Wall") && mv.type == Movement.Type.LATCH)
                     {
                         bPlayMoveSound = true;
 
@@ -140,7 +140,7 @@ public class SwitchButton : LinkHole
                 {
                     mv.SendMessage("OnStop", SendMessageOptions.DontRequireReceiver);
 
-                    if (!bPlayMoveSound && mv.gameObject.name.Contains("Wall") && mv.type == Movement.Type.POINT_TO_POINT)
+                    if (!bPlayMoveSound && mv.gameObject.name.Contains("Wall") && mv.type == Movement.Type.LATCH)
                     {
                         bPlayMoveSound = true;
 

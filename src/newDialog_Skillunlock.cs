@@ -1,5 +1,4 @@
 using UnityEngine;
-using DaikonForge.Tween;
 using System;
 
 /// <summary>

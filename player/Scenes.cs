@@ -1,0 +1,88 @@
+// Registers a builder for each scene the code loads by name, and the small helpers the builders share. Each
+// builder creates in plain C# the objects that the scripts of its scene look up: names, tags, inspector fields,
+// prefabs, animation clips and a button object for each handler a user taps.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const string First = "Splash";
+
+	/// <summary>Resets the engine, registers every scene and boots the first one.</summary>
+	public static void Start(string prefsFile, int seed)
+	{
+		Engine.Reset();
+		PlayerPrefs.UseFile(prefsFile);
+		UnityEngine.Random.InitState(seed);
+		Engine.RegisterScene(First, BuildFirst);
+		Engine.RegisterScene("StageSelection", BuildStageSelection);
+		Engine.RegisterScene("Temp_Loading", BuildTempLoading);
+		Engine.RegisterScene("Game_Type_01", BuildGame1);
+		Engine.RegisterScene("Game_Type_02", BuildGame2);
+		Engine.Boot(First);
+	}
+
+	public static GameObject Obj(string name, GameObject parent = null, string tag = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		if (tag != null) go.tag = tag;
+		return go;
+	}
+
+	public static T Add<T>(GameObject go) where T : Component
+	{
+		return go.AddComponent<T>();
+	}
+
+	public static UILabel Label(string name, GameObject parent, string text = "")
+	{
+		UILabel label = Add<UILabel>(Obj(name, parent));
+		label.text = text;
+		return label;
+	}
+
+	public static UISprite Sprite(string name, GameObject parent, string spriteName = "")
+	{
+		UISprite sprite = Add<UISprite>(Obj(name, parent));
+		sprite.spriteName = spriteName;
+		return sprite;
+	}
+
+	/// <summary>A tappable object whose UIButton calls target.method, as an NGUI button's On Click list does.</summary>
+	public static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
+	{
+		GameObject go = Obj(name, parent);
+		UIButton button = Add<UIButton>(go);
+		button.onClick.Add(new EventDelegate(target, method));
+		return button;
+	}
+
+	/// <summary>Adds a clip of that length to the object's Animation; events are (time, method) pairs.</summary>
+	public static Animation Clip(GameObject go, string name, float length, params object[] events)
+	{
+		Animation anim = go.GetComponent<Animation>() ?? Add<Animation>(go);
+		AnimationClip clip = new AnimationClip();
+		clip.name = name;
+		clip.length = length;
+		for (int i = 0; i + 1 < events.Length; i += 2)
+		{
+			AnimationEvent e = new AnimationEvent();
+			e.time = Convert.ToSingle(events[i]);
+			e.functionName = (string)events[i + 1];
+			clip.AddEvent(e);
+		}
+		anim.AddClip(clip, name);
+		if (anim.clip == null) anim.clip = clip;
+		anim.playAutomatically = false;
+		return anim;
+	}
+
+	/// <summary>Keeps the object through scene loads with the game's own DonDestroyObj.</summary>
+	public static GameObject Persistent(GameObject go)
+	{
+		Add<DonDestroyObj>(go);
+		return go;
+	}
+}

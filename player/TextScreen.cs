@@ -1,0 +1,54 @@
+// Prints what the screen shows as text: the scene, each active label, sprite and button, and on a board each
+// cell and tentacle.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+public static class TextScreen
+{
+	public static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("scene: " + Engine.loadedScene);
+		foreach (GameObject root in Engine.Roots())
+			Walk(root.transform, sb);
+		sb.AppendLine("end");
+		return sb.ToString();
+	}
+
+	static void Walk(Transform t, StringBuilder sb)
+	{
+		GameObject go = t.gameObject;
+		if (!go.activeSelf) return;
+		string name = go.name;
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+			sb.AppendLine("  label " + name + ": " + label.text.Replace("\n", " / "));
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+			sb.AppendLine("  sprite " + name + ": " + sprite.spriteName);
+		UIButton button = go.GetComponent<UIButton>();
+		if (button != null)
+			sb.AppendLine("  button " + name + (button.isEnabled && button.enabled ? "" : " (disabled)"));
+		CellBase cell = go.GetComponent<CellBase>();
+		if (cell != null)
+			sb.AppendLine("  cell " + name + ": " + cell.tribe + " seeds " + cell.seed + " at " + Pos(cell.transform.position));
+		if (go.GetComponent<Wall>() != null)
+			sb.AppendLine("  wall " + name + " at " + Pos(go.transform.position));
+		SwitchButton sw = go.GetComponent<SwitchButton>();
+		if (sw != null)
+			sb.AppendLine("  switch " + name + (sw.linekdCount > 0 ? " (on)" : "") + " at " + Pos(go.transform.position));
+		Tentacler tentacle = go.GetComponent<Tentacler>();
+		if (tentacle != null && tentacle.parentCell != null && tentacle.state != Tentacler.State.NONE)
+			sb.AppendLine("  tentacle " + tentacle.parentCell.name + " -> "
+				+ (tentacle.targetLinkHole != null ? tentacle.targetLinkHole.name : "?") + ": " + tentacle.state);
+		foreach (Transform c in t)
+			Walk(c, sb);
+	}
+
+	static string Pos(Vector3 p)
+	{
+		return p.x.ToString("0.##", CultureInfo.InvariantCulture) + "," + p.y.ToString("0.##", CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The map screen: browsing and picking a level, opening the next chapter, the sunlight recharge and the dialogs.
+public class MapTests
+{
+	// Boots with the saved values given as key=value (ints; the last-play time is now) and waits until the map is up.
+	static string Boot(params string[] prefs)
+	{
+		Scenes.Start(null, 0);
+		foreach (string pref in prefs)
+		{
+			string[] kv = pref.Split('=');
+			PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
+		}
+		PlayerPrefs.SetString("Chlory_LastPlayTime_", DateTime.Now.ToString());
+		Engine.Run(10f);
+		Assert.Equal("StageSelection", Engine.loadedScene);
+		return TextScreen.Show();
+	}
+
+	static string[] Cleared(int first, int last, int stars)
+	{
+		string[] prefs = new string[last - first + 2];
+		for (int i = first; i <= last; i++)
+			prefs[i - first] = "Chlory_LevelScore_c_Chlory_" + i + "=" + stars;
+		prefs[prefs.Length - 1] = "Chlory_Chlory_LastPlayLevel=" + last;
+		return prefs;
+	}
+
+	static void Click(string name)
+	{
+		Assert.Null(Commands.Run("click " + name, Console.Out));
+	}
+
+	[Fact]
+	public void FreshStartShowsLevelOneOpenAndLevelTwoLocked()
+	{
+		string screen = Boot();
+		Assert.Contains("button Level1\n  label Number: 1\n  sprite Current: current_level\n", screen.Replace("\r", ""));
+		Assert.Contains("button Level2\n  sprite Lock: lock\n", screen.Replace("\r", ""));
+		Assert.DoesNotContain("button Level16", screen);
+	}
+
+	[Fact]
+	public void TappingAnOpenLevelLoadsItsMap()
+	{
+		Boot();
+		Click("Level1");
+		WindowData data = WindowManager.Instance.Peek();
+		Assert.Equal("Temp_Loading", data.level);
+		Assert.Equal("Maps/Chlory/c1_1", data.GetValue("sMapPath"));
+		Assert.Equal(1, data.GetValue("iLevelIndex"));
+		Assert.Equal(1, StaticManager.gameType);
+		Assert.Equal("Temp_Loading", Engine.loadedScene);
+	}
+
+	[Fact]
+	public void EnoughStarsOpenTheNextChapterForFree()
+	{
+		Boot(Cleared(1, 15, 2));
+		Engine.Run(6f);
+		string screen = TextScreen.Show().Replace("\r", "");
+		Assert.Contains("button Level16\n  label Number: 16\n", screen);
+		Assert.Contains("label Title: Heal", screen);
+		Assert.NotNull(Commands.Find("Chapter2/Next"));
+		Assert.Null(Commands.Find("Chapter1/Next"));
+	}
+
+	[Fact]
+	public void TooFewStarsAskForPaymentAndUnpaidLeavesTheChapterClosed()
+	{
+		string screen = Boot(Cleared(1, 15, 1));
+		Assert.Contains("Open chapter 2 now?", screen);
+		Click("YesNo_Dialog/Yes");
+		Engine.Run(6f);
+		screen = TextScreen.Show();
+		Assert.DoesNotContain("YesNo_Dialog", screen);
+		Assert.DoesNotContain("label Number: 16", screen);
+		Assert.NotNull(Commands.Find("Chapter1/Next"));
+	}
+
+	[Fact]
+	public void APaidChapterOpens()
+	{
+		string[] prefs = Cleared(1, 30, 1);
+		Array.Resize(ref prefs, prefs.Length + 1);
+		prefs[prefs.Length - 1] = "Chapter_open_1=1";
+		Boot(prefs);
+		Billing.Store.SetPaidForTest("chapter2");
+		Click("YesNo_Dialog/Yes");
+		Engine.Run(6f);
+		string screen = TextScreen.Show().Replace("\r", "");
+		Assert.Contains("button Level31\n  label Number: 31\n", screen);
+		Assert.NotNull(Commands.Find("Chapter3/Next"));
+	}
+
+	[Fact]
+	public void SunlightRechargesOnePerChargeTime()
+	{
+		string screen = Boot("Chlory_Heart_=3", "Chlory_HeartTime_=60");
+		Assert.Contains("label Sunlight: 3", screen);
+		Engine.Run(30f);
+		Assert.Contains("label SunlightTimer: 00:", TextScreen.Show());
+		Engine.Run(32f);
+		screen = TextScreen.Show();
+		Assert.Contains("label Sunlight: 4", screen);
+	}
+
+	[Fact]
+	public void TheChallengeNoticeShowsOnceAndItsButtonClosesIt()
+	{
+		Boot("Chlory_LevelScore_c_Chlory_21=0");
+		Engine.Run(1.5f);
+		Assert.Contains("label Message: The challenge mode is now open!", TextScreen.Show());
+		Click("OK_Dialog/OK");
+		Engine.Run(1f);
+		Assert.DoesNotContain("OK_Dialog", TextScreen.Show());
+		Assert.Null(Commands.Find("OK_Dialog/OK"));
+	}
+}
