@@ -28,7 +28,8 @@ public static partial class Scenes
 		Round r = new Round();
 		Pieces p = r.pieces = RoundPieces();
 		GameObject cam = Obj("Main Camera", null, "MainCamera");
-		Add<Camera>(cam).orthographicSize = 5f;
+		Camera camera = Add<Camera>(cam);
+		camera.orthographicSize = 5f;
 		cam.transform.position = new Vector3(0f, 0f, -10f);
 		r.mainCam = Add<tk2dCamera>(cam);
 		r.subCam = Add<tk2dCamera>(Obj("UI Camera"));
@@ -79,7 +80,9 @@ public static partial class Scenes
 		focusCell.transform.position = new Vector3(5f, 5f, -2f);
 		Clip(focusCell, "FocusIn", 0.3f);
 		r.input = Obj("Touchable", null, "Touchable");
-		Add<H5TempInput>(r.input);
+		InputManager input = Add<InputManager>(r.input);
+		input.gameBoard = board;
+		input.cam = camera;
 
 		BuildSkills(r);
 		BuildPause(r);

@@ -3,8 +3,14 @@ using UnityEngine;
 using Xunit;
 
 // The map screen: browsing and picking a level, opening the next chapter, the sunlight recharge and the dialogs.
-public class MapTests
+public class MapTests : IDisposable
 {
+	// Nothing the map does may log an error or throw.
+	public void Dispose()
+	{
+		Assert.Empty(Engine.errors);
+	}
+
 	// Boots with the saved values given as key=value (ints; the last-play time is now) and waits until the map is up.
 	static string Boot(params string[] prefs)
 	{
@@ -75,9 +81,8 @@ public class MapTests
 		Assert.Contains("Open chapter 2 now?", screen);
 		Click("YesNo_Dialog/Yes");
 		Engine.Run(6f);
-		screen = TextScreen.Show();
-		Assert.DoesNotContain("YesNo_Dialog", screen);
-		Assert.DoesNotContain("label Number: 16", screen);
+		Assert.Null(Commands.Find("YesNo_Dialog"));
+		Assert.DoesNotContain("label Number: 16", TextScreen.Show());
 		Assert.NotNull(Commands.Find("Chapter1/Next"));
 	}
 
@@ -104,19 +109,20 @@ public class MapTests
 		Engine.Run(30f);
 		Assert.Contains("label SunlightTimer: 00:", TextScreen.Show());
 		Engine.Run(32f);
-		screen = TextScreen.Show();
-		Assert.Contains("label Sunlight: 4", screen);
+		Assert.Contains("label Sunlight: 4", TextScreen.Show());
 	}
 
 	[Fact]
 	public void TheChallengeNoticeShowsOnceAndItsButtonClosesIt()
 	{
-		Boot("Chlory_LevelScore_c_Chlory_21=0");
-		Engine.Run(1.5f);
-		Assert.Contains("label Message: The challenge mode is now open!", TextScreen.Show());
+		string screen = Boot("Chlory_LevelScore_c_Chlory_21=0");
+		Assert.Contains("label Message: The challenge mode is now open!", screen);
 		Click("OK_Dialog/OK");
-		Engine.Run(1f);
-		Assert.DoesNotContain("OK_Dialog", TextScreen.Show());
-		Assert.Null(Commands.Find("OK_Dialog/OK"));
+		Assert.Null(Commands.Find("OK_Dialog"));
+		// Seen once, it stays away the next time the map opens.
+		WindowManager.Instance.LoadLevel("StageSelection");
+		Engine.Run(3f);
+		Assert.Equal("StageSelection", Engine.loadedScene);
+		Assert.Null(Commands.Find("OK_Dialog"));
 	}
 }
