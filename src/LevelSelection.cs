@@ -40,6 +40,12 @@ public class LevelSelection : MonoBehaviour {
 				chapters[c].HideAll();
 			}
 		}
+		// The status bar lives on through scene loads: redraw its coins and stars from the values
+		// the map is drawn from (after a reset the map is reloaded without the window stack).
+		GameObject heartManager = GameObject.FindGameObjectWithTag("HeartManager");
+		if(heartManager != null) {
+			heartManager.SendMessage("RefreshText");
+		}
 	}
 
 	/// <summary>

@@ -77,10 +77,10 @@ public class SettingPanel : MonoBehaviour
 		// Wraps to index 0 after the last entry. An empty langs array throws here because of
 		// modulo zero.
 		count = (count + 1) % langs.Length;
-		localization.ChangeLanguage (langs [count]);
 		// The game's localization and NGUI's Localization.language are set separately, so both
 		// must change for every label to switch.
 		Localization.language = langs [count];
+		localization.ChangeLanguage (langs [count]);
 		switch (langs [count]) {
 		case "English":
 			btnlanguage.spriteName = "lang_en";

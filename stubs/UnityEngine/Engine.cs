@@ -477,7 +477,8 @@ namespace UnityEngine
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		// A field value of a clone: references into the cloned tree go to the clones; arrays, lists, dictionaries and
-		// [Serializable] (or stand-in) plain objects are copied so the clone doesn't share them with the original.
+		// plain objects outside System are copied so the clone doesn't share them with the original (each instance
+		// has its own, as each Unity instance runs its own field initialisers).
 		static object CopyValue(object v, Dictionary<object, object> map)
 		{
 			if (v == null) return null;
@@ -506,9 +507,7 @@ namespace UnityEngine
 				foreach (DictionaryEntry e in (IDictionary)v) nd[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
 				return nd;
 			}
-#pragma warning disable SYSLIB0050
-			if (t.IsClass && ((t.Attributes & TypeAttributes.Serializable) != 0 && t.Namespace?.StartsWith("System") != true || t.Assembly == typeof(Engine).Assembly))
-#pragma warning restore SYSLIB0050
+			if (t.IsClass && t.Namespace?.StartsWith("System") != true)
 			{
 				object c = memberwiseClone.Invoke(v, null);
 				map[v] = c;
