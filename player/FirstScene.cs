@@ -13,7 +13,10 @@ public static partial class Scenes
 		// Objects that live through scene loads.
 		GameObject fade = Persistent(Obj("CameraFade", null, "Fade"));
 		CameraFade cameraFade = Add<CameraFade>(fade);
+		// The fade is a panel over the screen: seen (with the loading label and tips) at alpha 1, clear at 0.
+		Add<UIPanel>(fade);
 		cameraFade.FadeTween = Add<TweenAlpha>(fade);
+		cameraFade.FadeTween.from = 0f;
 		cameraFade.FadeTween.duration = 0.5f;
 		cameraFade.FadeCollider = Add<TweenPosition>(Obj("FadeCollider", fade));
 		cameraFade.FadeCollider.duration = 0.1f;

@@ -21,6 +21,8 @@ public static class TextScreen
 	{
 		GameObject go = t.gameObject;
 		if (!go.activeSelf) return;
+		UIPanel panel = go.GetComponent<UIPanel>();
+		if (panel != null && panel.alpha < 0.01f) return;
 		string name = go.name;
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
