@@ -53,6 +53,7 @@ public static partial class Scenes
 		loader.switchPrefab = r.pieces.sw;
 		loader.appearParticle = r.pieces.appear;
 		loader.appearParticleBomb = r.pieces.appearBomb;
+		SetTutorialPrefabs(loader);
 	}
 
 	static void BuildGame2()
@@ -76,88 +77,9 @@ public static partial class Scenes
 			dialog.rateIcon[i] = Sprite("Difficulty" + (i + 1), go, "difficulty").gameObject;
 		dialog.skillUIs = new StartPopupSkillUI[4];
 		for (int i = 0; i < 4; i++)
-		{
-			GameObject slot = Obj("SkillSlot" + (i + 1), go);
-			StartPopupSkillUI ui = dialog.skillUIs[i] = Add<StartPopupSkillUI>(slot);
-			ui.skillGroupId = (i + 1).ToString();
-			ui.activeObj = Obj("Active", slot);
-			ui.lockObj = Sprite("Locked", slot, "skill_lock").gameObject;
-			ui.banObj = Sprite("Banned", slot, "skill_ban").gameObject;
-			ui.plusIcon = Button("Buy" + (i + 1), ui.activeObj, ui, "BuyItem").gameObject;
-			ui.countLabel = Label("Count", ui.activeObj);
-		}
+			dialog.skillUIs[i] = SkillSlot(go, i + 1);
 		Button("OK", go, dialog, "OKFunction");
 		Button("Exit", go, dialog, "ButtonExitClick");
 		return Engine.Prefab(go);
-	}
-
-	/// <summary>The clear panel: StageClear (stars, mission checks, coin count, chest) with StageSuccessPanel and its
-	/// Next / Replay / Exit buttons on a child.</summary>
-	static GameObject SuccessPanel(GameObject ui)
-	{
-		GameObject go = Obj("SuccessPanel", ui);
-		StageClear clear = Add<StageClear>(go);
-		clear.stars = new GameObject[3];
-		clear.deadstars = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-		{
-			clear.stars[i] = Sprite("Star" + (i + 1), go, "star").gameObject;
-			clear.deadstars[i] = Sprite("NoStar" + (i + 1), go, "star_empty").gameObject;
-		}
-		clear.LevelLabel = Label("Level", go);
-		clear.defaultRewardLabel = Label("Coins", go);
-		clear.mission1Label = Label("Mission1", go);
-		clear.mission2Label = Label("Mission2", go);
-		clear.mission3Label = Label("Mission3", go);
-		clear.mission1check = Sprite("Check1", go);
-		clear.mission2check = Sprite("Check2", go);
-		clear.mission3check = Sprite("Check3", go);
-		clear.missionSuccessSprite = "mission_success";
-		clear.missionFailSprite = "mission_fail";
-		clear.panel = Obj("Panel", go);
-		Clip(clear.panel, "stageSuccess", 1f);
-		clear.bubble = Add<ParticleSystem>(Obj("Bubble", go));
-		GameObject treasure = Obj("Treasure", go);
-		Clip(treasure, "TreasureIdle", 1f);
-		Clip(treasure, "TreasureOpen", 0.5f);
-		TreasureBox box = Add<TreasureBox>(treasure);
-		clear.boxobject = box.box = Sprite("Box", treasure, "chest_wood_closed");
-		Add<BoxCollider>(clear.boxobject.gameObject).enabled = false;
-		Obj("lock", clear.boxobject.gameObject).SetActive(false);
-		box.rewardGo = Obj("ChestReward", treasure);
-		box.rewardLabel = Label("ChestCoins", box.rewardGo);
-		Button("Chest", treasure, clear, "ButtonBoxClick");
-
-		GameObject buttons = Obj("Buttons", go);
-		StageSuccessPanel success = Add<StageSuccessPanel>(buttons);
-		success.parent = clear;
-		success.box = box;
-		success.btnNext = Button("Next", buttons, success, "ButtonNextClick");
-		success.btnReplay = Button("Replay", buttons, success, "ButtonReplayClick");
-		success.btnExit = Button("Exit", buttons, success, "ButtonExitClick");
-		go.SetActive(false);
-		return go;
-	}
-
-	/// <summary>The fail panel with Replay / Exit / Next (skip) buttons and the rewarded-ad offer.</summary>
-	static GameObject FailPanel(GameObject ui)
-	{
-		GameObject go = Obj("FailPanel", ui);
-		StageFailedPanel fail = Add<StageFailedPanel>(go);
-		Label("Failed", go, "Stage failed");
-		fail.btncolor = Sprite("NextColor", go, "btn_next");
-		fail.coin = Sprite("SkipCoin", go, "coin").gameObject;
-		fail.btnReplay = Button("Replay", go, fail, "ButtonReplayClick");
-		fail.btnExit = Button("Exit", go, fail, "ButtonExitClick");
-		fail.btnNext = Button("Next", go, fail, "ButtonNextClick");
-		fail.btnFacebook = Add<UIButton>(Obj("Facebook", go));
-		GameObject ad = Obj("VideoAd", go);
-		RewardAdsControl ads = fail.adButton = Add<RewardAdsControl>(ad);
-		ads.coinRewardObj = Sprite("AdCoin", ad, "coin").gameObject;
-		ads.sunRewardObj = Sprite("AdSunlight", ad, "sun").gameObject;
-		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f);
-		Button("WatchAd", ad, ads, "ShowVideo");
-		go.SetActive(false);
-		return go;
 	}
 }

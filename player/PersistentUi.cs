@@ -115,7 +115,7 @@ public static partial class Scenes
 		{
 			int index = i;
 			// The option index is the button's parameter, as set in the inspector.
-			UIButton option = CallButton("Buy" + counts[i], buy.gameObject, () => buy.Select(index));
+			UIButton option = CallButton("Pack" + counts[i], buy.gameObject, () => buy.Select(index));
 			buy.skillImgs[i] = Sprite("Skill", option.gameObject);
 			buy.priceLabels[i] = Label("Price", option.gameObject);
 		}

@@ -19,7 +19,7 @@ public static partial class Scenes
 		Engine.RegisterScene("StageSelection", BuildStageSelection);
 		Engine.RegisterScene("Temp_Loading", BuildTempLoading);
 		Engine.RegisterScene("Game_Type_01", BuildGame1);
-		Engine.RegisterScene("Game_Type_02", BuildGame2);
+		Engine.RegisterScene("Game_Type_02", BuildChallenge);
 		Engine.Boot(First);
 	}
 

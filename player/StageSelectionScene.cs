@@ -94,6 +94,7 @@ public static partial class Scenes
 		ChallengeButton button = Add<ChallengeButton>(go);
 		button.activeGo = Obj("ChallengeOpen", go);
 		button.activeTitle = Sprite("ChallengeTitle", button.activeGo);
+		Button("ChallengePlay", button.activeGo, Add<ChallengeStart>(go), "ButtonStartClick");
 		button.inactiveGo = Obj("ChallengeLocked", go);
 		button.inactiveTitle = Sprite("ChallengeLockedTitle", button.inactiveGo);
 		button.progressGo = Obj("ChallengeProgress", go);

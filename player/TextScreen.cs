@@ -33,6 +33,9 @@ public static class TextScreen
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null)
 			sb.AppendLine("  button " + name + (button.isEnabled && button.enabled ? "" : " (disabled)"));
+		GUITexture image = go.GetComponent<GUITexture>();
+		if (image != null && image.enabled && image.texture != null)
+			sb.AppendLine("  image " + name + ": " + image.texture.name);
 		CellBase cell = go.GetComponent<CellBase>();
 		if (cell != null)
 			sb.AppendLine("  cell " + name + ": " + cell.tribe + " seeds " + cell.seed + " at " + Pos(cell.transform.position));

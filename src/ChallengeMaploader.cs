@@ -48,8 +48,8 @@ public class ChallengeMaploader : MonoBehaviour
     /// </summary>
     public static List<int> maplist = new List<int>();
     /// <summary>
-    /// Counts accepted picks inside one GetChallengeMapPath call; ConfirmMappath uses it as an
-    /// escape hatch.
+    /// Counts the draws inside one GetChallengeMapPath call; ConfirmMappath uses it as an escape
+    /// hatch.
     /// </summary>
     private static int confirm = 0;
 
@@ -700,19 +700,19 @@ public class ChallengeMaploader : MonoBehaviour
     }	
 
     /// <summary>
-    /// Rejects 0 and ids already in maplist; after more than 10 accepted picks within one call it
-    /// accepts anything, so duplicates are allowed then.
+    /// Rejects 0 and ids already in maplist; after more than 10 draws within one call it accepts
+    /// anything, so duplicates are allowed then (e.g. once every map of the band was used).
     /// </summary>
     private static bool ConfirmMappath(int mappath)
     {
         if (confirm > 10) return true;
         if (mappath == 0) return false;
 
+        confirm++;
         foreach (int m in maplist)
         {
             if (mappath == m) return false;
         }
-        confirm++;
         return true;
     }
 }

@@ -200,8 +200,8 @@ public class PausePanel : MonoBehaviour
 				PreferencesManager.SetCoin((int)StaticManager.coin-100);
 				GameObject.FindGameObjectWithTag("HeartManager").SendMessage("GetStarsCoins");
 				PreferencesManager.SetLevelPayment(levelIndex,true);
-				PreferencesManager.SetLevelScore(LevelData.GetLevelSigniture(25), 0);
-				StaticManager.levelscore[25] = 0;
+				PreferencesManager.SetLevelScore(LevelData.GetLevelSigniture(levelIndex + 1), 0);
+				StaticManager.levelscore[levelIndex + 1] = 0;
 				stageText.SetActive(false);
 				brokenSunlightAni.SetActive(true);
 				brokenSunlightAni.SendMessage("BrokePlay", "brokenSunlight_exit");

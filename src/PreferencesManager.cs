@@ -206,8 +206,8 @@ public class PreferencesManager {
 	
 	//	특정 스테이지의 이벤트가 완료되었는지를 저장
     public static bool GetMissionSuccess(int level) {
-        // Defaults to true, so a level with no record counts as completed.
-        return (PlayerPrefs.GetInt(GetPrefix() + "MissionSuccess_" + level, 1) > 0) ? true : false;
+        // Defaults to false: a level with no record has its chest still to take.
+        return (PlayerPrefs.GetInt(GetPrefix() + "MissionSuccess_" + level, 0) > 0) ? true : false;
     }	
     public static void SetMissionSuccess(int level, bool on) {
         PlayerPrefs.SetInt(GetPrefix() + "MissionSuccess_" + level, on ? 1 : 0);
@@ -229,7 +229,7 @@ public class PreferencesManager {
 
 	//	챌린지 레벨마다 다음 레벨에 도전할 수 있는 세션이 다름. time값
     public static int GetChallengeTime() {
-        return PlayerPrefs.GetInt(GetPrefix() + "Challenge_Time_", 1);
+        return PlayerPrefs.GetInt(GetPrefix() + "Challenge_Time_", 120);
     }	
     public static void SetChallengeTime(int time) {
         PlayerPrefs.SetInt(GetPrefix() + "Challenge_Time_", time);

@@ -25,6 +25,8 @@ public class RoundTests
 	{
 		UICamera.Tap(Commands.Find("OK"));
 		Engine.Run(2f);
+		GameObject ok = Commands.Find("TutorialOK");
+		if (ok != null) { UICamera.Tap(ok); Engine.Step(); }
 	}
 
 	static List<CellBase> Cells()
