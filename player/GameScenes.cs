@@ -56,10 +56,6 @@ public static partial class Scenes
 		SetTutorialPrefabs(loader);
 	}
 
-	static void BuildGame2()
-	{
-	}
-
 	/// <summary>The goal dialog: goal text, level, difficulty icons, the four skill slots with their buy buttons, and
 	/// OK (spends a sunlight and starts play) and Exit (back to the map).</summary>
 	static GameObject MissionDialogPrefab()

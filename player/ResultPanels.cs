@@ -100,6 +100,8 @@ public static partial class Scenes
 		RewardAdsControl ads = fail.adButton = Add<RewardAdsControl>(ad);
 		ads.coinRewardObj = Sprite("AdCoin", ad, "coin").gameObject;
 		ads.sunRewardObj = Sprite("AdSunlight", ad, "sun").gameObject;
+		ads.coinRewardObj.SetActive(false);	// SetRewardType shows the one offered
+		ads.sunRewardObj.SetActive(false);
 		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f);
 		Clip(ad, "Video Ads Inactive", 0.5f);
 		Button("WatchAd", ad, ads, "ShowVideo");

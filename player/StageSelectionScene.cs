@@ -47,8 +47,9 @@ public static partial class Scenes
 		Button("TutorialDone", tutorial.background, tutorial, "FinishTutorial");
 		dialog.TutorialGo = tutorial;
 
-		BuildChallengeButton();
+		// The option panel reloads the saved challenge run when enabled, before the challenge button shows it.
 		BuildOptionPanel();
+		BuildChallengeButton();
 	}
 
 	static movePanel Layer(string name, GameObject map, float rate)

@@ -19,7 +19,7 @@ public class ChallengeTests
 		Engine.Run(3f);
 	}
 
-	/// <summary>A run on its first level, playing: the goal panel's start, then the mission dialog's OK.</summary>
+	/// <summary>A run started and playing: the goal panel's start (level 1 only), then the mission dialog's OK.</summary>
 	static void Play(int level = 1, int stars = 0)
 	{
 		StartFromMap(level, stars);
@@ -149,6 +149,23 @@ public class ChallengeTests
 		Assert.Equal(new[] { 1, 0, 120 }, new[] { StaticManager.challengeLevel, StaticManager.challengeStar, StaticManager.challengeTime });
 		Assert.Equal(new[] { 1, 0, 120 },
 			new[] { PreferencesManager.GetChallengeLevel(), PreferencesManager.GetChallengeStar(), PreferencesManager.GetChallengeTime() });
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void LeavingFromThePauseMenuResetsTheRun()
+	{
+		Play(2, 3);
+		Click("PauseButton");
+		Click("PauseChallengeExit");
+		Click("Yes");
+		Engine.Run(3f);
+
+		Assert.Equal("StageSelection", Engine.loadedScene);
+		Assert.Equal(new[] { 1, 0, 120 }, new[] { StaticManager.challengeLevel, StaticManager.challengeStar, StaticManager.challengeTime });
+		// The map's challenge button shows a new run, not the one left.
+		Assert.Null(Commands.Find("ChallengeProgress"));
+		Assert.NotNull(Commands.Find("ChallengeNew"));
 		Assert.Empty(Engine.errors);
 	}
 

@@ -47,7 +47,8 @@ public class ResultTests : System.IDisposable
 		Engine.Run(0.5f);
 	}
 
-	/// <summary>Hands every cell not of tribe `keep` to tribe `to` with the board's own capture, then lets the round end.</summary>
+	/// <summary>Wins (every other cell becomes the player's) or loses (the player's cells become the enemy's) through the
+	/// board's own capture, then lets the round end.</summary>
 	static void Capture(bool win)
 	{
 		GameBoard board = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>();
