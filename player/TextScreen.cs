@@ -46,8 +46,9 @@ public static class TextScreen
 			sb.AppendLine("  switch " + name + (sw.linekdCount > 0 ? " (on)" : "") + " at " + Pos(go.transform.position));
 		Tentacler tentacle = go.GetComponent<Tentacler>();
 		if (tentacle != null && tentacle.parentCell != null && tentacle.state != Tentacler.State.NONE)
-			sb.AppendLine("  tentacle " + tentacle.parentCell.name + " -> "
-				+ (tentacle.targetLinkHole != null ? tentacle.targetLinkHole.name : "?") + ": " + tentacle.state);
+			sb.AppendLine("  tentacle " + tentacle.parentCell.name + " at " + Pos(tentacle.parentCell.transform.position) + " -> "
+				+ (tentacle.targetLinkHole != null ? tentacle.targetLinkHole.name + " at " + Pos(tentacle.targetLinkHole.transform.position) : "?")
+				+ ": " + tentacle.state);
 		foreach (Transform c in t)
 			Walk(c, sb);
 	}

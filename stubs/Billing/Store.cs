@@ -1,5 +1,5 @@
 // Stand-in for the store's billing service, which is not rebuilt here: every purchase answers unpaid, unless a
-// test itself set that product as paid; nothing is restored.
+// test itself set that product as paid for its next purchase; nothing is restored.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace Billing
 
 		public static void Purchase(string productId, Action<string, bool> onResult)
 		{
-			if (onResult != null) onResult(productId, paid.Contains(productId));
+			if (onResult != null) onResult(productId, paid.Remove(productId));
 		}
 
 		public static void Restore(Action<string[]> onRestored)

@@ -57,7 +57,7 @@ public class InputTests
 		Assert.Equal(new Vector3(-4f, 2.5f, -2f), GameObject.FindGameObjectWithTag("FocusCell").transform.position);
 		string screen = Run("up -4 2.5", "show");
 
-		Assert.Equal("tentacle " + CellAt(-4f, -1f).name + " -> " + target + ": LINKING", Link(screen));
+		Assert.Equal("tentacle " + CellAt(-4f, -1f).name + " at -4,-1 -> " + target + " at -4,2.5: LINKING", Link(screen));
 		Run("wait 15");
 		Assert.Equal(CellBase.Tribe.CHLORY, CellAt(-4f, 2.5f).tribe);
 		Assert.Empty(Engine.errors);
