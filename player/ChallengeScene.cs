@@ -60,7 +60,7 @@ public static partial class Scenes
 	{
 		GameObject go = Obj("GoalPanel", ui);
 		go.SetActive(false);
-		Label("Goal", go, "Clear as many levels as you can before the time runs out!");
+		LocalizedLabel("Goal", go, "Challenge_Goal");
 		ChallengeRank rank = Add<ChallengeRank>(go);
 		rank.bestLevelLabel = Label("BestLevel", go);
 		rank.bestStarLabel = Label("BestStar", go);
@@ -146,7 +146,7 @@ public static partial class Scenes
 		GameObject go = Obj("ChallengeGameEnd", ui);
 		go.SetActive(false);
 		ChallengeGameEnd end = Add<ChallengeGameEnd>(go);
-		Label("Retry?", go, "Retry this level for one sunlight?");
+		LocalizedLabel("Retry?", go, "Challenge_Retry");
 		end.timer = Sprite("Countdown", go);
 		end.ani = Add<Animator>(go);
 		Button("Retry", go, end, "ButtonReplayClick");
@@ -160,7 +160,7 @@ public static partial class Scenes
 		GameObject go = Obj("ChallengeTimeup", ui);
 		go.SetActive(false);
 		ChallengeTimeup timeup = Add<ChallengeTimeup>(go);
-		Label("TimeUp", go, "Time is up! More time?");
+		LocalizedLabel("TimeUp", go, "Challenge_TimeUp");
 		timeup.timer = Sprite("Countdown", go);
 		timeup.ani = Add<Animator>(go);
 		Button("Extend30", go, timeup, "ButtonReplay30Click");

@@ -92,12 +92,12 @@ public static partial class Scenes
 		need.back = Back(need);
 		need.panel = Add<TweenScale>(Obj("Panel", need.gameObject));
 		need.panel.duration = 0.3f;
-		Label("Message", need.gameObject, "No sunlight left! Fill it up now?");
+		LocalizedLabel("Message", need.gameObject, "No_Heart_LevelSelection");
 		Button("Buy", need.gameObject, need, "ShopFunction");
 		Button("Later", need.gameObject, need, "LaterFunction");
 
 		newDialog_Login login = View<newDialog_Login>("Login_popup", windowObj);
-		Label("Message", login.gameObject, "Log in to invite your friends.");
+		LocalizedLabel("Message", login.gameObject, "Login_Popup");
 		Button("Login", login.gameObject, login, "Login");
 		Button("Later", login.gameObject, login, "Later");
 

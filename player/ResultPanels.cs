@@ -88,7 +88,7 @@ public static partial class Scenes
 	{
 		GameObject go = Obj("FailPanel", ui);
 		StageFailedPanel fail = Add<StageFailedPanel>(go);
-		Label("Failed", go, "Stage failed");
+		LocalizedLabel("Failed", go, "Stage_Failed");
 		Clip(go, "stageFailed", 0.5f, 0.3f, "SoundBroke").playAutomatically = true;
 		fail.btncolor = Sprite("NextColor", go, "btn_next");
 		fail.coin = Sprite("SkipCoin", go, "coin").gameObject;

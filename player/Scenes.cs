@@ -43,6 +43,14 @@ public static partial class Scenes
 		return label;
 	}
 
+	/// <summary>A label whose text comes from NGUI's Localization by key, as a UILocalize label does.</summary>
+	public static UILabel LocalizedLabel(string name, GameObject parent, string key)
+	{
+		UILabel label = Label(name, parent);
+		Add<UILocalize>(label.gameObject).key = key;
+		return label;
+	}
+
 	public static UISprite Sprite(string name, GameObject parent, string spriteName = "")
 	{
 		UISprite sprite = Add<UISprite>(Obj(name, parent));

@@ -42,7 +42,7 @@ public static partial class Scenes
 		UITutorial tutorial = Add<UITutorial>(tutorialObj);
 		tutorial.fsm = Add<PlayMakerFSM>(tutorialObj);
 		tutorial.background = Obj("TutorialBackground", tutorialObj);
-		Label("Tutorial", tutorial.background, "Tap a level to play it. Your sunlight, coins and stars are at the top.");
+		LocalizedLabel("Tutorial", tutorial.background, "Map_Tutorial");
 		Button("TutorialNext", tutorial.background, tutorial, "BackClick");
 		Button("TutorialDone", tutorial.background, tutorial, "FinishTutorial");
 		dialog.TutorialGo = tutorial;
