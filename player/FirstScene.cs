@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void BuildFirst()
 	{
-		GameObject cam = Obj("Main Camera", null, "MainCamera");
-		Add<Camera>(cam).orthographicSize = 5f;
-		cam.transform.position = new Vector3(0f, 0f, -10f);
+		MainCamera();
 
 		// Objects that live through scene loads.
 		GameObject fade = Persistent(Obj("CameraFade", null, "Fade"));

@@ -27,10 +27,7 @@ public static partial class Scenes
 	{
 		Round r = new Round();
 		Pieces p = r.pieces = RoundPieces();
-		GameObject cam = Obj("Main Camera", null, "MainCamera");
-		Camera camera = Add<Camera>(cam);
-		camera.orthographicSize = 5f;
-		cam.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject cam = MainCamera();
 		r.mainCam = Add<tk2dCamera>(cam);
 		r.subCam = Add<tk2dCamera>(Obj("UI Camera"));
 		r.ui = Obj("UI Root");
@@ -75,7 +72,7 @@ public static partial class Scenes
 		r.input = Obj("Touchable", null, "Touchable");
 		InputManager input = Add<InputManager>(r.input);
 		input.gameBoard = board;
-		input.cam = camera;
+		input.cam = cam.GetComponent<Camera>();
 
 		BuildSkills(r);
 		BuildPause(r);

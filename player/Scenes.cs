@@ -31,6 +31,15 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>The scene's orthographic main camera, looking at the board from z = -10.</summary>
+	public static GameObject MainCamera()
+	{
+		GameObject cam = Obj("Main Camera", null, "MainCamera");
+		Add<Camera>(cam).orthographicSize = 5f;
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		return cam;
+	}
+
 	public static T Add<T>(GameObject go) where T : Component
 	{
 		return go.AddComponent<T>();

@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void BuildStageSelection()
 	{
-		GameObject cam = Obj("Main Camera", null, "MainCamera");
-		Add<Camera>(cam).orthographicSize = 5f;
-		cam.transform.position = new Vector3(0f, 0f, -10f);
+		MainCamera();
 
 		// The map: a camera that glides along it and two parallax layers.
 		GameObject map = Obj("Map");

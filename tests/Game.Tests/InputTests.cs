@@ -7,14 +7,6 @@ using Xunit;
 /// round's InputManager.</summary>
 public class InputTests
 {
-	static string Run(params string[] lines)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string line in lines)
-			Assert.Null(Commands.Run(line, output));
-		return output.ToString();
-	}
-
 	/// <summary>Boots to the map, loads level 1 as the map's level button does, taps the goal dialog's OK and the
 	/// first tutorial bubble's OK (it pauses the round).</summary>
 	static void PlayLevel1()
@@ -29,7 +21,7 @@ public class InputTests
 		Engine.Run(2f);
 		UICamera.Tap(Commands.Find("OK"));
 		Engine.Run(2f);
-		Run("click TutorialOK", "wait 1");
+		Play.Run("click TutorialOK", "wait 1");
 	}
 
 	static CellBase CellAt(float x, float y)
@@ -52,13 +44,13 @@ public class InputTests
 		PlayLevel1();
 		string target = CellAt(-4f, 2.5f).name;
 
-		Run("down -4 -1", "drag -4 0.5", "drag -4 2.5");
+		Play.Run("down -4 -1", "drag -4 0.5", "drag -4 2.5");
 		// The cell under the drag is highlighted: the hover marker sits on it.
 		Assert.Equal(new Vector3(-4f, 2.5f, -2f), GameObject.FindGameObjectWithTag("FocusCell").transform.position);
-		string screen = Run("up -4 2.5", "show");
+		string screen = Play.Run("up -4 2.5", "show");
 
 		Assert.Equal("tentacle " + CellAt(-4f, -1f).name + " at -4,-1 -> " + target + " at -4,2.5: LINKING", Link(screen));
-		Run("wait 15");
+		Play.Run("wait 15");
 		Assert.Equal(CellBase.Tribe.CHLORY, CellAt(-4f, 2.5f).tribe);
 		Assert.Empty(Engine.errors);
 	}
@@ -67,12 +59,12 @@ public class InputTests
 	public void ASwipeAcrossALinkedTentacleCutsIt()
 	{
 		PlayLevel1();
-		Run("down -4 -1", "drag -4 2.5", "up -4 2.5", "wait 1.5");
-		Assert.EndsWith(": LINKED", Link(Run("show")));
+		Play.Run("down -4 -1", "drag -4 2.5", "up -4 2.5", "wait 1.5");
+		Assert.EndsWith(": LINKED", Link(Play.Run("show")));
 
-		Run("down -5.5 0.75", "drag -4 0.75", "drag -2.5 0.75", "up -2.5 0.75");
+		Play.Run("down -5.5 0.75", "drag -4 0.75", "drag -2.5 0.75", "up -2.5 0.75");
 
-		Assert.DoesNotContain(": LINKED", Link(Run("show")) ?? "");
+		Assert.DoesNotContain(": LINKED", Link(Play.Run("show")) ?? "");
 		Assert.True(Mission.MissionConfirm("703"));
 		Assert.Empty(Engine.errors);
 	}
@@ -81,9 +73,9 @@ public class InputTests
 	public void ATouchWhileTheRoundIsPausedDoesNothing()
 	{
 		PlayLevel1();
-		Run("click PauseButton", "wait 1");
+		Play.Run("click PauseButton", "wait 1");
 
-		string screen = Run("down -4 -1", "drag -4 2.5", "up -4 2.5", "wait 3", "show");
+		string screen = Play.Run("down -4 -1", "drag -4 2.5", "up -4 2.5", "wait 3", "show");
 
 		Assert.Null(Link(screen));
 		Assert.Equal(new Vector3(5f, 5f, -2f), GameObject.FindGameObjectWithTag("Focus").transform.position);

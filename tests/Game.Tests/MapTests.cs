@@ -11,19 +11,9 @@ public class MapTests : IDisposable
 		Assert.Empty(Engine.errors);
 	}
 
-	// Boots with the saved values given as key=value (ints; the last-play time is now) and waits until the map is up.
 	static string Boot(params string[] prefs)
 	{
-		Scenes.Start(null, 0);
-		foreach (string pref in prefs)
-		{
-			string[] kv = pref.Split('=');
-			PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
-		}
-		PlayerPrefs.SetString("Chlory_LastPlayTime_", DateTime.Now.ToString());
-		Engine.Run(10f);
-		Assert.Equal("StageSelection", Engine.loadedScene);
-		return TextScreen.Show();
+		return Play.Boot(null, prefs);
 	}
 
 	static string[] Cleared(int first, int last, int stars)

@@ -22,19 +22,9 @@ public class ServiceTests : IDisposable
 		Assert.Empty(Engine.errors);
 	}
 
-	// Boots with the saved ints given as key=value (the last-play time is now) and waits until the map is up.
 	string Boot(params string[] prefs)
 	{
-		Scenes.Start(prefsFile, 0);
-		foreach (string pref in prefs)
-		{
-			string[] kv = pref.Split('=');
-			PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
-		}
-		PlayerPrefs.SetString("Chlory_LastPlayTime_", DateTime.Now.ToString());
-		Engine.Run(10f);
-		Assert.Equal("StageSelection", Engine.loadedScene);
-		return Screen();
+		return Play.Boot(prefsFile, prefs);
 	}
 
 	static string Screen()

@@ -5,29 +5,21 @@ using Xunit;
 /// <summary>The in-game tutorial of level 1: bubbles and hints that appear and go on the round's events.</summary>
 public class TutorialTests
 {
-	static string Run(params string[] lines)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string line in lines)
-			Assert.Null(Commands.Run(line, output));
-		return output.ToString();
-	}
-
 	[Fact]
 	public void LevelOneBubblesPauseCloseAndFollowTheLink()
 	{
 		Scenes.Start(null, 0);
-		string screen = Run("wait 10", "click TutorialDone", "click Level1", "wait 3", "click OK", "wait 3", "wait 2", "show");
+		string screen = Play.Run("wait 10", "click TutorialDone", "click Level1", "wait 3", "click OK", "wait 3", "wait 2", "show");
 		Assert.Contains("label TutorialText: Welcome! The cell at the lower left is yours.", screen);
 		Assert.Contains("cell Chlory(Clone): CHLORY seeds 30 at -4,-1", screen);   // the pause bubble holds the round
 
-		screen = Run("click TutorialOK", "show");
+		screen = Play.Run("click TutorialOK", "show");
 		Assert.DoesNotContain("Welcome!", screen);
 		Assert.Contains("label TutorialText: Drag from your cell to the neutral cell above it", screen);
 		Assert.Contains("sprite TutorialSprite: chalk_arrow", screen);
 		Assert.Single(Object.FindObjectsOfType<Tutorial>());   // the image hint
 
-		screen = Run("down -4 -1", "drag -4 1", "drag -4 2.5", "up -4 2.5", "wait 2", "show");
+		screen = Play.Run("down -4 -1", "drag -4 1", "drag -4 2.5", "up -4 2.5", "wait 2", "show");
 		Assert.Contains("label TutorialText: Your tentacle carries seeds into the cell.", screen);
 		Assert.DoesNotContain("Drag from your cell", screen);
 		Assert.DoesNotContain("chalk_arrow", screen);
