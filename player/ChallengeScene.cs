@@ -128,13 +128,7 @@ public static partial class Scenes
 		clear.panel = Obj("Panel", go);
 		Clip(clear.panel, "stageSuccess_Challenge", 1f);
 		clear.bubble = Add<ParticleSystem>(Obj("Bubble", go));
-		GameObject ad = Obj("VideoAd", go);
-		RewardAdsControl ads = clear.adButton = Add<RewardAdsControl>(ad);
-		ads.coinRewardObj = Sprite("AdCoin", ad, "coin").gameObject;
-		ads.sunRewardObj = Sprite("AdSunlight", ad, "sun").gameObject;
-		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f);
-		Clip(ad, "Video Ads Inactive", 0.5f);
-		Button("ClearWatchAd", ad, ads, "ShowVideo");
+		clear.adButton = AdOffer(go, "ClearWatchAd");
 		Button("ClearNext", go, clear, "ButtonNextClick");
 		Button("ClearExit", go, clear, "ButtonExitClick");
 		return go;

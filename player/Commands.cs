@@ -1,4 +1,4 @@
-// The player's typed commands: wait, show, click, down/drag/up.
+// The player's typed commands: wait, show, click, down/drag/up, away/back.
 using System;
 using System.Globalization;
 using System.IO;
@@ -37,6 +37,12 @@ public static class Commands
 					return words[0] + " X Y";
 				Touch(words[0], x, y);
 				return null;
+			case "away":
+			case "back":
+				// The app leaves the screen or comes back to it, as the device tells every script.
+				Engine.Pause(words[0] == "away");
+				Engine.Step();
+				return null;
 			default:
 				return "unknown command " + words[0];
 		}
@@ -51,7 +57,7 @@ public static class Commands
 		Engine.Step();
 	}
 
-	/// <summary>The active object named so, or reached by a path a/b/c from a root or any object.</summary>
+	/// <summary>The active object in view named so, or reached by a path a/b/c from a root or any object.</summary>
 	public static GameObject Find(string name)
 	{
 		string[] parts = name.Split('/');
@@ -65,7 +71,7 @@ public static class Commands
 
 	static GameObject Find(Transform t, string[] parts)
 	{
-		if (!t.gameObject.activeSelf) return null;
+		if (!t.gameObject.activeSelf || !TextScreen.InView(t.gameObject)) return null;
 		if (t.name == parts[0])
 		{
 			Transform hit = t;

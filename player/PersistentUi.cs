@@ -23,6 +23,10 @@ public static partial class Scenes
 	static void BuildStatusBar()
 	{
 		GameObject bar = Persistent(Obj("StatusBar", null, "HeartManager"));
+		// Anchored at the top of the screen, in NGUI's pixels (720 to the screen's height of 10 units): StatusPanel slides
+		// each panel in to y -30 or out of view to y 120.
+		bar.transform.position = new Vector3(0f, 5f, 0f);
+		bar.transform.localScale = Vector3.one * (10f / Screen.height);
 		UIStatus status = Add<UIStatus>(bar);
 		StatusPanel panel = Add<StatusPanel>(bar);
 

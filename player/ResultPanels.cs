@@ -13,13 +13,17 @@ public static partial class Scenes
 		PausePanel panel = Add<PausePanel>(go);
 		r.pause = Button("PauseButton", r.ui, panel, "ButtonPauseClick");
 		panel.otherItem = r.skills;
+		// The menu waits out of view: the open clips bring it in and the close clips take it out again, and its tween
+		// (played back at start and after a close) puts it out of view at once.
 		panel.uiback = Obj("PanelBack", go, "pause_Animation");
 		Add<AnimationPause>(panel.uiback);
 		foreach (string clip in new[] { "pausePanelOpen", "pausePanelOpenChallenge" })
-			Clip(panel.uiback, clip, 0.3f, 0.3f, "EndPauseAni");
+			Clip(panel.uiback, clip, 0.3f, Vector3.zero, 0.3f, "EndPauseAni");
 		foreach (string clip in new[] { "pausePanelClose", "pausePanelCloseChallenge" })
-			Clip(panel.uiback, clip, 0.3f, 0.3f, "EndRestartAni");
+			Clip(panel.uiback, clip, 0.3f, OutOfView, 0.3f, "EndRestartAni");
 		panel.PanelBackTweener = Add<TweenPosition>(panel.uiback);
+		panel.PanelBackTweener.from = OutOfView;
+		panel.PanelBackTweener.duration = 0f;
 		panel.PanelBackAlpha = Add<TweenAlpha>(Obj("Dim", go));
 		panel.PanelTutorialAlpha = Add<TweenAlpha>(Obj("TutorialDim", go));
 		panel.stageText = Obj("StageText", panel.uiback);
@@ -28,6 +32,7 @@ public static partial class Scenes
 		Button("PauseExit", panel.uiback, panel, "ButtonExitClick");
 		Button("PauseReplay", panel.uiback, panel, "ButtonReplayClick");
 		Button("PauseSkip", panel.uiback, panel, "SkipFunction");
+		panel.uiback.transform.localPosition = OutOfView;
 		GameObject broken = panel.brokenSunlightAni = Obj("BrokenSunlight", go, "notPause");
 		Add<BrokeSunlightAni>(broken);
 		Clip(broken, "brokenSunlight_exit", 1f, 0.3f, "SoundBroke", 1f, "EndExitAni");
@@ -96,16 +101,25 @@ public static partial class Scenes
 		fail.btnExit = Button("Exit", go, fail, "ButtonExitClick");
 		fail.btnNext = Button("Next", go, fail, "ButtonNextClick");
 		fail.btnFacebook = Add<UIButton>(Obj("Facebook", go));
-		GameObject ad = Obj("VideoAd", go);
-		RewardAdsControl ads = fail.adButton = Add<RewardAdsControl>(ad);
+		fail.adButton = AdOffer(go, "WatchAd");
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>The rewarded-ad offer of a result panel: out of view until SetRewardType plays its Active clip, which
+	/// brings it in with the reward offered; its Inactive clip takes it out again.</summary>
+	static RewardAdsControl AdOffer(GameObject panel, string button)
+	{
+		GameObject ad = Obj("VideoAd", panel);
+		RewardAdsControl ads = Add<RewardAdsControl>(ad);
 		ads.coinRewardObj = Sprite("AdCoin", ad, "coin").gameObject;
 		ads.sunRewardObj = Sprite("AdSunlight", ad, "sun").gameObject;
 		ads.coinRewardObj.SetActive(false);	// SetRewardType shows the one offered
 		ads.sunRewardObj.SetActive(false);
-		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f);
-		Clip(ad, "Video Ads Inactive", 0.5f);
-		Button("WatchAd", ad, ads, "ShowVideo");
-		go.SetActive(false);
-		return go;
+		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f, Vector3.zero);
+		Clip(ad, "Video Ads Inactive", 0.5f, OutOfView);
+		Button(button, ad, ads, "ShowVideo");
+		ad.transform.localPosition = OutOfView;
+		return ads;
 	}
 }

@@ -23,10 +23,11 @@ public static partial class Scenes
 		Engine.Boot(First);
 	}
 
+	/// <summary>A new object at its parent's place (as NGUI adds a child).</summary>
 	public static GameObject Obj(string name, GameObject parent = null, string tag = null)
 	{
 		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) go.transform.SetParent(parent.transform, false);
 		if (tag != null) go.tag = tag;
 		return go;
 	}
@@ -93,6 +94,17 @@ public static partial class Scenes
 		anim.AddClip(clip, name);
 		if (anim.clip == null) anim.clip = clip;
 		anim.playAutomatically = false;
+		return anim;
+	}
+
+	/// <summary>Where a panel waits out of the main camera's view (above the screen).</summary>
+	public static readonly Vector3 OutOfView = new Vector3(0f, 20f, 0f);
+
+	/// <summary>A clip, as Clip makes it, that leaves its object at endPosition (local) when it ends.</summary>
+	public static Animation Clip(GameObject go, string name, float length, Vector3 endPosition, params object[] events)
+	{
+		Animation anim = Clip(go, name, length, events);
+		anim.GetClip(name).endPosition = endPosition;
 		return anim;
 	}
 

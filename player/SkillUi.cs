@@ -33,8 +33,13 @@ public static partial class Scenes
 			item.pricelabel = Label("Skill" + (i + 1) + "Price", item.pricego);
 			item.rewardgo = Obj("Uses", go);
 			item.rewardlabel = Label("Skill" + (i + 1) + "Uses", item.rewardgo);
+			// Init outlasts the 1 s before PlayGame, which holds it while the goal dialog is up, so the button counts
+			// its uses only once play starts (after a level's free uses were given).
 			foreach (string state in new[] { "Init", "Cooling", "NoMoneyCooling", "LockOn", "OneClickUse", "DoubleClickUse", "Lock", "NoMoney" })
-				Clip(go, state, state == "Init" || state == "Lock" ? 0.5f : 1f, state == "Init" || state == "Lock" ? 0.5f : 1f, "OnCompleteAnimation");
+			{
+				float length = state == "Init" ? 1.5f : state == "Lock" ? 0.5f : 1f;
+				Clip(go, state, length, length, "OnCompleteAnimation");
+			}
 		}
 		for (int i = 0; i < 4; i++)
 		{

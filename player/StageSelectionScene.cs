@@ -1,5 +1,6 @@
-// Builder of the map scene (StageSelection): the scrolling map with 7 chapters of 15 level buttons and a rock after
-// each, the chapter unlock, the map's popups and tutorial, the challenge button and the option and setting drawer.
+// Builder of the map scene (StageSelection): the map, scrolled by a drag, with 7 chapters of 15 level buttons and a
+// rock after each, the chapter unlock, the map's popups and tutorial, the challenge button and the option and setting
+// drawer.
 using UnityEngine;
 
 public static partial class Scenes
@@ -17,6 +18,15 @@ public static partial class Scenes
 		scroll.iphonerate = 1f;
 		scroll.ipadrate = 1f;
 		scroll.mp = new[] { Layer("FarLayer", map, 0.8f), Layer("NearLayer", map, 0.4f) };
+		// A drag moves the map camera along the map (1920 map units to a screen's width), between the first and the
+		// last level's place; SpringScroll then spawns the levels of the view entered.
+		UIDraggableCamera drag = Add<UIDraggableCamera>(mapCam);
+		drag.scale = Vector2.one * (1920f / Screen.width);
+		UIWidget area = Add<UIWidget>(Obj("MapArea", map));
+		area.transform.localPosition = new Vector3(5970f, 0f, 0f);
+		area.width = 11740 + 1920;
+		area.height = 1080;
+		drag.rootForBounds = area.transform;
 
 		GameObject chapterData = Obj("ChapterData", map, "ChapterData");
 		StageSelectionRockAnimation rocks = Add<StageSelectionRockAnimation>(chapterData);
@@ -38,9 +48,17 @@ public static partial class Scenes
 		Add<SkillUnlockPopup>(popups);
 		GameObject tutorialObj = Obj("UITutorial", popups);
 		UITutorial tutorial = Add<UITutorial>(tutorialObj);
-		tutorial.fsm = Add<PlayMakerFSM>(tutorialObj);
 		tutorial.background = Obj("TutorialBackground", tutorialObj);
-		LocalizedLabel("Tutorial", tutorial.background, "Map_Tutorial");
+		// Its state machine: Init shows the first page, Next each following one, and past the last it ends the tutorial.
+		PlayMakerFSM fsm = tutorial.fsm = Add<PlayMakerFSM>(tutorialObj);
+		fsm.AddState("Idle", null).transitions["Init"] = "Page1";
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject page = Obj("TutorialPage" + i, tutorial.background);
+			LocalizedLabel("Tutorial", page, "Map_Tutorial_0" + i);
+			fsm.AddState("Page" + i, page).transitions["Next"] = i < 3 ? "Page" + (i + 1) : "End";
+		}
+		fsm.AddState("End", null, "FinishTutorial");
 		Button("TutorialNext", tutorial.background, tutorial, "BackClick");
 		Button("TutorialDone", tutorial.background, tutorial, "FinishTutorial");
 		dialog.TutorialGo = tutorial;
@@ -128,7 +146,9 @@ public static partial class Scenes
 		setting.btnlanguage = Add<UISprite>(language.gameObject);
 		setting.langs = new[] { "English", "Korean", "Spanish", "Russian" };
 		UILabel title = Label("SettingTitle", settingObj);
-		Add<TitleText>(title.gameObject).key = "Title";
+		TitleText titleText = Add<TitleText>(title.gameObject);
+		titleText.key = "Title";
+		titleText.RefreshTexture();
 		setting.title = title.gameObject;
 		UIButton facebook = Button("Facebook", settingObj, setting, "ButtonFacebookClick");
 		setting.facebookBtn = facebook;
@@ -147,12 +167,11 @@ public static partial class Scenes
 		dialog.uitween = Add<TweenScale>(go);
 		dialog.uitween.duration = 0.3f;
 		dialog.newTutorials = new NewTutorial[2];
-		string[] texts = { "Drag from your cell to another cell to send seeds.", "Cut a tentacle by swiping across it." };
 		for (int i = 0; i < 2; i++)
 		{
 			NewTutorial page = new NewTutorial();
 			page.TutorialPanel = Obj("HelpPage" + (i + 1), go);
-			Label("HelpText", page.TutorialPanel, texts[i]);
+			LocalizedLabel("HelpText", page.TutorialPanel, "Help_0" + (i + 1));
 			page.firstAniObj = Obj("HelpAnimation", page.TutorialPanel);
 			page.AniName = "Tutorial" + (i + 1);
 			Clip(page.firstAniObj, page.AniName, 2f);

@@ -1,5 +1,5 @@
-// Prints what the screen shows as text: the scene, each active label, sprite and button, and on a board each
-// cell and tentacle.
+// Prints what the screen shows as text: the scene, each active label, sprite, button and slider in view, and on a board
+// each cell and tentacle.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -20,7 +20,7 @@ public static class TextScreen
 	static void Walk(Transform t, StringBuilder sb)
 	{
 		GameObject go = t.gameObject;
-		if (!go.activeSelf) return;
+		if (!go.activeSelf || !InView(go)) return;
 		UIPanel panel = go.GetComponent<UIPanel>();
 		if (panel != null && panel.alpha < 0.01f) return;
 		string name = go.name;
@@ -33,6 +33,9 @@ public static class TextScreen
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null)
 			sb.AppendLine("  button " + name + (button.isEnabled && button.enabled ? "" : " (disabled)"));
+		UISlider slider = go.GetComponent<UISlider>();
+		if (slider != null && slider.enabled)
+			sb.AppendLine("  slider " + name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 		GUITexture image = go.GetComponent<GUITexture>();
 		if (image != null && image.enabled && image.texture != null)
 			sb.AppendLine("  image " + name + ": " + image.texture.name);
@@ -51,6 +54,16 @@ public static class TextScreen
 				+ ": " + tentacle.state);
 		foreach (Transform c in t)
 			Walk(c, sb);
+	}
+
+	/// <summary>Whether the object lies within the main camera's view: what a clip or a script moved out of it is neither
+	/// seen nor tapped.</summary>
+	public static bool InView(GameObject go)
+	{
+		Camera cam = Camera.main;
+		if (cam == null) return true;
+		Vector3 v = cam.WorldToViewportPoint(go.transform.position);
+		return v.x > -0.01f && v.x < 1.01f && v.y > -0.01f && v.y < 1.01f;
 	}
 
 	static string Pos(Vector3 p)

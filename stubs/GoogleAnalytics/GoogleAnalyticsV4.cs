@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics v4 plugin, an analytics service that is not rebuilt here: it keeps one line per
-// hit in `hits` and sends nothing.
+// hit in `hits` and sends nothing; each view and event is also printed.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -63,8 +63,14 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 	public void DispatchHits() { }
 	public void StartSession() { hits.Add("session start"); }
 	public void StopSession() { hits.Add("session stop"); }
-	public void LogEvent(EventHitBuilder builder) { hits.Add(builder.ToString()); }
-	public void LogScreen(AppViewHitBuilder builder) { hits.Add(builder.ToString()); }
+	public void LogEvent(EventHitBuilder builder) { Print(builder.ToString()); }
+	public void LogScreen(AppViewHitBuilder builder) { Print(builder.ToString()); }
+
+	void Print(string hit)
+	{
+		hits.Add(hit);
+		System.Console.WriteLine("Analytics: " + hit);
+	}
 
 	public void LogException(string exceptionDescription, bool isFatal)
 	{

@@ -1,4 +1,5 @@
-// Stand-in for the device's local-notification service, which is not rebuilt here: it keeps what is scheduled.
+// Stand-in for the device's local-notification service, which is not rebuilt here: it keeps what is scheduled and
+// prints each schedule and cancel.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +11,18 @@ public static class Notification
 		string smallIcon, string largeIcon, DateTime fireDate)
 	{
 		scheduled[id] = new KeyValuePair<string, DateTime>(message, fireDate);
+		Console.WriteLine("Notification " + id + " at " + fireDate.ToString("yyyy-MM-dd HH:mm:ss") + ": " + message);
 	}
 
-	public static void CancelNotification(int id) { scheduled.Remove(id); }
+	public static void CancelNotification(int id)
+	{
+		scheduled.Remove(id);
+		Console.WriteLine("Notification " + id + " cancelled");
+	}
 
-	public static void ClearNotification() { scheduled.Clear(); }
+	public static void ClearNotification()
+	{
+		scheduled.Clear();
+		Console.WriteLine("Notifications cancelled");
+	}
 }

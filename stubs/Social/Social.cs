@@ -1,5 +1,5 @@
 // Stand-in for Unity's Social API (leaderboards and achievements), a service that is not rebuilt here: it keeps
-// what is reported.
+// and prints what is reported.
 using System;
 using System.Collections.Generic;
 
@@ -13,12 +13,14 @@ namespace UnityEngine
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
 			scores.Add(new KeyValuePair<string, long>(board, score));
+			Console.WriteLine("Leaderboard " + board + ": " + score);
 			if (callback != null) callback(true);
 		}
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			achievements.Add(new KeyValuePair<string, double>(achievementID, progress));
+			Console.WriteLine("Achievement " + achievementID + ": " + progress + "%");
 			if (callback != null) callback(true);
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine legacy animation (Animation, AnimationState, AnimationClip, AnimationEvent, WrapMode):
-// clips run over their length and call their events on the GameObject by name; nothing is drawn.
+// clips run over their length and call their events on the GameObject by name, and may leave their object at an end
+// position; nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +46,9 @@ namespace UnityEngine
 	{
 		public float length;
 		public WrapMode wrapMode;
+		/// <summary>Where the clip leaves its object's local position when it has played forward to its end (its curves
+		/// are not kept); null when it moves nothing.</summary>
+		public Vector3? endPosition;
 		readonly List<AnimationEvent> list = new List<AnimationEvent>();
 		public AnimationEvent[] events { get { return list.ToArray(); } set { list.Clear(); list.AddRange(value); list.Sort((a, b) => a.time.CompareTo(b.time)); } }
 		public void AddEvent(AnimationEvent e) { list.Add(e); list.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -188,7 +192,11 @@ namespace UnityEngine
 			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.enabled) continue;
-				foreach (AnimationEvent e in s.Advance(dt * s.speed))
+				float d = dt * s.speed;
+				List<AnimationEvent> fired = s.Advance(d);
+				if (d > 0f && s.clip.endPosition.HasValue && (!s.enabled || s.time >= s.length))
+					transform.localPosition = s.clip.endPosition.Value;
+				foreach (AnimationEvent e in fired)
 					if (this != null && gameObject.activeInHierarchy) e.Fire(gameObject);
 			}
 		}

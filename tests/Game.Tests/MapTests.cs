@@ -40,6 +40,35 @@ public class MapTests : IDisposable
 	}
 
 	[Fact]
+	public void ADragAlongTheMapSpawnsTheNextChaptersLevels()
+	{
+		string[] prefs = Cleared(1, 15, 3);
+		Array.Resize(ref prefs, prefs.Length + 2);
+		prefs[prefs.Length - 2] = "Chapter_open_1=1";
+		prefs[prefs.Length - 1] = "Chlory_LevelScore_c_Chlory_16=0";
+		Assert.DoesNotContain("Level16", Boot(prefs));
+		// A drag to the right stops the camera at the map's start, the first level's place.
+		Play.Run("down -4 0", "drag 4 0", "up 4 0");
+		Assert.Equal(100f, GameObject.Find("MapCamera").transform.localPosition.x);
+		string screen = Play.Run("down 4 0", "drag -4 0", "up -4 0", "down 4 0", "drag -4 0", "up -4 0", "show");
+		Assert.Contains("button Level16\n  label Number: 16\n", screen.Replace("\r", ""));
+		Click("Level16");
+		Assert.Equal("Maps/Chlory/c2_16", WindowManager.Instance.Peek().GetValue("sMapPath"));
+	}
+
+	[Fact]
+	public void TheMapTutorialPagesOnAndClosesAfterItsLastPage()
+	{
+		string screen = Boot();
+		Assert.Contains("label Tutorial: Tap a level to play it.", screen);
+		Assert.Contains("label Tutorial: Your sunlight, coins and stars are at the top.", Play.Run("click TutorialNext", "show"));
+		Assert.DoesNotContain("Tap a level", Play.Run("show"));
+		Play.Run("click TutorialNext", "click TutorialNext");
+		Assert.Null(Commands.Find("TutorialBackground"));
+		Assert.True(PreferencesManager.GetUITutorial());
+	}
+
+	[Fact]
 	public void TappingAnOpenLevelLoadsItsMap()
 	{
 		Boot();

@@ -162,6 +162,7 @@ public class ResultTests : System.IDisposable
 		Capture(false);
 		GameManager.instance.failPanel.GetComponent<StageFailedPanel>().adButton.SetRewardType(type, 2);
 		int sunBefore = (int)StaticManager.sunlight;
+		Engine.Run(0.5f);	// the offer's Active clip brings it into view
 		Advertisement.result = result;
 		try { Click("WatchAd"); }
 		finally { Advertisement.result = ShowResult.Finished; }
@@ -171,6 +172,27 @@ public class ResultTests : System.IDisposable
 		Assert.Equal(sunBefore + sunlight, (int)StaticManager.sunlight);
 		Assert.Equal(result != ShowResult.Failed, Commands.Find("Skill_reward_dialog") != null);
 		Assert.Null(Commands.Find("VideoAd"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ThePauseMenuAndTheAdOfferAreOutOfViewUntilTheirClipsBringThemIn()
+	{
+		PlayLevel(2);
+		Assert.Equal("no active object PauseExit", Commands.Run("click PauseExit", TextWriter.Null));
+		Click("PauseButton");
+		Assert.Contains("button PauseExit", TextScreen.Show());
+		Click("PauseButton");
+		Engine.Run(0.5f);	// the close clip takes the menu out of view
+		Assert.DoesNotContain("PauseExit", TextScreen.Show());
+
+		Capture(false);
+		RewardAdsControl ads = GameManager.instance.failPanel.GetComponent<StageFailedPanel>().adButton;
+		Assert.False(ads.coinRewardObj.activeSelf || ads.sunRewardObj.activeSelf);	// this fail's roll offers nothing
+		Assert.DoesNotContain("WatchAd", TextScreen.Show());
+		ads.SetRewardType(RewardAdsControl.AdRewardType.Coin, 2);
+		Engine.Run(0.5f);
+		Assert.Contains("button WatchAd", TextScreen.Show());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -239,8 +261,7 @@ public class ResultTests : System.IDisposable
 		Assert.Equal(StaticManager.androidReviewUrl, Application.openedUrls[Application.openedUrls.Count - 1]);
 		Assert.False(PreferencesManager.GetReview());
 
-		Engine.Pause(true);
-		Engine.Pause(false);
+		Play.Run("away", "back");
 		Assert.True(PreferencesManager.GetReview());
 		Assert.Equal(coins + 100, (int)StaticManager.coin);
 		Assert.NotNull(Commands.Find("Skill_reward_dialog"));

@@ -341,6 +341,24 @@ public class SkillTests : IDisposable
 		Assert.Contains("label Skill2Uses: 5", screen);
 	}
 
+	[Fact]
+	public void LevelThreesFreeAttackUsesCanBeUsedWithNoCoins()
+	{
+		Boot(3, 0);
+		Open(3);
+		Assert.Contains("label Message: Here are 10 free Attack skills.", Play());
+		Run("click OK");
+		Run("wait 2");
+		Run("click TutorialOK");
+		Run("wait 1");
+		Run("click TutorialOK");
+		Run("wait 6");	// Init, then the cool-down (slowed on level 3)
+		Assert.Contains("label Skill1Uses: 10", Run("show"));
+		Run("click Skill1");
+		Tap(4f, 1.5f);
+		Assert.Contains("label Skill1Uses: 9", Run("show"));
+	}
+
 	/// <summary>Wins the level by converting every enemy cell with skill 4.</summary>
 	static void WinByConversion()
 	{
