@@ -213,6 +213,7 @@ public class UIStatus : MonoBehaviour
                 if (timerStatus == Timer.Recharge)
                 {
                     AddHeart(1);
+                    PreferencesManager.SetLastPlayTime(PreferencesManager.GetLastPlayTime()+System.TimeSpan.FromSeconds(chargeTime));
 
                     if (ontimer)
                     {

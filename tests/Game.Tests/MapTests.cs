@@ -103,6 +103,16 @@ public class MapTests : IDisposable
 	}
 
 	[Fact]
+	public void ARechargeDuringPlayMovesTheSavedTimeOnSoItIsNotCreditedAgain()
+	{
+		Boot("Chlory_Heart_=3", "Chlory_HeartTime_=60");
+		DateTime saved = PreferencesManager.GetLastPlayTime();
+		Engine.Run(62f);
+		Assert.Contains("label Sunlight: 4", TextScreen.Show());
+		Assert.Equal(saved.AddSeconds(60), PreferencesManager.GetLastPlayTime());
+	}
+
+	[Fact]
 	public void TheChallengeNoticeShowsOnceAndItsButtonClosesIt()
 	{
 		string screen = Boot("Chlory_LevelScore_c_Chlory_21=0");
