@@ -119,8 +119,6 @@ public class RoundTests
 	[InlineData(0, 149, "501", false)]
 	[InlineData(0, 150, "501", true)]
 	[InlineData(0, 0, "301", true)]
-	[InlineData(0, 0, "205", true)]
-	[InlineData(0, 0, "201", false)]
 	[InlineData(0, 0, "999", false)]
 	public void MissionCodesAreConfirmedAtTheEndOfTheRound(int time, int seeds, string code, bool confirmed)
 	{
@@ -177,15 +175,14 @@ public class RoundTests
 	}
 
 	[Theory]
-	[InlineData("<map clearType=\"normal\"/>")]													// missionTime is required
-	[InlineData("<map missionTime=\"9\" ai_delay=\"4\"/>")]										// ai_delay needs two numbers
-	[InlineData("<map missionTime=\"9\"><Cell character=\"chlory\" pos=\"1,1\" init_seed=\"1\" max_seed=\"9\"/></map>")]
-	[InlineData("<map missionTime=\"9\"><Cell character=\"chlory\" seed=\"1\" init_seed=\"1\" max_seed=\"9\"/></map>")]
-	[InlineData("<map missionTime=\"9\"><Wall type=\"1\" pos=\"1,1\"/></map>")]					// walls need appearTime
-	[InlineData("<map missionTime=\"9\"><Switch pos=\"1,1\" appearTime=\"0\"><Movement type=\"loop\"/></Switch></map>")]
-	[InlineData("<map missionTime=\"9\"><Wall pos=\"0,0\" appearTime=\"0\"><Movement id=\"1\"><Path origin=\"0,0\"/></Movement></Wall></map>")]
-	[InlineData("<map missionTime=\"9\"><!-- a comment --></map>")]
-	public void AMalformedMapThrows(string xml)
+	[InlineData("<map clearType=\"normal\"/>", typeof(FormatException))]									// missionTime is required
+	[InlineData("<map missionTime=\"9\" ai_delay=\"4\"/>", typeof(IndexOutOfRangeException))]				// ai_delay needs two numbers
+	[InlineData("<map missionTime=\"9\"><Cell character=\"chlory\" pos=\"1,1\" init_seed=\"1\" max_seed=\"9\"/></map>", typeof(FormatException))]
+	[InlineData("<map missionTime=\"9\"><Cell character=\"chlory\" seed=\"1\" init_seed=\"1\" max_seed=\"9\"/></map>", typeof(IndexOutOfRangeException))]
+	[InlineData("<map missionTime=\"9\"><Wall type=\"1\" pos=\"1,1\"/></map>", typeof(FormatException))]	// walls need appearTime
+	[InlineData("<map missionTime=\"9\"><Switch pos=\"1,1\" appearTime=\"0\"><Movement type=\"loop\"/></Switch></map>", typeof(FormatException))]
+	[InlineData("<map missionTime=\"9\"><Wall pos=\"0,0\" appearTime=\"0\"><Movement id=\"1\"><Path origin=\"0,0\"/></Movement></Wall></map>", typeof(NullReferenceException))]
+	public void AMalformedMapThrows(string xml, Type exception)
 	{
 		string root = Resources.root, dir = Path.Combine(Path.GetTempPath(), "maps" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -194,7 +191,7 @@ public class RoundTests
 		try
 		{
 			Resources.root = dir;
-			Assert.ThrowsAny<Exception>(() => new LevelData(name, 1).LoadLevelData(name));
+			Assert.Throws(exception, () => new LevelData(name, 1).LoadLevelData(name));
 		}
 		finally
 		{

@@ -6,7 +6,7 @@ using Xunit;
 public class TutorialTests
 {
 	[Fact]
-	public void LevelOneBubblesPauseCloseAndFollowTheLink()
+	public void LevelOneBubblesPauseCloseAndGoWithTheDrag()
 	{
 		Scenes.Start(null, 0);
 		string screen = Play.Run("wait 10", "click TutorialDone", "click Level1", "wait 3", "click OK", "wait 3", "wait 2", "show");
