@@ -173,7 +173,7 @@ public class Mission : MonoBehaviour {
 	/// </summary>
 	public void CellChange(CellBase precell, CellBase.Tribe tribe2) //precell = 이전 핀, tribe2 = 바뀐 속성
 	{
-		// Losing any CHLOLY cell permanently fails 301, since nothing sets slot 0 back to true.
+		// Losing any CHLORY cell permanently fails 301, since nothing sets slot 0 back to true.
 		if(precell.tribe == CellBase.Tribe.CHLORY)
 		{
 			ActionMission[0] = false;
@@ -224,7 +224,7 @@ public class Mission : MonoBehaviour {
 				checkMission400 = true;
 			}
 		} //처음으로 중립으로 아닌 핀 공략
-		// This runs for any non-neutral owner change, including enemy captures and not only CHLOLY
+		// This runs for any non-neutral owner change, including enemy captures and not only CHLORY
 		// ones.
 		if(precell.tribe != CellBase.Tribe.NEUTRALITY)
 		{

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Facebook.Unity;
 
 /// <summary>
 /// Settings panel. The sound button drives music and effects together, and the language button

@@ -320,7 +320,7 @@ public class StageSuccessPanel : MonoBehaviour {
 
     /// <summary>
     /// Marks the milestone claimed before granting, so the re-entered click skips it; adds three
-    /// skill items to StaticManager.skill1 under the Skill item type.
+    /// skill items to StaticManager.skill1, the slot of SEED_SPEED_DOWN.
     /// </summary>
     void DefaultSkillReward(System.Action method)
     {
