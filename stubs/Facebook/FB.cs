@@ -1,8 +1,7 @@
-// Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service that is not rebuilt here: nobody is signed in
-// unless a test signs someone in; what would be sent while signed in is recorded.
+// Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service that is not rebuilt here: nobody is signed in, a
+// login reports cancelled and what needs a login fails.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Facebook.Unity
 {
@@ -22,9 +21,6 @@ namespace Facebook.Unity
 			public bool Cancelled { get; set; }
 		}
 
-		static string testUser;
-
-		public static List<string> requests = new List<string>();
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
 
@@ -36,44 +32,22 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			IsLoggedIn = testUser != null;
-			Result r = IsLoggedIn ? new Result { RawResult = "{\"user_id\":\"" + testUser + "\"}" } : new Result { RawResult = "", Cancelled = true };
-			if (callback != null) callback(r);
+			if (callback != null) callback(new Result { RawResult = "", Cancelled = true });
 		}
 
 		public static void LogOut()
 		{
 			IsLoggedIn = false;
-			testUser = null;
 		}
 
 		public static void AppRequest(string message, FacebookDelegate<IAppRequestResult> callback)
 		{
-			Result r = new Result { RawResult = "", Cancelled = true };
-			if (IsLoggedIn)
-			{
-				requests.Add("apprequest " + message);
-				r = new Result { RawResult = "{}" };
-			}
-			if (callback != null) callback(r);
+			if (callback != null) callback(new Result { RawResult = "", Cancelled = true });
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData)
 		{
-			Result r = new Result { RawResult = "", Error = "not logged in" };
-			if (IsLoggedIn)
-			{
-				string form = formData == null ? "" : string.Join("&", formData.Select(kv => kv.Key + "=" + kv.Value));
-				requests.Add(method + " " + query + (form == "" ? "" : " " + form));
-				r = new Result { RawResult = "{}" };
-			}
-			if (callback != null) callback(r);
-		}
-
-		// Only a test's own call signs someone in; the next login then succeeds.
-		public static void SignInForTest(string userId)
-		{
-			testUser = userId;
+			if (callback != null) callback(new Result { RawResult = "", Error = "not logged in" });
 		}
 	}
 }

@@ -11,8 +11,6 @@ public static class Localization
 	static string mLanguage = "English";
 	static int mColumn;
 
-	public static string[] knownLanguages { get { Load(); return mLanguages; } }
-
 	// Selecting a language reloads the file and re-localizes every UILocalize.
 	public static string language
 	{

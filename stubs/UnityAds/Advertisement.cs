@@ -16,13 +16,10 @@ namespace UnityEngine.Advertisements
 	{
 		public static ShowResult result = ShowResult.Finished;
 		public static List<string> shown = new List<string>();
-		public static bool isInitialized { get; private set; }
 
-		public static void Initialize(string gameId) { isInitialized = true; }
 		public static bool IsReady() { return true; }
 		public static bool IsReady(string placementId) { return true; }
 		public static void Show() { Show("", null); }
-		public static void Show(string placementId) { Show(placementId, null); }
 
 		public static void Show(string placementId, ShowOptions options)
 		{

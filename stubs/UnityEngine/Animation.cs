@@ -17,7 +17,6 @@ namespace UnityEngine
 		public int intParameter;
 		public float floatParameter;
 		public Object objectReferenceParameter;
-		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
 
 		/// <summary>Calls functionName on the object, passing the parameter that matches the receiving method's type.</summary>
 		internal void Fire(GameObject go)
@@ -143,10 +142,8 @@ namespace UnityEngine
 			return st;
 		}
 		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s != null ? s.clip : null; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 		/// <summary>Plays the named state from its current time (a running state is not restarted) and stops the others.</summary>

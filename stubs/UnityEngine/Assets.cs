@@ -59,14 +59,12 @@ namespace UnityEngine
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 		public Material material { get { return mMaterial ?? (mMaterial = new Material()); } set { mMaterial = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public bool isPaused { get; private set; }
-		public bool isStopped { get { return !isPlaying && !isPaused; } }
 		public void Play() { isPlaying = true; isPaused = false; }
 		public void Play(bool withChildren) { Play(); }
 		public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
@@ -96,10 +94,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { values[name] = value; }
 		public void SetInteger(string name, int value) { values[name] = value; }
 		public void SetFloat(string name, float value) { values[name] = value; }
-		public void SetTrigger(string name) { values[name] = true; }
-		public void ResetTrigger(string name) { values.Remove(name); }
 		public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && v is bool b && b; }
-		public int GetInteger(string name) { object v; return values.TryGetValue(name, out v) && v is int i ? i : 0; }
 		public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) && v is float f ? f : 0f; }
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> plainCache = new Dictionary<(Type, string), MethodInfo>();
 		static int building;
 		static string pendingScene, loaded = "";
-		internal static double time, unscaled;
+		internal static double time;
 		internal static int frame;
 		internal static float timeScale = 1f, delta = FixedStep;
 
@@ -38,7 +38,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); deferred.Clear(); doomed.Clear(); scenes.Clear();
 			building = 0; pendingScene = null; loaded = "";
-			time = unscaled = 0; frame = 0; timeScale = 1f; delta = FixedStep;
+			time = 0; frame = 0; timeScale = 1f; delta = FixedStep;
 			Object.nextId = 0;
 			Input.Clear();
 			Resources.cache.Clear();
@@ -122,7 +122,6 @@ namespace UnityEngine
 			frame++;
 			delta = FixedStep * timeScale;
 			time += delta;
-			unscaled += FixedStep;
 			Input.NextFrame();
 
 			for (int i = 0; i < behaviours.Count; i++)

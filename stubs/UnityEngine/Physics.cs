@@ -8,8 +8,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1f;
 		public Vector3 velocity;
 	}
 

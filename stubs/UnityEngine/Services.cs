@@ -14,10 +14,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get { return Engine.delta; } }
 		public static float unscaledDeltaTime { get { return Engine.FixedStep; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.unscaled; } }
-		public static float unscaledTime { get { return (float)Engine.unscaled; } }
-		public static int frameCount { get { return Engine.frame; } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = Math.Max(0f, value); } }
 	}
 
@@ -27,7 +23,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static bool isPlaying { get { return true; } }
-		public static string loadedLevelName { get { return Engine.loadedScene; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void OpenURL(string url)
 		{
@@ -156,8 +151,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 	}
 
 	// Everything goes to standard error; errors and exceptions are also kept in Engine.errors.
@@ -204,7 +197,6 @@ namespace UnityEngine
 		static Vector3 position;
 
 		public static Vector3 mousePosition { get { return position; } }
-		public static int touchCount { get { return 0; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }

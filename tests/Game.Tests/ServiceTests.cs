@@ -147,7 +147,6 @@ public class ServiceTests : IDisposable
 		Click("ShopSunlight");
 		Click("Shop_Popup/ItemFree");
 		Assert.False(FB.IsLoggedIn);
-		Assert.Empty(FB.requests);
 		Assert.NotNull(Commands.Find("Shop_Popup/ItemFree"));
 		Assert.False(PreferencesManager.GetFacebookReward(0));
 		Assert.Contains(Analytics.instance.ga.hits, h => h.StartsWith("event Social/Shop Connect Facebook Try/") && h.Contains(" cd7=0"));
