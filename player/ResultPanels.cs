@@ -16,6 +16,7 @@ public static partial class Scenes
 		// The menu waits out of view: the open clips bring it in and the close clips take it out again, and its tween
 		// (played back at start and after a close) puts it out of view at once.
 		panel.uiback = Obj("PanelBack", go, "pause_Animation");
+		panel.uiback.transform.localPosition = OutOfView;
 		Add<AnimationPause>(panel.uiback);
 		foreach (string clip in new[] { "pausePanelOpen", "pausePanelOpenChallenge" })
 			Clip(panel.uiback, clip, 0.3f, Vector3.zero, 0.3f, "EndPauseAni");
@@ -32,7 +33,6 @@ public static partial class Scenes
 		Button("PauseExit", panel.uiback, panel, "ButtonExitClick");
 		Button("PauseReplay", panel.uiback, panel, "ButtonReplayClick");
 		Button("PauseSkip", panel.uiback, panel, "SkipFunction");
-		panel.uiback.transform.localPosition = OutOfView;
 		GameObject broken = panel.brokenSunlightAni = Obj("BrokenSunlight", go, "notPause");
 		Add<BrokeSunlightAni>(broken);
 		Clip(broken, "brokenSunlight_exit", 1f, 0.3f, "SoundBroke", 1f, "EndExitAni");
@@ -111,6 +111,7 @@ public static partial class Scenes
 	static RewardAdsControl AdOffer(GameObject panel, string button)
 	{
 		GameObject ad = Obj("VideoAd", panel);
+		ad.transform.localPosition = OutOfView;
 		RewardAdsControl ads = Add<RewardAdsControl>(ad);
 		ads.coinRewardObj = Sprite("AdCoin", ad, "coin").gameObject;
 		ads.sunRewardObj = Sprite("AdSunlight", ad, "sun").gameObject;
@@ -119,7 +120,6 @@ public static partial class Scenes
 		ads.showAnimation = Clip(ad, "Video Ads Active", 0.5f, Vector3.zero);
 		Clip(ad, "Video Ads Inactive", 0.5f, OutOfView);
 		Button(button, ad, ads, "ShowVideo");
-		ad.transform.localPosition = OutOfView;
 		return ads;
 	}
 }
