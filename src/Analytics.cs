@@ -168,9 +168,9 @@ public class Analytics : MonoBehaviour {
 	
 	public void SendCustomMetric() {
 		string lastDate = PlayerPrefs.GetString(metricPrefKey, null);
-		// Only the day of the month is stored, so metrics go out at most once per calendar day,
-		// e.g. "14" today blocks a second send until the 15th.
-		string today = System.DateTime.Now.Day.ToString();
+		// The whole date is stored, so metrics go out at most once per calendar day, e.g.
+		// "2024-05-14" today blocks a second send until the 15th.
+		string today = System.DateTime.Now.ToString("yyyy-MM-dd");
 		
 		// A null stored value never equals today, so the first run always sends.
 		if(lastDate != today) {

@@ -51,7 +51,7 @@ public class ChallengeClear : MonoBehaviour
 		rewardTime = 0;
 		// Clicks are blocked until the star sequence finishes; a click before that fast-forwards
 		// instead.
-		starscore = 0; canBtnClick = false;
+		starscore = 0; star = 0; canBtnClick = false;
 		AdManager.challengeAdCount++;
 	}
 

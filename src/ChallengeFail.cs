@@ -18,9 +18,12 @@ public class ChallengeFail : MonoBehaviour
 	public Animator ani;
 	private int[] bestscore;
 	public GameObject bubble;
+	private int finishMap;
 
 	void OnEnable()
 	{
+		// challengeMap is cleared here but finishMap keeps its value for the finish analytics event.
+		finishMap = StaticManager.challengeMap;
 		StaticManager.challengeMap = 0;
 
 		bestscore = PreferencesManager.GetChallengeBestScore();
@@ -86,7 +89,7 @@ public class ChallengeFail : MonoBehaviour
 		int score = 100*StaticManager.challengeLevel + StaticManager.challengeStar;
 		current_score.Play(score);
 
-		Analytics.instance.SendEvent("Challenge", "Finish_" + StaticManager.challengeLevel, StaticManager.challengeMap.ToString(), score);
+		Analytics.instance.SendEvent("Challenge", "Finish_" + StaticManager.challengeLevel, finishMap.ToString(), score);
 
 		// bestscore still holds the old best, so Result 4 marks a new record.
 		if(100*bestscore[0] + bestscore[1] < 100*StaticManager.challengeLevel + StaticManager.challengeStar)

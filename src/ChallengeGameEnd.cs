@@ -52,7 +52,7 @@ public class ChallengeGameEnd : MonoBehaviour {
 		while(count > 0)
 		{
 			yield return new WaitForSeconds(1f);
-			count --;
+			if(count > 0) count --;
 		}
 		Fail();
 	}
@@ -62,7 +62,7 @@ public class ChallengeGameEnd : MonoBehaviour {
 	/// </summary>
 	public void FastForward()
 	{
-		count--;
+		if(count > 0) count--;
 	}
 
 	public void ButtonReplayClick() {

@@ -28,7 +28,6 @@ public class FacebookDialog : WindowView
             submitClicked = true;
             // Posts whatever text the label holds at the moment of the tap.
             FacebookManager.ImmediatelyFeed("https://www.facebook.com/ExampleGamePage/?fref=ts", "Chlory", "Chlory", "Chlory", textLabel.text, OnComplete);
-            completeAction = null;
             Close();
         }
     }
@@ -39,6 +38,7 @@ public class FacebookDialog : WindowView
         if (completeAction != null)
         {
             completeAction();
+            completeAction = null;
         }
     }
 }

@@ -59,7 +59,7 @@ public class GUITextureToObject : MonoBehaviour
 			}
 		}
 		
-		if(this.GetComponent<Camera>( ) == null)
+		if(mcamera == null)
 		{
 			mcamera= Camera.main;
 		}

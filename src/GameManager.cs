@@ -89,7 +89,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	private void Destroy()
+	private void OnDestroy()
 	{
 		GameManager.instance = null;
 	}

@@ -10,10 +10,9 @@ public class GameStartTitle : MonoBehaviour {
 		
 	void Awake() {
 
-		// RefreshText runs before font is assigned, so the first refresh sets message.bitmapFont
-		// to null; a later SetKey call applies the cached font.
-		RefreshText();
+		// The font is cached before the first refresh, which applies it to message.bitmapFont.
 		font = MyLocalization.uifont;
+		RefreshText();
 
 	}
 	

@@ -176,7 +176,7 @@ public class MyLocalization : Singleton<MyLocalization> {
 		foreach(XmlElement node in xml){
 			string key = node.GetAttribute("key");
 			string font = node.GetAttribute("font");
-			string text = node.InnerXml.Replace("&amp", "&");
+			string text = node.InnerXml.Replace("&amp;", "&");
 			// Hashtable.Add throws on a duplicate key, so every key in a language file must be
 			// unique.
 			map.Add(key, new TextData(font, text));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static wrapper over stored settings; currency goes through ObscuredPrefs, everything else
@@ -63,23 +64,21 @@ public class PreferencesManager {
 	
 	//	마지막으로 플레이한 시간 설정
 	public static DateTime GetLastPlayTime() {
-		// Parsed by Convert.ToDateTime with the device culture; a date written under a different
-		// culture may fail to parse or be read wrongly.
+		// Dates are written and parsed in the invariant culture, so a change of the device's
+		// language or region does not break reading them.
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "LastPlayTime_", "01/01/2014 01:01:01 AM");
-		return Convert.ToDateTime(dateString);
+		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
 	public static void SetLastPlayTime() {
 		StaticManager.lastPlaytime = DateTime.Now;
-		// Written with DateTime.ToString in the current culture, so readers must parse with the
-		// same culture.
-		string currentPlayTime = DateTime.Now.ToString();
+		string currentPlayTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(GetPrefix() + "LastPlayTime_", currentPlayTime);
 		PlayerPrefs.Save();
 	}
 	
 	public static void SetLastPlayTime(DateTime date2) {
 		StaticManager.lastPlaytime = date2;
-		string currentPlayTime = date2.ToString();
+		string currentPlayTime = date2.ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(GetPrefix() + "LastPlayTime_", currentPlayTime);
 		PlayerPrefs.Save();
 	}
@@ -121,11 +120,11 @@ public class PreferencesManager {
 	//	아이템 종료 시간
 	public static DateTime GetItemEndTime() {
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "ItemEnd_", "01/01/2014 00:00:00 AM");
-		return Convert.ToDateTime(dateString);
+		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
 	public static void SetItemEndTime(DateTime date) {
 		StaticManager.itemEndTime = date;
-		PlayerPrefs.SetString(GetPrefix() + "ItemEnd_", date.ToString());
+		PlayerPrefs.SetString(GetPrefix() + "ItemEnd_", date.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 	
@@ -258,7 +257,7 @@ public class PreferencesManager {
 	public static void SetChallengeConfirm(bool on) {
 		// The date is written only the first time and never changed by later calls.
 		if(!PlayerPrefs.HasKey(GetPrefix() + "Challenge_Confirm_Date")){
-			PlayerPrefs.SetString(GetPrefix() + "Challenge_Confirm_Date", DateTime.Now.ToString());
+			PlayerPrefs.SetString(GetPrefix() + "Challenge_Confirm_Date", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		}
         PlayerPrefs.SetInt(GetPrefix() + "Challenge_Confirm_", on ? 1 : 0);
         PlayerPrefs.Save();
@@ -268,7 +267,7 @@ public class PreferencesManager {
     }	
 	public static DateTime GetChallengeConfirmDate() {
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "Challenge_Confirm_Date", "01/01/2014 00:00:00 AM");
-		return Convert.ToDateTime(dateString);
+		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
 	
 	//	특별한 레벨에 도전할 것을 알리는 레벨의 개념, 최대 레벨의 소개
@@ -288,8 +287,8 @@ public class PreferencesManager {
 	//	가끔씩 피드를 강제로 송출할 경우가 있는데 그에 대한 시간 처리를 위한 설정
 	public static DateTime GetFacebookFeedTime() {
 		// With nothing stored, the current time is returned.
-		string dateString = PlayerPrefs.GetString(GetPrefix() + "FacebookFeedTime_", DateTime.Now.ToString());
-		return Convert.ToDateTime(dateString);
+		string dateString = PlayerPrefs.GetString(GetPrefix() + "FacebookFeedTime_", DateTime.Now.ToString(CultureInfo.InvariantCulture));
+		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
 	
 	//	게임 시작시 리뷰 이벤트 수행하는지
@@ -314,14 +313,14 @@ public class PreferencesManager {
 	//	초대시점
 	public static DateTime GetInviteTime() {
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "InviteTime", "01/01/2014 00:00:00 AM");
-		return Convert.ToDateTime(dateString);
+		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
 	public static void SetInviteTime() {
-		PlayerPrefs.SetString(GetPrefix() + "InviteTime", DateTime.Now.ToString());
+		PlayerPrefs.SetString(GetPrefix() + "InviteTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 	public static void SetInviteTime(DateTime date) {
-		PlayerPrefs.SetString(GetPrefix() + "InviteTime", date.ToString());
+		PlayerPrefs.SetString(GetPrefix() + "InviteTime", date.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 	//	초대보상

@@ -69,6 +69,7 @@ public class ReuseContainer : PrefabContainer
                 // counts as in use.
                 if (!trans.gameObject.activeSelf)
                 {
+                    trans.gameObject.SetActive(true);
                     return trans;
                 }
             }

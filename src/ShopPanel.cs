@@ -19,7 +19,7 @@ public class ShopPanel : WindowView
 
     private void OnDisable()
     {
-        if (Singleton<DialogManager>.Instance != null) {
+        if (FindObjectOfType(typeof(DialogManager)) != null) {
             Singleton<DialogManager>.Instance.DisabledShopPopup();
         }
     }

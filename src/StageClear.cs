@@ -93,7 +93,8 @@ public class StageClear : MonoBehaviour
 		else 
 			chapter = level / 15 + 1;
 		
-		// Each confirmed mission adds one star, so starscore ends between 0 and 3.
+		// From 0, each confirmed mission adds one star, so starscore ends between 0 and 3.
+		starscore = 0;
 		if(Mission.MissionConfirm(mission1))
 		{
             mission1check.spriteName = missionSuccessSprite;
@@ -166,8 +167,8 @@ public class StageClear : MonoBehaviour
 		
 		// Coin reward table: rows are the previous best (0 means first clear), columns are this
 		// clear's stars. Chapters 1 to 3 pay less than later chapters. With 0 stars, or a previous
-		// best outside 0 to 3, no branch assigns a value, so the reward stays at its previous
-		// value.
+		// best outside 0 to 3, no branch assigns a value, so the reward is 0.
+		default_coin_reward = 0;
 		if(chapter <= 3)
 		{
 			if(star == 0) // 첫 클리어일 때

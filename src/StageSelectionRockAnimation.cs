@@ -167,7 +167,7 @@ public class StageSelectionRockAnimation : MonoBehaviour
     {
         if (ani)
         {
-            EndRockAnimation();
+            StartCoroutine(EndRockAnimation());
         }
     }
 
@@ -199,6 +199,8 @@ public class StageSelectionRockAnimation : MonoBehaviour
 
     IEnumerator EndRockAnimation()
     {
+        // Runs once per animation: a pause may have ended it before the clip's own end comes.
+        if (!ani) yield break;
         // Skill confirmation is sent at levels 15, 30 and 45 for chapters 1 to 3.
         if (chapter == 1)
         {

@@ -81,7 +81,7 @@ public class StartPopupSkillUI : MonoBehaviour
 
     void UpdateUI()
     {
-        bool isBan = gm.levelData.lockSkillList.Contains(skillGroupId);
+        bool isBan = gm != null && gm.levelData.lockSkillList.Contains(skillGroupId);
 
         banObj.SetActive(isBan);
 

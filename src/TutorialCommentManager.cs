@@ -138,9 +138,8 @@ public class TutorialCommentManager : MonoBehaviour {
 				}
 				else {
 					foreach( string msglist in submsglist ) {
-						// This compares msg, not subMsg, against earlier messages. So here the
-						// bubble opens only if the same message arrived before.
-						if( msg == msglist ) {
+						// As above, the bubble opens only if its subMsg arrived in an earlier event.
+						if( commentpause.GetComponent<TutorialComment>().subMsg == msglist ) {
 							GameObject.FindGameObjectWithTag("GameManager").SendMessage("ShowPauseMenu", true);
 							GameObject.FindGameObjectWithTag("Pause").SendMessage("onTutorial", true);
 							commentbackground.Play (true);

@@ -120,9 +120,8 @@ public class TweenActiveAnimation : MonoBehaviour
       }
     } else if (GetComponent<Animation> () != null) {
       if(GetComponent<Animation> ().GetClip (Reverse) != null){
-        // Resets the forward clip's state, not the reverse one, so a later forward play starts
-        // from the beginning.
-        AnimationState anim = GetComponent<Animation>() [Forward];
+        // Resets the reverse clip's state, so it plays from its start at normal speed.
+        AnimationState anim = GetComponent<Animation>() [Reverse];
         anim.speed = 1;
         anim.time = 0;
         if(GetComponent<Animation>().isPlaying){

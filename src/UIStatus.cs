@@ -284,10 +284,10 @@ public class UIStatus : MonoBehaviour
             }
 
             Invoke("CheckAlarm", 1f);
-        }
 
-        heartText.text = sunlight.ToString();
-        heartInfinte.SetActive(false);
+            heartText.text = sunlight.ToString();
+            heartInfinte.SetActive(false);
+        }
     }
 
     void OnApplicationPause(bool pause)

@@ -79,9 +79,7 @@ public class newTutorialDialog : MonoBehaviour {
 		// Sub-objects reset immediately, but the first animation starts 0.5 s later.
 		yield return new WaitForSeconds (0.5f);
 		newTutorials[num].firstAniObj.SetActive(true);
-		// Uses the current index rather than num, so a page change during the wait plays the newer
-		// page's clip here.
-		newTutorials[num].firstAniObj.GetComponent<Animation>().Play(newTutorials[presentTutorialNum].AniName);
+		newTutorials[num].firstAniObj.GetComponent<Animation>().Play(newTutorials[num].AniName);
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -105,8 +106,8 @@ public class MapTests : IDisposable
 		Assert.NotNull(Commands.Find("Chapter1/Next"));
 	}
 
-	[Fact]
-	public void APaidChapterOpens()
+	/// <summary>Boots with chapters 1 and 2 cleared (chapter 2 opened) and too few stars, and pays for chapter 3.</summary>
+	static void PayForChapter3()
 	{
 		string[] prefs = Cleared(1, 30, 1);
 		Array.Resize(ref prefs, prefs.Length + 1);
@@ -114,9 +115,27 @@ public class MapTests : IDisposable
 		Boot(prefs);
 		Billing.Store.SetPaidForTest("chapter2");
 		Click("YesNo_Dialog/Yes");
+	}
+
+	[Fact]
+	public void APaidChapterOpens()
+	{
+		PayForChapter3();
 		Engine.Run(6f);
 		string screen = TextScreen.Show().Replace("\r", "");
 		Assert.Contains("button Level31\n  label Number: 31\n", screen);
+		Assert.NotNull(Commands.Find("Chapter3/Next"));
+	}
+
+	[Fact]
+	public void LeavingTheAppDuringTheChapterUnlockEndsItAtOnceAndOnlyOnce()
+	{
+		PayForChapter3();
+		Play.Run("away");	// the unlock animation is still running: leaving ends it at once
+		Assert.Equal(3, StaticManager.maxchapter);
+		Play.Run("back", "wait 6");	// and the clip's own end opens nothing more
+		Assert.Equal(3, StaticManager.maxchapter);
+		Assert.Equal(-1, StaticManager.levelscore[46]);
 		Assert.NotNull(Commands.Find("Chapter3/Next"));
 	}
 
@@ -139,6 +158,25 @@ public class MapTests : IDisposable
 		Engine.Run(62f);
 		Assert.Contains("label Sunlight: 4", TextScreen.Show());
 		Assert.Equal(saved.AddSeconds(60), PreferencesManager.GetLastPlayTime());
+	}
+
+	[Fact]
+	public void ASavedTimeReadsTheSameAfterTheDeviceRegionChanges()
+	{
+		Scenes.Start(null, 0);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		DateTime saved = new DateTime(2024, 5, 13, 15, 0, 0);
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			PreferencesManager.SetLastPlayTime(saved);
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.Equal(saved, PreferencesManager.GetLastPlayTime());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

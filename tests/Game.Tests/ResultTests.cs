@@ -99,6 +99,22 @@ public class ResultTests : System.IDisposable
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void ASecondClearOnThePanelCountsOnlyItsOwnStarsAndCoins()
+	{
+		PlayLevel(1);
+		Capture(true);
+		Engine.Run(6f);
+		int coins = (int)StaticManager.coin;
+
+		// No mission met this time: no star and no coins.
+		GameManager.instance.successPanel.GetComponent<StageClear>().SetClearData(new object[] { 0, 0, 0, 1, "", "", "" });
+		Engine.Run(6f);
+		Assert.Equal(coins, (int)StaticManager.coin);
+		Assert.Equal(3, Score(1));
+		Assert.Empty(Engine.errors);
+	}
+
 	[Theory]
 	[InlineData(4, "Game_Type_01")]
 	[InlineData(0, "StageSelection")]

@@ -26,4 +26,39 @@ public class TutorialTests
 		Assert.Empty(Object.FindObjectsOfType<Tutorial>());
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void APauseBubbleWithASubMessageOpensOnItsAppearMessageOnceTheSubMessageCame()
+	{
+		Scenes.Start(null, 0);
+		Play.Run("wait 10", "click TutorialDone", "click Level1", "wait 3", "click OK", "wait 3", "wait 2", "click TutorialOK");
+		GameObject bubble = Object.Instantiate(Scenes.Tutorials().yes);
+		TutorialComment comment = bubble.GetComponent<TutorialComment>();
+		comment.appearMsg = "tut_appear";
+		comment.subMsg = "tut_sub";
+		TutorialCommentManager comments = GameObject.FindGameObjectWithTag("Comment").GetComponent<TutorialCommentManager>();
+		comments.AddTutorialComments(new object[] { bubble, "yes", 0 });
+
+		comments.OnTutorialEvent("tut_sub");
+		Assert.False(bubble.activeSelf);
+		comments.OnTutorialEvent("tut_appear");
+		Assert.True(bubble.activeSelf);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AnImageHintIsPlacedThroughTheCameraThatRendersItsLayer()
+	{
+		Scenes.Start(null, 0);
+		Camera.main.cullingMask = ~(1 << 8);
+		Camera hints = new GameObject("HintCamera").AddComponent<Camera>();
+		hints.cullingMask = 1 << 8;
+		hints.transform.position = new Vector3(100f, 0f, -10f);
+		GameObject image = new GameObject("Hint");
+		image.layer = 8;
+		image.AddComponent<GUITexture>().texture = new Texture2D();
+		image.AddComponent<GUITextureToObject>();
+		Engine.Step();
+		Assert.Equal(hints.WorldToViewportPoint(Vector3.zero), image.transform.position);
+	}
 }
