@@ -238,8 +238,8 @@ public abstract class CellBase : LinkHole, IPool {
 				{
 					linkEffectState = LinkEffectState.NONE;
 
-					foreach(var effObj in linkEffectObjs)
-						effObj.transform.position -= linkEffectDiffPos;
+					for(int i=0; i<linkEffectObjs.Length; i++)
+						linkEffectObjs[i].transform.position -= linkEffectDiffPos*linkEffectMag[i];
 					linkEffectDiffPos = Vector3.zero;
 				}
 			}
@@ -343,7 +343,8 @@ public abstract class CellBase : LinkHole, IPool {
 		GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("OnTutorialEvent", "l(" + obj.GetComponent<Tentacler>().parentCell.GetComponent<LinkHole>().tID + "->" + gameObject.GetComponent<LinkHole>().tID + ")");
 		mission.Link(obj.GetComponent<Tentacler>().parentCell.GetComponent<CellBase>().tribe, this.tribe);
 
-		CharacterAnimation.SendMessage("AttackedByChlory");
+		if(CharacterAnimation != null)
+			CharacterAnimation.SendMessage("AttackedByChlory");
 	}
 
 	private void Attacked(GameObject obj)

@@ -22,7 +22,7 @@ public class CellSelectEffect : MonoBehaviour {
         GameObject gameboardobj = GameObject.FindGameObjectWithTag("GameBoard");
         CutAnimation CA = gameboardobj == null ? null : gameboardobj.GetComponent<CutAnimation>();
         if(CA != null && !CA.isMouseDown) {
-	        if (soundCellSelect != null) {
+	        if (soundCellSelect != null && soundCellSelect.Length > 0) {
 		        // The range runs three past the clip count, so the last clip is picked more often:
 		        // with 2 clips, indices 0..4 give clip 0 once and clip 1 four times in five.
 		        int index = UnityEngine.Random.Range(0, soundCellSelect.Length+3);

@@ -89,8 +89,7 @@ public class Chlory : MonoBehaviour {
     
 
     private void Start() {
-		// Runs before the registed flags are cleared below, so the slot-2 reservation for level 3
-		// is overwritten here, while MaxTentacle keeps its value.
+		// Runs before the registed flags are cleared below; MaxTentacle keeps its value.
 		OnLevelChangeCell(gameObject.GetComponent<ActiveCell> ().GetAvailableTentaclerCount());
 		
         registed[0] = false;
@@ -229,9 +228,9 @@ public class Chlory : MonoBehaviour {
     }
 
     private void OnLevelChangeCell(int l) {
-	    // Level 3 gives three slots; any other level gives two and frees slot 2.
+	    // Level 3 gives three slots; any other level gives two. Either way slot 2 is free.
 	    if(l == 3) {
-		    registed[2] = true;
+		    registed[2] = false;
 	        SetActiveWithAnimation(tentaclerbases[2], false);
 		    MaxTentacle = 3;
 	    } else {

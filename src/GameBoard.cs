@@ -450,7 +450,7 @@ public class GameBoard : PausibleBehaviour
 		CharacterBasedInformation cInfo = dataBank.GetCharacterInformation (character);
 		// Read before the swap. A non-empty king value marks this as the deciding cell of the
 		// level.
-		string msg = preCellInfo.king;
+		string msg = preCellInfo != null ? preCellInfo.king : string.Empty;
 		
 		if (cInfo != null && preCellInfo != null)
 		{

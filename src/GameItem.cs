@@ -263,6 +263,9 @@ public class GameItem : StateBehaviour<States>
 
 	private void ReadyHandler(object param)
 	{
+		// Undoes the no-money states: the button works again and the icon loses its grey.
+		this.btncollider.isEnabled = true;
+		this.skillicon.color = Color.white;
 	}
 
 	private void CheckMoney()

@@ -39,14 +39,13 @@ public class Greasy : MonoBehaviour {
 
         tentaclers.Add(tentacle);
 
-        // Only the first tentacle takes the base; later tentacles leave tentaclebase unset, so the
-        // next line uses whatever value they already hold.
+        // Only the first tentacle takes and turns the base; later tentacles leave tentaclebase unset.
         if (!registed[0]) {
             SetActiveWithAnimation(tentaclerbases[0], true);
             tentacle.GetComponent<Tentacler>().tentaclebase = tentaclerbases[0];
+            tentacle.GetComponent<Tentacler>().tentaclebase.transform.localRotation = Quaternion.Euler(0, 0, angle);
             registed[0] = true;
         }
-        tentacle.GetComponent<Tentacler>().tentaclebase.transform.localRotation = Quaternion.Euler(0, 0, angle);
         presenttentacler++;
     }
 

@@ -343,7 +343,7 @@ public class Mission : MonoBehaviour {
 		
 		
 		// 이달의 핀 중립핀 점령하기
-		if (neutnum == neut) {
+		if (neutnum > 0 && neutnum == neut) {
 				ActionMission [2] = true;
 		}
 		
@@ -556,6 +556,7 @@ public class Mission : MonoBehaviour {
 		panel.ShowPanel("703");
 
 		checkcut = true;
+		time = 0;
 
 		linkhole = target;
 	}

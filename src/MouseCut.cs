@@ -49,6 +49,7 @@ public class MouseCut : PausibleBehaviour {
 			// Atan2 returns radians; converted to degrees for Euler.
 			float angle = Mathf.Atan2(dy, dx) * 180 / Mathf.PI;
 			transform.rotation = Quaternion.Euler(0, 0, angle);
+			GetComponent<Renderer>().enabled = true;
 
 			ani.transform.position = mousePos;
 

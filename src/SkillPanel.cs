@@ -73,6 +73,7 @@ public class SkillPanel : MonoBehaviour {
 	void Endeffect(){
 		if(skilleffect != null)
 		Destroy(skilleffect);
+		oneffect = false;
 	}
 	void GameOver(){
 		if (Skill1.GetComponent<GameItem>().state != States.LOCK){
@@ -90,5 +91,6 @@ public class SkillPanel : MonoBehaviour {
 		}
 		if(skilleffect != null)
 			Destroy(skilleffect);
+		oneffect = false;
 	}
 }

@@ -120,8 +120,11 @@ public abstract class StateBehaviour<T> : MonoBehaviour where T : struct
 		mState = state;
 		mDefine = GetStateDefine(state);
 		mComplete = false;
+		// A state whose entry has not run yet is skipped without its end handler, so the end
+		// handler of the last entered state still runs.
+		if (!mChangeState)
+			mLastEndFunc = mEndFunc;
 		mChangeState = true;
-		mLastEndFunc = mEndFunc;
 		// Throws when the state has no definition, but by then the state fields have already
 		// changed.
 		mEndFunc = mDefine.endHandler;

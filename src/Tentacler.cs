@@ -159,13 +159,14 @@ public class Tentacler : PausibleBehaviour
 				{
 					coreList[i].isContainSeed=coreList[i+1].isContainSeed;
 				}
-				// Throws when coreList is empty, because it runs before the Count check below.
-				coreList[coreList.Count-1].isContainSeed=false;
 				if(coreList.Count>0&&coreList[0].isContainSeed)
 				{
 					coreList[0].isContainSeed=false;
 					targetLinkHole.OnInjectSeed(new object[]{this,1});
 				}
+				// Cleared after the injection, so the seed of a single core still reaches the target.
+				// Throws when coreList is empty.
+				coreList[coreList.Count-1].isContainSeed=false;
 			}
 		}
 

@@ -56,6 +56,21 @@ public class InputTests
 	}
 
 	[Fact]
+	public void ADragLinksToACellWithoutSelectSoundsOrCharacterAnimation()
+	{
+		PlayLevel1();
+		CellBase target = CellAt(-4f, 2.5f);
+		// Left empty, as a scene may leave them: an empty sound list and no character animation.
+		target.GetComponent<CellSelectEffect>().soundCellSelect = new AudioClip[0];
+		target.CharacterAnimation = null;
+
+		Play.Run("down -4 -1", "drag -4 0.5", "drag -4 2.5", "up -4 2.5", "wait 1.5");
+
+		Assert.EndsWith(": LINKED", Link(Play.Run("show")));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void ASwipeAcrossALinkedTentacleCutsIt()
 	{
 		PlayLevel1();

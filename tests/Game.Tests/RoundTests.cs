@@ -29,6 +29,22 @@ public class RoundTests
 		if (ok != null) { UICamera.Tap(ok); Engine.Step(); }
 	}
 
+	/// <summary>Loads, as level 50, a map of the given cells ("character x,y seeds"; none has an AI), then plays it.</summary>
+	static void PlayMap(params string[] cells)
+	{
+		string name = "RoundTest" + Guid.NewGuid().ToString("N"), file = Path.Combine(Resources.root, "Maps", name + ".xml");
+		string xml = "<map title=\"test\" view_size=\"0~9:1\" clearType=\"normal\" missionTime=\"300\" mission=\"001,302,113,80,0\" boxType=\"1\" ai_delay=\"4,6\">\n";
+		foreach (string cell in cells)
+		{
+			string[] c = cell.Split(' ');
+			xml += "<Cell character=\"" + c[0] + "\" pos=\"" + c[1] + "\" seed=\"" + c[2] + "\" init_seed=\"" + c[2] + "\" max_seed=\"100\"/>\n";
+		}
+		File.WriteAllText(file, xml + "</map>\n");
+		try { LoadLevel(50, "Maps/" + name); }
+		finally { File.Delete(file); }
+		Play();
+	}
+
 	static List<CellBase> Cells()
 	{
 		return GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().GetAllCells();
@@ -110,6 +126,64 @@ public class RoundTests
 		// Taking the only enemy wins the round.
 		Engine.Run(3f);
 		Assert.Equal(!neutral, Commands.Find("SuccessPanel") != null);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ASeedReachesTheTargetThroughATentacleOfOneCore()
+	{
+		// The link holes (radius 0.5) leave a tentacle of 0.3, shorter than the core gap of 0.5.
+		PlayMap("chlory 0,0 20", "mivolia 1.3,0 30");
+		global::Play.Run("down 0 0", "drag 1.3 0", "up 1.3 0", "wait 10");
+
+		Assert.Equal(Tentacler.State.LINKED, ((ActiveCell)CellAt(0f, 0f)).tentaclerList[0].state);
+		Assert.True(CellAt(1.3f, 0f).seed < 30);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AChloryGrownToLevelThreeGivesEachOfItsThreeTentaclesABase()
+	{
+		PlayMap("chlory -5,0 39", "neutrality -5,4 5", "neutrality -1,0 5", "neutrality -5,-4 5");
+		global::Play.Run("wait 4");
+		Assert.Equal(3, CellAt(-5f, 0f).level);
+
+		global::Play.Run("down -5 0", "drag -5 4", "up -5 4", "wait 0.5", "down -5 0", "drag -1 0", "up -1 0", "wait 0.5",
+			"down -5 0", "drag -5 -4", "up -5 -4", "wait 0.5");
+
+		List<GameObject> bases = ((ActiveCell)CellAt(-5f, 0f)).tentaclerList.ConvertAll(t => t.tentaclebase);
+		Assert.Equal(3, new HashSet<GameObject>(bases.FindAll(b => b != null)).Count);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void AFattyWithTwoTentaclesExtractsBoth()
+	{
+		PlayMap("fatty 0,0 14", "chlory -5,0 20", "chlory 5,0 20");
+		// A fatty gets two tentacles at level 2 here, as its data may give it.
+		GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().dataBank
+			.GetCharacterInformation(CellBase.Character.FATTY).levelGaps[1].numberOfTentacler = 2;
+		Engine.Run(4f);
+		ActiveCell fatty = (ActiveCell)CellAt(0f, 0f);
+		Assert.Equal(2, fatty.tentaclerList.Count);
+
+		fatty.TryLinkTo(CellAt(-5f, 0f));
+		fatty.TryLinkTo(CellAt(5f, 0f));
+		Engine.Run(1f);
+
+		Assert.All(fatty.tentaclerList, t => Assert.NotEqual(Tentacler.State.NONE, t.state));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TheLinkPushPutsTheCellsPartsBackWhereTheyWere()
+	{
+		PlayMap("chlory -5,0 20", "chlory 0,0 20");
+		CellBase target = CellAt(0f, 0f);
+		target.linkEffectMag = new[] { 0.5f };	// the part moves half as far as the push
+		global::Play.Run("down -5 0", "drag 0 0", "up 0 0", "wait 15");
+
+		Assert.Equal(Vector3.zero, target.linkEffectObjs[0].transform.localPosition);
 		Assert.Empty(Engine.errors);
 	}
 
