@@ -118,9 +118,7 @@ public class AI_Mivolia_02 : IAIBase
                 {
                     foreach ( var t in ownerAtk )
                     {
-                        // State is read from ownerAtk[0] on every pass, but seed and distance come
-                        // from t.
-                        if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
+                        if ( ai.GetTentaclerState( t ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
                         {
                             // Shortens the link so that (target seed + 2) * seedDis of its length
                             // is removed. Example: length 30, target seed 4, seedDis 2 gives a cut
@@ -209,7 +207,7 @@ public class AI_Mivolia_02 : IAIBase
                     foreach ( var t in ownerAtk )
                     {
                         // This cut does not notify Mission, unlike the cut in the other branch.
-                        if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
+                        if ( ai.GetTentaclerState( t ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
                         {
                             ai.CutDistance( t, ai.GetTentaclerDistance( t ) - ( ai.GetSeed( ai.GetTargetCell( t ) ) + 2 ) * seedDis );
                         }

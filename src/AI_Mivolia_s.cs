@@ -42,9 +42,8 @@ public class AI_Mivolia_s : IAIBase
         {
             foreach ( var t in ownerAtk )
             {
-                // Cuts when the target's seed is below link length / seedDis + 5. As in the other
-                // routines, state is read from the first link only.
-                if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / ai.GetSeedDistance( thisCell ) + 5.0f )
+                // Cuts a linked link when the target's seed is below link length / seedDis + 5.
+                if ( ai.GetTentaclerState( t ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / ai.GetSeedDistance( thisCell ) + 5.0f )
                 {
                     ai.CutDistance( t, ai.GetTentaclerDistance( t ) - ( ai.GetSeed( ai.GetTargetCell( t ) ) + 2 ) * ai.GetSeedDistance( thisCell ) );
 				}

@@ -102,7 +102,7 @@ public class AI_Raddy_01 : IAIBase
                 {
                     foreach ( var t in ownerAtk )
                     {
-                        if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
+                        if ( ai.GetTentaclerState( t ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
                         {
                             // Removes (target seed + 2) * seedDis from the length. Example: length
                             // 30, seed 4, seedDis 2 leaves 18.
@@ -193,7 +193,7 @@ public class AI_Raddy_01 : IAIBase
                 {
                     foreach ( var t in ownerAtk )
                     {
-                        if ( ai.GetTentaclerState( ownerAtk[0] ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
+                        if ( ai.GetTentaclerState( t ) == Tentacler.State.LINKED && ai.GetSeed( ai.GetTargetCell( t ) ) < ai.GetTentaclerDistance( t ) / seedDis + 5.0f )
                         {
                             // No Mission notification on this path.
                             ai.CutDistance( t, ai.GetTentaclerDistance( t ) - ( ai.GetSeed( ai.GetTargetCell( t ) ) + 2 ) * seedDis );

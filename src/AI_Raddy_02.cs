@@ -133,7 +133,7 @@ public class AI_Raddy_02 : IAIBase
                         // A link is cut when the target's seed is below its length in seed units
                         // plus 5. For example, length 10 with seedDist 0.5 is 20 units, so a
                         // target seed under 25 triggers the cut.
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 5)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 5)
                         {
                             // The cut keeps the length minus (target seed + 2) seed units. With
                             // length 10, target seed 12 and seedDist 0.5, 10 - 14 × 0.5 leaves 3.
@@ -225,7 +225,7 @@ public class AI_Raddy_02 : IAIBase
                 {
                     foreach (Tentacler attTent in thisAttackTent)
                     {
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 5)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 5)
                         {
                             ai.CutDistance(attTent, ai.GetTentaclerDistance(attTent) - (ai.GetSeed(ai.GetTargetCell(attTent)) + 2) * seedDist);
                         }

@@ -69,7 +69,7 @@ public class AI_Super_01 : IAIBase
                 {
                     // A neutral link longer than the target's seed plus 2 seed units is shortened
                     // by one unit. Otherwise it is withdrawn.
-                    if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED && ai.GetTentaclerDistance(neuTent) / seedDist > ai.GetSeed(ai.GetTargetCell(neuTent)) + 2)
+                    if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED && ai.GetTentaclerDistance(neuTent) / seedDist > ai.GetSeed(ai.GetTargetCell(neuTent)) + 2)
                     {
                         ai.CutDistance(neuTent, seedDist);
                     }
@@ -86,7 +86,7 @@ public class AI_Super_01 : IAIBase
                     // An attack link is shortened only when the target gets more than 5 seeds of
                     // outside help and the link exceeds 10 seed units. Any other attack link is
                     // withdrawn.
-                    if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(attTent)) > ai.GetSeed(ai.GetTargetCell(attTent)) + 5 && ai.GetTentaclerDistance(attTent) / seedDist > 10f)
+                    if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(attTent)) > ai.GetSeed(ai.GetTargetCell(attTent)) + 5 && ai.GetTentaclerDistance(attTent) / seedDist > 10f)
                     {
                         ai.CutDistance(attTent, seedDist);
                     }
@@ -117,7 +117,7 @@ public class AI_Super_01 : IAIBase
             {
                 foreach (Tentacler attTent in thisAttackTent)
                 {
-                    if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED)
+                    if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                     {
                         // 타겟이 강하고 다음 셀까지 도달 가능?
                         if (ai.GetTotalSeed(ai.GetTargetCell(attTent)) > ai.GetSeed(ai.GetTargetCell(attTent)) + 5 && ai.GetTentaclerDistance(attTent) / seedDist > ai.GetSeed(ai.GetTargetCell(attTent)) + 1)
@@ -138,7 +138,7 @@ public class AI_Super_01 : IAIBase
             {
                 foreach (Tentacler neuTent in thisNeuTent)
                 {
-                    if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED && ai.GetTentaclerDistance(neuTent) / seedDist > ai.GetSeed(ai.GetTargetCell(neuTent)) + 2)
+                    if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED && ai.GetTentaclerDistance(neuTent) / seedDist > ai.GetSeed(ai.GetTargetCell(neuTent)) + 2)
                     {
                         ai.CutDistance(neuTent, seedDist);
                     }

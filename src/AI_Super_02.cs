@@ -83,7 +83,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler attTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(attTent, seedDist);
                         }
@@ -94,7 +94,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler attTent in thisAttackTent)
                     {
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             // 지나치게 밀렸을 때
                             if (ai.GetTentaclerDistance(attTent) / seedDist > 10f || ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 2)
@@ -163,7 +163,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler attTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(attTent, seedDist);
                         }
@@ -174,7 +174,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler attTent in thisAttackTent)
                     {
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             // 지나치게 밀렸을 때
                             if (ai.GetTentaclerDistance(attTent) / seedDist > 10f || ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 2)

@@ -79,7 +79,7 @@ public class AI_Super_03 : IAIBase
                 {
                     foreach (Tentacler attTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(attTent, seedDist);
                         }
@@ -90,7 +90,7 @@ public class AI_Super_03 : IAIBase
                 {
                     foreach (Tentacler attTent in thisAttackTent)
                     {
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             // 지나치게 밀렸을 때
                             if (ai.GetTentaclerDistance(attTent) / seedDist > 10f || ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 2)
@@ -155,7 +155,7 @@ public class AI_Super_03 : IAIBase
                 {
                     foreach (Tentacler attTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(thisNeuTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(attTent, seedDist);
                         }
@@ -166,7 +166,7 @@ public class AI_Super_03 : IAIBase
                 {
                     foreach (Tentacler attTent in thisAttackTent)
                     {
-                        if (ai.GetTentaclerState(thisAttackTent[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
                         {
                             // 지나치게 밀렸을 때
                             if (ai.GetTentaclerDistance(attTent) / seedDist > 10f || ai.GetSeed(ai.GetTargetCell(attTent)) < ai.GetTentaclerDistance(attTent) / seedDist + 2)

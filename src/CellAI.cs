@@ -283,7 +283,7 @@ public class CellAI : PausibleBehaviour {
 		foreach(Tentacler t in tentaclers)
 		{
 			LinkHole target = t.targetLinkHole;
-			if(target != null && (target as CellBase).tribe == tribe)
+			if(target is CellBase && (target as CellBase).tribe == tribe)
 				result.Add(t);
 		}
 		return result;

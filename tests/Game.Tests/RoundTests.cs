@@ -113,6 +113,33 @@ public class RoundTests
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void AnAICellJudgesEachAttackLinkByItsOwnState()
+	{
+		// The AI cell at 0,0 links the near player cell first, then the weak far one (max 3 seeds), whose link is
+		// still extending when the AI (seed above 60, not under attack) looks at its attack links.
+		string name = "AITest" + Guid.NewGuid().ToString("N"), map = Path.Combine(Resources.root, "Maps", name + ".xml");
+		File.WriteAllText(map, "<map title=\"test\" view_size=\"0~9:1\" clearType=\"normal\" missionTime=\"300\" mission=\"001,201,111,70,0\""
+			+ " boxType=\"1\" ai_delay=\"4,6\">\n<Cell character=\"chlory\" pos=\"-3,0\" seed=\"30\" init_seed=\"30\" max_seed=\"100\"/>\n"
+			+ "<Cell character=\"chlory\" pos=\"6,0\" seed=\"3\" init_seed=\"3\" max_seed=\"3\"/>\n"
+			+ "<Cell character=\"mivolia\" pos=\"0,0\" seed=\"90\" init_seed=\"90\" max_seed=\"100\"/>\n</map>\n");
+		try { LoadLevel(1, "Maps/" + name); } finally { File.Delete(map); }
+		Play();
+		ActiveCell cell = (ActiveCell)CellAt(0f, 0f);
+		cell.TryLinkTo(CellAt(-3f, 0f));
+		Engine.Run(3f);
+		cell.TryLinkTo(CellAt(6f, 0f));
+		Engine.Step();
+		Tentacler far = cell.tentaclerList.Find(t => t.targetLinkHole == CellAt(6f, 0f));
+		Assert.Equal(Tentacler.State.LINKED, cell.tentaclerList.Find(t => t.targetLinkHole == CellAt(-3f, 0f)).state);
+		Assert.Equal(Tentacler.State.LINKING, far.state);
+
+		new AI_Mivolia_02().GoAI(cell, cell.GetComponent<CellAI>());
+
+		Assert.Equal(Tentacler.State.LINKING, far.state);
+		Assert.Empty(Engine.errors);
+	}
+
 	[Theory]
 	[InlineData(3000, 0, "101", true)]
 	[InlineData(3001, 0, "101", false)]
