@@ -64,8 +64,8 @@ public class PreferencesManager {
 	
 	//	마지막으로 플레이한 시간 설정
 	public static DateTime GetLastPlayTime() {
-		// Dates are written and parsed in the invariant culture, so a change of the device's
-		// language or region does not break reading them.
+		// Written and parsed in the invariant culture, so a change of the device's language or
+		// region does not break reading it.
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "LastPlayTime_", "01/01/2014 01:01:01 AM");
 		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
 	}
@@ -120,11 +120,11 @@ public class PreferencesManager {
 	//	아이템 종료 시간
 	public static DateTime GetItemEndTime() {
 		string dateString = PlayerPrefs.GetString(GetPrefix() + "ItemEnd_", "01/01/2014 00:00:00 AM");
-		return Convert.ToDateTime(dateString, CultureInfo.InvariantCulture);
+		return Convert.ToDateTime(dateString);
 	}
 	public static void SetItemEndTime(DateTime date) {
 		StaticManager.itemEndTime = date;
-		PlayerPrefs.SetString(GetPrefix() + "ItemEnd_", date.ToString(CultureInfo.InvariantCulture));
+		PlayerPrefs.SetString(GetPrefix() + "ItemEnd_", date.ToString());
 		PlayerPrefs.Save();
 	}
 	

@@ -187,6 +187,27 @@ public class RoundTests
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void AnAICellJudgesEachAttackLinkByItsOwnState()
+	{
+		// The AI cell at 0,0 links the near player cell first, then the weak far one, whose link is still extending
+		// when the AI (seed above 60, not under attack) looks at its attack links.
+		PlayMap("chlory -3,0 30", "chlory 6,0 3", "mivolia 0,0 90");
+		ActiveCell cell = (ActiveCell)CellAt(0f, 0f);
+		cell.TryLinkTo(CellAt(-3f, 0f));
+		Engine.Run(3f);
+		cell.TryLinkTo(CellAt(6f, 0f));
+		Engine.Step();
+		Tentacler far = cell.tentaclerList.Find(t => t.targetLinkHole == CellAt(6f, 0f));
+		Assert.Equal(Tentacler.State.LINKED, cell.tentaclerList.Find(t => t.targetLinkHole == CellAt(-3f, 0f)).state);
+		Assert.Equal(Tentacler.State.LINKING, far.state);
+
+		new AI_Mivolia_02().GoAI(cell, cell.GetComponent<CellAI>());
+
+		Assert.Equal(Tentacler.State.LINKING, far.state);
+		Assert.Empty(Engine.errors);
+	}
+
 	[Theory]
 	[InlineData(3000, 0, "101", true)]
 	[InlineData(3001, 0, "101", false)]
