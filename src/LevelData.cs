@@ -772,10 +772,6 @@ public class Line2 {
             return false;
         }
         
-        if (undeterminateA == 0 && undeterminateB == 0) {
-            return false; // 일치하는 경우
-        }
-        
         // The point is rebuilt from this segment and ta alone. Using pos and tb would give the
         // same point.
         intersectPos.x          = this.pos1.x + ta * (this.pos2.x - this.pos1.x);
