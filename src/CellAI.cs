@@ -12,7 +12,7 @@ public class CellAI : PausibleBehaviour {
 	float timeSum;
 	public float timeRate = 5f;
 	public IAIBase ai;
-	private CellBase tempCell;
+	private CellBase sortPivot;
 	
 	void Awake()
 	{
@@ -74,7 +74,7 @@ public class CellAI : PausibleBehaviour {
 		return result;
 	}
 
-	public List<CellBase> GetAllAlly(CellBase ally)
+	public List<CellBase> GetAllAlly(CellBase cell)
 	{
 		List<CellBase> cells = board.GetAllCells();
 		List<CellBase> result = new List<CellBase>();
@@ -82,7 +82,7 @@ public class CellAI : PausibleBehaviour {
 		foreach(CellBase candidate in cells)
 		{
 			// the board's cell list may contain null
-			if(candidate != null && candidate.tribe == ally.tribe && candidate.gameObject != ally.gameObject)
+			if(candidate != null && candidate.tribe == cell.tribe && candidate.gameObject != cell.gameObject)
 			{
 				result.Add(candidate);
 			}
@@ -158,13 +158,13 @@ public class CellAI : PausibleBehaviour {
 	public List<CellBase> FilterReachable(List<CellBase> cells)
 	{
 		List<CellBase> result = new List<CellBase>();
-		Vector3 pos1 = this.transform.position;
+		Vector3 origin = this.transform.position;
 		foreach(CellBase cell in cells)
 		{
-			Vector3 pos2 = cell.GetLinkPoint(pos1);
-			Ray ray = new Ray(pos1, pos2-pos1);
+			Vector3 linkPoint = cell.GetLinkPoint(origin);
+			Ray ray = new Ray(origin, linkPoint-origin);
 			RaycastHit hit = new RaycastHit();
-			float dist = Vector3.Distance(pos1, pos2);
+			float dist = Vector3.Distance(origin, linkPoint);
 
 			if(!Physics.Raycast(ray, out hit, dist, 262144))
 				result.Add(cell);
@@ -175,13 +175,13 @@ public class CellAI : PausibleBehaviour {
 	public List<CellBase> FilterReachable(CellBase fromCell, List<CellBase> cells, float distance)
 	{
 		List<CellBase> result = new List<CellBase>();
-		Vector3 pos1 = this.transform.position;
+		Vector3 origin = this.transform.position;
 		foreach(CellBase cell in cells)
 		{
-			Vector3 pos2 = cell.GetLinkPoint(pos1);
-			Ray ray = new Ray(pos1, pos2-pos1);
+			Vector3 linkPoint = cell.GetLinkPoint(origin);
+			Ray ray = new Ray(origin, linkPoint-origin);
 			RaycastHit hit = new RaycastHit();
-			float dist = Vector3.Distance(pos1, pos2);
+			float dist = Vector3.Distance(origin, linkPoint);
 
 			// Line of sight is tested from this object, while the distance limit is measured from
 			// fromCell.
@@ -293,7 +293,7 @@ public class CellAI : PausibleBehaviour {
 	{
 		// compareDistance reads the pivot from this field, so two distance sorts must not overlap.
 		// List.Sort is unstable, so cells at equal distance may come out in any order.
-		tempCell = pivot;
+		sortPivot = pivot;
 		cells.Sort(new System.Comparison<CellBase>(compareDistance));
 	}
 	
@@ -395,12 +395,12 @@ public class CellAI : PausibleBehaviour {
 			return null;
 	}
 
-	public float GetTentaclerDistance(Tentacler tentalcer)
+	public float GetTentaclerDistance(Tentacler tentacler)
 	{
 		// Only the LEFT segment is measured, and only while LINKED or LOCKED. Every other state
 		// gives 0.
-		if(tentalcer.state == Tentacler.State.LINKED || tentalcer.state == Tentacler.State.LOCKED)
-			return tentalcer.tentaclers[Tentacler.LEFT].distance;
+		if(tentacler.state == Tentacler.State.LINKED || tentacler.state == Tentacler.State.LOCKED)
+			return tentacler.tentaclers[Tentacler.LEFT].distance;
 		else
 			return 0;
 	}
@@ -518,28 +518,28 @@ public class CellAI : PausibleBehaviour {
 
 	private int compareDistance(CellBase c1, CellBase c2)
 	{
-		float d1 = this.GetDistance(tempCell, c1);
-		float d2 = this.GetDistance(tempCell, c2);
+		float d1 = this.GetDistance(sortPivot, c1);
+		float d2 = this.GetDistance(sortPivot, c2);
 		if(d1 == d2)	return 0;
 		else return (d1 < d2) ? -1 : 1;
 	}
 
 	private int compareSeed(CellBase c1, CellBase c2)
 	{
-		float d1 = this.GetTotalSeed(c1);
-		float d2 = this.GetTotalSeed(c2);
-		if(d1 == d2)	return 0;
-		else return (d1 < d2) ? -1 : 1;
+		float seed1 = this.GetTotalSeed(c1);
+		float seed2 = this.GetTotalSeed(c2);
+		if(seed1 == seed2)	return 0;
+		else return (seed1 < seed2) ? -1 : 1;
 	}
 
 	private int compareRisk(CellBase c1, CellBase c2)
 	{
 		// Risk is worked out again on every comparison, and each time it scans the board's
 		// tentaclers.
-		float d1 = this.GetRisk(c1);
-		float d2 = this.GetRisk(c2);
-		if(d1 == d2)	return 0;
-		else return (d1 < d2) ? -1 : 1;
+		float risk1 = this.GetRisk(c1);
+		float risk2 = this.GetRisk(c2);
+		if(risk1 == risk2)	return 0;
+		else return (risk1 < risk2) ? -1 : 1;
 	}
 
 	#endregion
