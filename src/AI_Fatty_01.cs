@@ -31,7 +31,7 @@ public class AI_Fatty_01 : IAIBase
 
 		List<Tentacler> allTentaclers = ai.GetAllTentaclers (thisCell); //自陣の上陸部隊すべて
 		List<Tentacler> allSupply = ai.FilterSupply(allTentaclers); //補給
-		List<Tentacler> unknown = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
+		List<Tentacler> toNeutral = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
 		List<Tentacler> allOnlyAttack = ai.FilterOnlyAttack(allTentaclers); //攻撃専用上陸部隊
 		List<CellBase> riskSupplyTarget = ai.TentaclersToTargetCells (allSupply); //持ち帰りたい補給の目標地点
 		ai.SortRisk (riskSupplyTarget, false); //危険度順に並び換え(安全順)
@@ -76,8 +76,8 @@ public class AI_Fatty_01 : IAIBase
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
 				if (allSupply.Count > 0) {
 					ai.SetReturn (allSupply);
-				} else if (unknown.Count > 0) {
-					ai.SetReturn (unknown);
+				} else if (toNeutral.Count > 0) {
+					ai.SetReturn (toNeutral);
 				}
 			} else if (seed > 5 && seed <= 60) { //初動から生き残り
 				// Index 0 is the safest supply target, because of the ascending sort above. Its
@@ -150,9 +150,9 @@ public class AI_Fatty_01 : IAIBase
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
 				// In attack with 2 to 5 seeds, supply and neutral links are both returned
 				// together. Pure attack links are pulled only when neither kind exists.
-				if (allSupply.Count > 0 || unknown.Count > 0) {
+				if (allSupply.Count > 0 || toNeutral.Count > 0) {
 					ai.SetReturn(allSupply);
-					ai.SetReturn(unknown);
+					ai.SetReturn(toNeutral);
 				} else if (allOnlyAttack.Count > 0 ) {
 					ai.SetReturn(allOnlyAttack);
 				}

@@ -28,7 +28,7 @@ public class AI_Mivolia_01 : IAIBase
 
 		List<Tentacler> allTentaclers = ai.GetAllTentaclers (thisCell); //自陣の上陸部隊すべて
 		List<Tentacler> allSupply = ai.FilterSupply(allTentaclers); //補給
-		List<Tentacler> unknown = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
+		List<Tentacler> toNeutral = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
 		List<Tentacler> allOnlyAttack = ai.FilterOnlyAttack(allTentaclers); //攻撃専用上陸部隊
 		List<CellBase> riskSupplyTarget = ai.TentaclersToTargetCells (allSupply); //持ち帰りたい補給の目標地点
 		ai.SortRisk (riskSupplyTarget, false); //危険度順に並び換え(安全順)
@@ -37,10 +37,10 @@ public class AI_Mivolia_01 : IAIBase
 		List<Tentacler> onlyAttackTo = ai.FilterOnlyAttack (allTargetAttackTo); //攻撃目的で向かってくるもの
 		List<CellBase> toEnemy = ai.TentaclersToCells (onlyAttackTo); //攻撃目的で向かってくるもののいるセル
 		toEnemy = ai.FilterReachable (thisCell, toEnemy, maxRange); //届く距離のものに絞る
-		List<CellBase> allToEnemy = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
+		List<CellBase> toEnemyNotFatty = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
 		// Only the non-FATTY attackers are sorted. toEnemy keeps its original order because it is
 		// used only for the removal below.
-		ai.SortDistance (thisCell, allToEnemy); //距離順に並び換え(近い順)
+		ai.SortDistance (thisCell, toEnemyNotFatty); //距離順に並び換え(近い順)
 
 		List<CellBase> freeEnemy = ai.Difference (ai.GetAllEnemyCells (thisCell), allTarget); //だれかがいるのもいないのも
 		// Attackers, including FATTY ones, are taken out of freeEnemy, so each cell sits in at
@@ -69,8 +69,8 @@ public class AI_Mivolia_01 : IAIBase
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
 				if (allSupply.Count > 0) {
 					ai.SetReturn (allSupply);
-				} else if (unknown.Count > 0) {
-					ai.SetReturn (unknown);
+				} else if (toNeutral.Count > 0) {
+					ai.SetReturn (toNeutral);
 				}
 			} else if (seed > 5 && seed <= 60) { //初動から生き残り
 				// Index 0 is the safest supply target. Its link returns only when that cell's risk
@@ -81,8 +81,8 @@ public class AI_Mivolia_01 : IAIBase
 
 				// Enemy cells that are not attacking are the last choice, after attackers, allies
 				// above the risk limit and neutrals.
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
 					ai.SetTarget (thisCell, safe[0]);
 				} else if (available != null && free.Count > 0) {
@@ -108,8 +108,8 @@ public class AI_Mivolia_01 : IAIBase
 					}
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0f) {
 					ai.SetTarget (thisCell, safe[0]);
 				} else if (available != null && free.Count > 0) {
@@ -122,9 +122,9 @@ public class AI_Mivolia_01 : IAIBase
 			if (seed < 1) { //ワープ時 全部帰還
 				ai.SetReturn(allTentaclers);
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
-				if (allSupply.Count > 0 || unknown.Count > 0) {
+				if (allSupply.Count > 0 || toNeutral.Count > 0) {
 					ai.SetReturn(allSupply);
-					ai.SetReturn(unknown);
+					ai.SetReturn(toNeutral);
 				} else if (allOnlyAttack.Count > 0 ) {
 					ai.SetReturn(allOnlyAttack);
 				}
@@ -134,8 +134,8 @@ public class AI_Mivolia_01 : IAIBase
 					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.8) {
 					ai.SetTarget (thisCell, safe[0]);
 				} else if (available != null && free.Count > 0) {
@@ -159,8 +159,8 @@ public class AI_Mivolia_01 : IAIBase
 					}
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
 					ai.SetTarget (thisCell, safe[0]);
 				} else if (available != null && free.Count > 0) {

@@ -25,7 +25,7 @@ public class AI_Nuclia_01 : IAIBase
 
 		List<Tentacler> allTentaclers = ai.GetAllTentaclers (thisCell); //自陣の上陸部隊すべて
 		List<Tentacler> allSupply = ai.FilterSupply(allTentaclers); //補給
-		List<Tentacler> unknown = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
+		List<Tentacler> toNeutral = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
 		List<Tentacler> allOnlyAttack = ai.FilterOnlyAttack(allTentaclers); //攻撃専用上陸部隊
 		List<CellBase> riskSupplyTarget = ai.TentaclersToTargetCells (allSupply); //持ち帰りたい補給の目標地点
 		ai.SortRisk (riskSupplyTarget, false); //危険度順に並び換え(安全順)
@@ -38,8 +38,8 @@ public class AI_Nuclia_01 : IAIBase
 		toEnemy = ai.FilterReachable (thisCell, toEnemy, maxRange); //届く距離のものに絞る
 		// FATTY attackers are dropped from the list to answer, but toEnemy still holds them, so
 		// they are also kept out of freeEnemy below.
-		List<CellBase> allToEnemy = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
-		ai.SortDistance (thisCell, allToEnemy); //距離順に並び換え(近い順)
+		List<CellBase> toEnemyNotFatty = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
+		ai.SortDistance (thisCell, toEnemyNotFatty); //距離順に並び換え(近い順)
 
 		List<CellBase> freeEnemy = ai.Difference (ai.GetAllEnemyCells (thisCell), allTarget); //だれかがいるのもいないのも
 		// The removal uses the unfiltered toEnemy, so a FATTY attacker is never targeted through
@@ -66,8 +66,8 @@ public class AI_Nuclia_01 : IAIBase
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
 				if (allSupply.Count > 0) {
 					ai.SetReturn (allSupply);
-				} else if (unknown.Count > 0) {
-					ai.SetReturn (unknown);
+				} else if (toNeutral.Count > 0) {
+					ai.SetReturn (toNeutral);
 				}
 			} else if (seed > 5 && seed <= 60) { //初動から生き残り
 				if (allSupply.Count > 0 && ai.GetRisk(riskSupplyTarget[0]) < - 1.5f) {
@@ -76,8 +76,8 @@ public class AI_Nuclia_01 : IAIBase
 
 				// There is no link trimming in this band. Enemy cells that are not attacking come
 				// last, after neutrals and allies.
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && free.Count > 0) {
 					ai.SetTarget (thisCell, free [0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
@@ -104,8 +104,8 @@ public class AI_Nuclia_01 : IAIBase
 					}
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && free.Count > 0) {
 					ai.SetTarget (thisCell, free [0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0f) {
@@ -118,9 +118,9 @@ public class AI_Nuclia_01 : IAIBase
 			if (seed < 1) { //ワープ時 全部帰還
 				ai.SetReturn(allTentaclers);
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
-				if (allSupply.Count > 0 || unknown.Count > 0) {
+				if (allSupply.Count > 0 || toNeutral.Count > 0) {
 					ai.SetReturn(allSupply);
-					ai.SetReturn(unknown);
+					ai.SetReturn(toNeutral);
 				} else if (allOnlyAttack.Count > 0 ) {
 					ai.SetReturn(allOnlyAttack);
 				}
@@ -131,8 +131,8 @@ public class AI_Nuclia_01 : IAIBase
 					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && free.Count > 0) {
 					ai.SetTarget (thisCell, free [0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.8) {
@@ -155,8 +155,8 @@ public class AI_Nuclia_01 : IAIBase
 					}
 				}
 
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && free.Count > 0) {
 					ai.SetTarget (thisCell, free [0]);
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {

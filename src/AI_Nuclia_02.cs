@@ -25,7 +25,7 @@ public class AI_Nuclia_02 : IAIBase
 
 		List<Tentacler> allTentaclers = ai.GetAllTentaclers (thisCell); //自陣の上陸部隊すべて
 		List<Tentacler> allSupply = ai.FilterSupply(allTentaclers); //補給
-		List<Tentacler> unknown = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
+		List<Tentacler> toNeutral = ai.FilterTargetTribe(allTentaclers, CellBase.Tribe.NEUTRALITY); //自動対応
 		List<Tentacler> allOnlyAttack = ai.FilterOnlyAttack(allTentaclers); //攻撃専用上陸部隊
 		List<CellBase> riskSupplyTarget = ai.TentaclersToTargetCells (allSupply); //持ち帰りたい補給の目標地点
 		ai.SortRisk (riskSupplyTarget, false); //危険度順に並び換え(安全順)
@@ -34,8 +34,8 @@ public class AI_Nuclia_02 : IAIBase
 		List<Tentacler> onlyAttackTo = ai.FilterOnlyAttack (allTargetAttackTo); //攻撃目的で向かってくるもの
 		List<CellBase> toEnemy = ai.TentaclersToCells (onlyAttackTo); //攻撃目的で向かってくるもののいるセル
 		toEnemy = ai.FilterReachable (thisCell, toEnemy, maxRange); //届く距離のものに絞る
-		List<CellBase> allToEnemy = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
-		ai.SortDistance (thisCell, allToEnemy); //距離順に並び換え(近い順)
+		List<CellBase> toEnemyNotFatty = ai.FilterExceptTribe(toEnemy, CellBase.Tribe.FATTY); //他プレイヤー捨て置き型以外を取り出す
+		ai.SortDistance (thisCell, toEnemyNotFatty); //距離順に並び換え(近い順)
 
 		List<CellBase> freeEnemy = ai.Difference (ai.GetAllEnemyCells (thisCell), allTarget); //だれかがいるのもいないのも
 		// The full toEnemy is removed here, including FATTY attackers, so those cells are never
@@ -62,8 +62,8 @@ public class AI_Nuclia_02 : IAIBase
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
 				if (allSupply.Count > 0) {
 					ai.SetReturn (allSupply);
-				} else if (unknown.Count > 0) {
-					ai.SetReturn (unknown);
+				} else if (toNeutral.Count > 0) {
+					ai.SetReturn (toNeutral);
 				}
 			} else if (seed > 5 && seed <= 60) { //初動から生き残り
 				// Returning supply, helping an ally, attacking and expanding all share one chain,
@@ -72,8 +72,8 @@ public class AI_Nuclia_02 : IAIBase
 					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.5f) {
 					ai.SetTarget (thisCell, safe[0]);
-				} else if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && freeEnemy.Count > 0) {
 					ai.SetTarget (thisCell, freeEnemy [0]);
 				}
@@ -95,8 +95,8 @@ public class AI_Nuclia_02 : IAIBase
 					}
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0f) {
 					ai.SetTarget (thisCell, safe[0]);
-				} else if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && freeEnemy.Count > 0) {
 					ai.SetTarget (thisCell, freeEnemy [0]);
 				}
@@ -105,9 +105,9 @@ public class AI_Nuclia_02 : IAIBase
 			if (seed < 1) { //ワープ時 全部帰還
 				ai.SetReturn(allTentaclers);
 			} else if (seed > 1 && seed <= 5) { //落下時 攻撃しない
-				if (allSupply.Count > 0 || unknown.Count > 0) {
+				if (allSupply.Count > 0 || toNeutral.Count > 0) {
 					ai.SetReturn(allSupply);
-					ai.SetReturn(unknown);
+					ai.SetReturn(toNeutral);
 				} else if (allOnlyAttack.Count > 0 ) {
 					ai.SetReturn(allOnlyAttack);
 				}
@@ -117,8 +117,8 @@ public class AI_Nuclia_02 : IAIBase
 					ai.SetReturn(ai.GetTentacler(thisCell, riskSupplyTarget[0]));
 				} else if (available != null && safe.Count > 0 && ai.GetRisk(safe[0]) > 0.8) {
 					ai.SetTarget (thisCell, safe[0]);
-				} else if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				} else if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && freeEnemy.Count > 0) {
 					ai.SetTarget (thisCell, freeEnemy [0]);
 				}
@@ -141,8 +141,8 @@ public class AI_Nuclia_02 : IAIBase
 
 				// This chain runs after the ally choice above, so a later SetTarget in the same
 				// step can follow it.
-				if (available != null && allToEnemy.Count > 0) {
-					ai.SetTarget (thisCell, allToEnemy[0]);
+				if (available != null && toEnemyNotFatty.Count > 0) {
+					ai.SetTarget (thisCell, toEnemyNotFatty[0]);
 				} else if (available != null && freeEnemy.Count > 0) {
 					ai.SetTarget (thisCell, freeEnemy [0]);
 				}
