@@ -92,8 +92,8 @@ public class AI_Fatty_01 : IAIBase
 					foreach (Tentacler one in allOnlyAttack) {
 						// A linked attack is trimmed when the target holds fewer seeds than the
 						// link's length in seed units plus 5. For example, distance 10,
-						// seedDistance 1 and target seed 4 gives 4 < 15. The cut is 10 - (4 + 2) *
-						// 1 = 4, which leaves a length of 6.
+						// seedDistance 1 and target seed 4 gives 4 < 15. The cut is made at 10 - (4 +
+						// 2) * 1 = 4, so this side keeps a length of 4 and the other 6 are cut off.
 						if (ai.GetTentaclerState(one) == Tentacler.State.LINKED
 							&& ai.GetSeed(ai.GetTargetCell(one)) < ai.GetTentaclerDistance(one) / seedDistance + 5
 							) {
