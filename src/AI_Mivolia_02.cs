@@ -17,7 +17,7 @@ public class AI_Mivolia_02 : IAIBase
         var seedDis	= ai.GetSeedDistance( thisCell );
         // Reach budget for new links: seed minus 5 kept in reserve, times seedDis. Example: seed
         // 25, seedDis 2 gives 40; seed at or below 5 gives zero or a negative reach.
-        var neSaki	= ( seed - 5 ) * seedDis;
+        var reach	= ( seed - 5 ) * seedDis;
         var allTar	= ai.GetAllTargets( thisCell );
         var allTarInTo	= ai.GetAllTargetTo( thisCell );
         var allTarInToAtk	= ai.FilterAttack( allTarInTo );
@@ -32,32 +32,32 @@ public class AI_Mivolia_02 : IAIBase
         ai.SortRisk( ownerSupplyCells, false );
         var inToAtk	= ai.FilterOnlyAttack( allTarInToAtk );
         var inToAtkCell	= ai.TentaclersToCells( inToAtk );
-        // Only attackers within the reach budget are kept, so ownerNotFatty holds counterattack
+        // Only attackers within the reach budget are kept, so inToAtkNotFatty holds counterattack
         // candidates this cell can actually reach.
-        inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, neSaki );
-        var ownerNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
-        ai.SortDistance( thisCell, ownerNotFatty );
+        inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, reach );
+        var inToAtkNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
+        ai.SortDistance( thisCell, inToAtkNotFatty );
         // Cells already targeted are removed first, so the same enemy is not linked twice.
-        var all	= ai.Difference( ai.GetAllEnemyCells( thisCell ), allTar );
-        // Attackers are removed here because ownerNotFatty covers them with its own priority.
-        all				= ai.Difference( all, inToAtkCell );
-        all				= ai.FilterReachable( thisCell, all, neSaki );
-        ai.SortRisk( all, true );
+        var freeEnemy	= ai.Difference( ai.GetAllEnemyCells( thisCell ), allTar );
+        // Attackers are removed here because inToAtkNotFatty covers them with its own priority.
+        freeEnemy				= ai.Difference( freeEnemy, inToAtkCell );
+        freeEnemy				= ai.FilterReachable( thisCell, freeEnemy, reach );
+        ai.SortRisk( freeEnemy, true );
         var allNeu	= ai.Difference(ai.GetAllNeuCells(),allTar);
-        allNeu			= ai.FilterReachable(thisCell,allNeu,neSaki);
+        allNeu			= ai.FilterReachable(thisCell,allNeu,reach);
         ai.SortDistance( thisCell, allNeu );
-        var allEnemySupplyTarget = ai.TentaclersToCells( allTarInToSupply );
+        var supplierCells = ai.TentaclersToCells( allTarInToSupply );
         var allAllyCell = ai.Difference( ai.GetAllAlly(thisCell),allTar);
         // Allies already being supplied by incoming links are skipped, so supply is not doubled
         // onto them.
-        allAllyCell		= ai.Difference( allAllyCell, allEnemySupplyTarget);
+        allAllyCell		= ai.Difference( allAllyCell, supplierCells);
         // Allies get a tighter budget of seed minus 10, so supplying friends needs more spare seed
         // than attacking.
         allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( seed - 10 ) * seedDis );
         ai.SortDistance( thisCell, allAllyCell );
 
-        var owner = ai.GetAvaliableTentaclerCount( thisCell );
-        var ableOwner = ai.GetAvailableTentacler( thisCell );
+        var availableCount = ai.GetAvaliableTentaclerCount( thisCell );
+        var available = ai.GetAvailableTentacler( thisCell );
 
         // Ties go to this branch, so equal attack and supply counts are treated as not under net
         // attack.
@@ -88,23 +88,23 @@ public class AI_Mivolia_02 : IAIBase
                     ai.SetReturn( ai.GetTentacler( thisCell, ownerSupplyCells[0] ) );
                 }
 
-                // owner != 1 keeps the last available link unused. Priority runs counterattack,
-                // then needy ally, then neutral, then enemy.
-                if ( ableOwner != null && owner != 1 && ownerNotFatty.Count > 0)
+                // availableCount != 1 keeps the last available link unused. Priority runs
+                // counterattack, then needy ally, then neutral, then enemy.
+                if ( available != null && availableCount != 1 && inToAtkNotFatty.Count > 0)
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }else
-				if ( ableOwner != null && owner != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f )
+				if ( available != null && availableCount != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f )
 				{
                     ai.SetTarget( thisCell, allAllyCell[0] );
 	            }else
-                if ( ableOwner != null && owner != 1 && allNeu.Count > 0)
+                if ( available != null && availableCount != 1 && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }else 
-                if ( ableOwner != null && owner != 1 && all.Count > 0)
+                if ( available != null && availableCount != 1 && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
             else if ( seed > 60 )
@@ -131,22 +131,22 @@ public class AI_Mivolia_02 : IAIBase
                     }
                 }
 
-                if ( ableOwner != null && owner != 1 && ownerNotFatty.Count > 0 )
+                if ( available != null && availableCount != 1 && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
                 else
-                if ( ableOwner != null && owner != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
+                if ( available != null && availableCount != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }else
-                if ( ableOwner != null && owner != 1 && allNeu.Count > 0)
+                if ( available != null && availableCount != 1 && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }else 
-                if ( ableOwner != null && owner != 1 && all.Count > 0)
+                if ( available != null && availableCount != 1 && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
 
@@ -177,22 +177,22 @@ public class AI_Mivolia_02 : IAIBase
                     ai.SetReturn( ai.GetTentacler( thisCell, ownerSupplyCells[0] ) );
                 }
 
-                if ( ableOwner != null && owner != 1 && ownerNotFatty.Count > 0 )
+                if ( available != null && availableCount != 1 && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
                 else
-                if ( ableOwner != null && owner != 1 && allAllyCell.Count > 0 && ai.GetRisk( allAllyCell[0] ) > 0.8f )
+                if ( available != null && availableCount != 1 && allAllyCell.Count > 0 && ai.GetRisk( allAllyCell[0] ) > 0.8f )
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }else
-                if ( ableOwner != null && owner != 1 && allNeu.Count > 0)
+                if ( available != null && availableCount != 1 && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }else 
-                if ( ableOwner != null && owner != 1 && all.Count > 0)
+                if ( available != null && availableCount != 1 && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
             else if ( seed > 60 )
@@ -214,22 +214,22 @@ public class AI_Mivolia_02 : IAIBase
                     }
                 }
 
-                if ( ableOwner != null && owner != 1 && ownerNotFatty.Count > 0 )
+                if ( available != null && availableCount != 1 && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
                 else
-                if ( ableOwner != null && owner != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
+                if ( available != null && availableCount != 1 && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
 	            }else
-                if ( ableOwner != null && owner != 1 && allNeu.Count > 0)
+                if ( available != null && availableCount != 1 && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }else 
-                if ( ableOwner != null && owner != 1 && all.Count > 0)
+                if ( available != null && availableCount != 1 && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
         }

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Same shape as AI_Mivolia_02 with no supply returns, no cuts and no owner != 1 reserve. Seed
-/// 2..5 does nothing in either branch.
+/// Same shape as AI_Mivolia_02 with no supply returns, no cuts and no availableCount != 1 reserve.
+/// Seed 2..5 does nothing in either branch.
 /// </summary>
 public class AI_Mivolia_03 : IAIBase
 {
@@ -25,14 +25,14 @@ public class AI_Mivolia_03 : IAIBase
         // Example: seed 40, seedDis 2 allows 34.
         inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
         inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, 17 * ai.GetSeedDistance( thisCell ) );
-        var ownerNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
-        ai.SortDistance( thisCell, ownerNotFatty );
-        var all	= ai.Difference( ai.GetAllEnemyCells( thisCell ), ai.GetAllTargets( thisCell ) );
-        all				= ai.FilterReachable( thisCell, all, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
-        all				= ai.FilterReachable( thisCell, all, 17 * ai.GetSeedDistance( thisCell ) );
+        var inToAtkNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
+        ai.SortDistance( thisCell, inToAtkNotFatty );
+        var freeEnemy	= ai.Difference( ai.GetAllEnemyCells( thisCell ), ai.GetAllTargets( thisCell ) );
+        freeEnemy				= ai.FilterReachable( thisCell, freeEnemy, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
+        freeEnemy				= ai.FilterReachable( thisCell, freeEnemy, 17 * ai.GetSeedDistance( thisCell ) );
         // Here the enemy list is distance-sorted, not risk-sorted as in AI_Mivolia_02.
-        all				= ai.Difference( all, inToAtkCell );
-        ai.SortDistance( thisCell, all );
+        freeEnemy				= ai.Difference( freeEnemy, inToAtkCell );
+        ai.SortDistance( thisCell, freeEnemy );
         var allNeu	= ai.Difference(ai.GetAllNeuCells(),ai.GetAllTargets(thisCell));
         // Neutral and ally lists are not capped at 17 and use only the seed-based budget.
         allNeu			= ai.FilterReachable(thisCell,allNeu, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
@@ -41,7 +41,7 @@ public class AI_Mivolia_03 : IAIBase
         allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( ai.GetSeed( thisCell ) - 10 ) * ai.GetSeedDistance( thisCell ) );
         ai.SortDistance( thisCell, allAllyCell );
 
-        var ableOwner = ai.GetAvailableTentacler( thisCell );
+        var available = ai.GetAvailableTentacler( thisCell );
 
         if ( allTarInToAtk.Count <= allTarInToSupply.Count )
         {
@@ -55,46 +55,46 @@ public class AI_Mivolia_03 : IAIBase
             }
             else if ( ai.GetSeed( thisCell ) > 5 && ai.GetSeed( thisCell ) <= 60 )
             {
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
                 else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }
                 else
-                if ( ableOwner != null && allNeu.Count > 0 )
+                if ( available != null && allNeu.Count > 0 )
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
                 else
-                if ( ableOwner != null && all.Count > 0 )
+                if ( available != null && freeEnemy.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
             else if ( ai.GetSeed( thisCell ) > 60 )
             {
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }
                 else
-                if ( ableOwner != null && allNeu.Count > 0 )
+                if ( available != null && allNeu.Count > 0 )
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
                 else
-                if ( ableOwner != null && all.Count > 0 )
+                if ( available != null && freeEnemy.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
 
@@ -111,46 +111,46 @@ public class AI_Mivolia_03 : IAIBase
             }
             else if ( ai.GetSeed( thisCell ) > 5 && ai.GetSeed( thisCell ) <= 60 )
             {
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.8f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.8f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }
                 else
-                if ( ableOwner != null && allNeu.Count > 0 )
+                if ( available != null && allNeu.Count > 0 )
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
                 else
-                if ( ableOwner != null && all.Count > 0 )
+                if ( available != null && freeEnemy.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
             else if ( ai.GetSeed( thisCell ) > 60 )
             {
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }
                 else
-                if ( ableOwner != null && allNeu.Count > 0 )
+                if ( available != null && allNeu.Count > 0 )
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
                 else
-                if ( ableOwner != null && all.Count > 0 )
+                if ( available != null && freeEnemy.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
             }
         }

@@ -19,12 +19,12 @@ public class AI_Mivolia_s : IAIBase
         var inToAtk	= ai.FilterOnlyAttack( allTarInToAtk );
         var inToAtkCell	= ai.TentaclersToCells( inToAtk );
         inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
-        var ownerNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
-        ai.SortDistance( thisCell, ownerNotFatty );
-        var all	= ai.Difference( ai.GetAllEnemyCells( thisCell ), ai.GetAllTargets( thisCell ) );
-        all				= ai.FilterReachable( thisCell, all, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
-        all				= ai.Difference( all, inToAtkCell );
-        ai.SortRisk( all, true );
+        var inToAtkNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
+        ai.SortDistance( thisCell, inToAtkNotFatty );
+        var freeEnemy	= ai.Difference( ai.GetAllEnemyCells( thisCell ), ai.GetAllTargets( thisCell ) );
+        freeEnemy				= ai.FilterReachable( thisCell, freeEnemy, ( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ) );
+        freeEnemy				= ai.Difference( freeEnemy, inToAtkCell );
+        ai.SortRisk( freeEnemy, true );
         var allNeu	= ai.Difference(ai.GetAllNeuCells(),ai.GetAllTargets(thisCell));
         allNeu			= ai.FilterReachable(thisCell,allNeu,( ai.GetSeed( thisCell ) - 5 ) * ai.GetSeedDistance( thisCell ));
         ai.SortDistance( thisCell, allNeu );
@@ -32,10 +32,10 @@ public class AI_Mivolia_s : IAIBase
         allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( ai.GetSeed( thisCell ) - 10 ) * ai.GetSeedDistance( thisCell ) );
         ai.SortDistance( thisCell, allAllyCell );
 
-        // all was sorted with SortRisk(true), so all[0] is the cell the attack goes to.
-        if ( ai.GetSeed( thisCell ) > 30 && all.Count > 0)
+        // freeEnemy was sorted with SortRisk(true), so freeEnemy[0] is the cell the attack goes to.
+        if ( ai.GetSeed( thisCell ) > 30 && freeEnemy.Count > 0)
         {
-            ai.SetTarget( thisCell, all[0] );
+            ai.SetTarget( thisCell, freeEnemy[0] );
         }
 
         if ( ownerAtk.Count > 0 )

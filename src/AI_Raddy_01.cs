@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Like AI_Mivolia_02 but with no owner != 1 reserve, and it prefers enemy and neutral cells over
-/// allies when choosing a new link.
+/// Like AI_Mivolia_02 but with no availableCount != 1 reserve, and it prefers enemy and neutral
+/// cells over allies when choosing a new link.
 /// </summary>
 public class AI_Raddy_01 : IAIBase
 {
@@ -16,7 +16,7 @@ public class AI_Raddy_01 : IAIBase
         var seedDis	= ai.GetSeedDistance( thisCell );
         // Example: seed 25, seedDis 2 gives a reach of 40. Seed 5 or lower gives no positive
         // reach.
-        var neSaki	= ( seed - 5 ) * seedDis;
+        var reach	= ( seed - 5 ) * seedDis;
         var allTar	= ai.GetAllTargets( thisCell );
         var allTarInTo	= ai.GetAllTargetTo( thisCell );
         var allTarInToAtk	= ai.FilterAttack( allTarInTo );
@@ -29,24 +29,24 @@ public class AI_Raddy_01 : IAIBase
         ai.SortRisk( ownerSupplyCells, false );
         var inToAtk	= ai.FilterOnlyAttack( allTarInToAtk );
         var inToAtkCell	= ai.TentaclersToCells( inToAtk );
-        inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, neSaki );
-        var ownerNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
-        ai.SortDistance( thisCell, ownerNotFatty );
-        var all	= ai.Difference( ai.GetAllEnemyCells( thisCell ), allTar );
-        all				= ai.Difference( all, inToAtkCell );
-        all				= ai.FilterReachable( thisCell, all, neSaki );
-        ai.SortRisk( all, true );
+        inToAtkCell		= ai.FilterReachable( thisCell, inToAtkCell, reach );
+        var inToAtkNotFatty	= ai.FilterExceptTribe( inToAtkCell, CellBase.Tribe.FATTY );
+        ai.SortDistance( thisCell, inToAtkNotFatty );
+        var freeEnemy	= ai.Difference( ai.GetAllEnemyCells( thisCell ), allTar );
+        freeEnemy				= ai.Difference( freeEnemy, inToAtkCell );
+        freeEnemy				= ai.FilterReachable( thisCell, freeEnemy, reach );
+        ai.SortRisk( freeEnemy, true );
         var allNeu	= ai.Difference(ai.GetAllNeuCells(),allTar);
-        allNeu			= ai.FilterReachable(thisCell,allNeu,neSaki);
+        allNeu			= ai.FilterReachable(thisCell,allNeu,reach);
         ai.SortDistance( thisCell, allNeu );
-        var allEnemySupplyTarget = ai.TentaclersToCells( allTarInToSupply );
+        var supplierCells = ai.TentaclersToCells( allTarInToSupply );
         var allAllyCell = ai.Difference( ai.GetAllAlly(thisCell),allTar);
         // Allies already receiving incoming supply are excluded.
-        allAllyCell		= ai.Difference( allAllyCell, allEnemySupplyTarget);
+        allAllyCell		= ai.Difference( allAllyCell, supplierCells);
         allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( seed - 10 ) * seedDis );
         ai.SortDistance( thisCell, allAllyCell );
 
-        var ableOwner = ai.GetAvailableTentacler( thisCell );
+        var available = ai.GetAvailableTentacler( thisCell );
 
         // Ties count as not under net attack. Seed exactly 1 falls in no band.
         if ( allTarInToAtk.Count <= allTarInToSupply.Count )
@@ -73,20 +73,20 @@ public class AI_Raddy_01 : IAIBase
                     ai.SetReturn( ai.GetTentacler( thisCell, ownerSupplyCells[0] ) );
                 }
 
-                if ( ableOwner != null && ownerNotFatty.Count > 0)
+                if ( available != null && inToAtkNotFatty.Count > 0)
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
-                else if ( ableOwner != null && all.Count > 0)
+                else if ( available != null && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
-                else if ( ableOwner != null && allNeu.Count > 0)
+                else if ( available != null && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
 				else
-				if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f )
+				if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f )
 				{
                     ai.SetTarget( thisCell, allAllyCell[0] );
 	            }
@@ -114,22 +114,22 @@ public class AI_Raddy_01 : IAIBase
                     }
                 }
 
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
 
-				else if ( ableOwner != null && all.Count > 0)
+				else if ( available != null && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
-                else if ( ableOwner != null && allNeu.Count > 0)
+                else if ( available != null && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
 				
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.0f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
 	            }
@@ -163,20 +163,20 @@ public class AI_Raddy_01 : IAIBase
                     ai.SetReturn( ai.GetTentacler( thisCell, ownerSupplyCells[0] ) );
                 }
 
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
-                else if ( ableOwner != null && all.Count > 0)
+                else if ( available != null && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
-                else if ( ableOwner != null && allNeu.Count > 0)
+                else if ( available != null && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk( allAllyCell[0] ) > 0.8f )
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk( allAllyCell[0] ) > 0.8f )
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
                 }
@@ -201,21 +201,21 @@ public class AI_Raddy_01 : IAIBase
                     }
                 }
 
-                if ( ableOwner != null && ownerNotFatty.Count > 0 )
+                if ( available != null && inToAtkNotFatty.Count > 0 )
                 {
-                    ai.SetTarget( thisCell, ownerNotFatty[0] );
+                    ai.SetTarget( thisCell, inToAtkNotFatty[0] );
                 }
-                else if ( ableOwner != null && all.Count > 0)
+                else if ( available != null && freeEnemy.Count > 0)
                 {
-                    ai.SetTarget( thisCell, all[0] );
+                    ai.SetTarget( thisCell, freeEnemy[0] );
                 }
-                else if ( ableOwner != null && allNeu.Count > 0)
+                else if ( available != null && allNeu.Count > 0)
                 {
                     ai.SetTarget( thisCell, allNeu[0] );
                 }
 
 				else
-                if ( ableOwner != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
+                if ( available != null && allAllyCell.Count > 0 && ai.GetRisk(allAllyCell[0]) > 0.5f)
                 {
                     ai.SetTarget( thisCell, allAllyCell[0] );
 	            }
