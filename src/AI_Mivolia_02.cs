@@ -48,8 +48,8 @@ public class AI_Mivolia_02 : IAIBase
         ai.SortDistance( thisCell, allNeu );
         var supplierCells = ai.TentaclersToCells( allTarInToSupply );
         var allAllyCell = ai.Difference( ai.GetAllAlly(thisCell),allTar);
-        // Allies already being supplied by incoming links are skipped, so supply is not doubled
-        // onto them.
+        // Allies that already send supply to this cell are skipped, so no link is sent back along
+        // a supply line.
         allAllyCell		= ai.Difference( allAllyCell, supplierCells);
         // Allies get a tighter budget of seed minus 10, so supplying friends needs more spare seed
         // than attacking.

@@ -41,7 +41,7 @@ public class AI_Raddy_01 : IAIBase
         ai.SortDistance( thisCell, allNeu );
         var supplierCells = ai.TentaclersToCells( allTarInToSupply );
         var allAllyCell = ai.Difference( ai.GetAllAlly(thisCell),allTar);
-        // Allies already receiving incoming supply are excluded.
+        // Allies that already send supply to this cell are excluded.
         allAllyCell		= ai.Difference( allAllyCell, supplierCells);
         allAllyCell		= ai.FilterReachable(thisCell,allAllyCell, ( seed - 10 ) * seedDis );
         ai.SortDistance( thisCell, allAllyCell );
