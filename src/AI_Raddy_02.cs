@@ -30,14 +30,14 @@ public class AI_Raddy_02 : IAIBase
         // below.
         ai.SortRisk(supplyToCells, false);
 
-        List<Tentacler> enemyAttCell = ai.FilterOnlyAttack(thisAttackTo);
-        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttCell);
+        List<Tentacler> enemyAttTents = ai.FilterOnlyAttack(thisAttackTo);
+        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttTents);
         // Only attackers within reach are counter-attack candidates. The rest stay out of both the
         // attacker list and the general enemy list.
         enemyAttCells = ai.FilterReachable(thisCell, enemyAttCells, reachDist);
-        List<CellBase> fattyAttEnemyCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
+        List<CellBase> notFattyAttCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
         // Nearest attacker first, so a counter-attack answers the closest threat.
-        ai.SortDistance(thisCell, fattyAttEnemyCells);
+        ai.SortDistance(thisCell, notFattyAttCells);
 
         // Cells already targeted are removed so the same cell is not linked twice.
         List<CellBase> enemyCells = ai.Difference(ai.GetAllEnemyCells(thisCell), targets);
@@ -52,9 +52,9 @@ public class AI_Raddy_02 : IAIBase
         neuCells = ai.FilterReachable(thisCell, neuCells, reachDist);
         ai.SortDistance(thisCell, neuCells);
 
-        List<CellBase> supplyToCell = ai.TentaclersToCells(thisSupplyTo);
+        List<CellBase> supplierCells = ai.TentaclersToCells(thisSupplyTo);
         List<CellBase> allyCells = ai.Difference(ai.GetAllAlly(thisCell), targets);
-        allyCells = ai.Difference(allyCells, supplyToCell);
+        allyCells = ai.Difference(allyCells, supplierCells);
         // Allies need ten seeds of margin instead of five, so reinforcing is held back until the
         // cell has more to spare.
         allyCells = ai.FilterReachable(thisCell, allyCells, (seed - 10) * seedDist);
@@ -63,8 +63,8 @@ public class AI_Raddy_02 : IAIBase
 
         // A count of exactly 1 blocks every new target below. This keeps the last free link in
         // reserve.
-        int tentCount = ai.GetAvaliableTentaclerCount(thisCell);
-        Tentacler tent = ai.GetAvailableTentacler(thisCell);
+        int freeTentCount = ai.GetAvaliableTentaclerCount(thisCell);
+        Tentacler freeTent = ai.GetAvailableTentacler(thisCell);
 
         // Attack태로보다 Supply중인 태로가 많을 때
         if (thisAttackTo.Count <= thisSupplyTo.Count)
@@ -100,19 +100,19 @@ public class AI_Raddy_02 : IAIBase
                 }
                 // Priority order is attackers, then enemies, then neutrals, then a risky ally.
                 // Only the first match gets a new link this turn.
-                if (tent != null && tentCount != 1 && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && freeTentCount != 1 && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < enemyCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < neuCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.5)
+                else if (freeTent != null && freeTentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.5)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
@@ -145,19 +145,19 @@ public class AI_Raddy_02 : IAIBase
                     }
                 }
 
-                if (tent != null && tentCount != 1 && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && freeTentCount != 1 && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < enemyCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < neuCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0)
+                else if (freeTent != null && freeTentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
@@ -197,19 +197,19 @@ public class AI_Raddy_02 : IAIBase
                 {
                     ai.SetReturn(ai.GetTentacler(thisCell, supplyToCells[0]));
                 }
-                if (tent != null && tentCount != 1 && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && freeTentCount != 1 && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < enemyCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < neuCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.8)
+                else if (freeTent != null && freeTentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.8)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
@@ -232,19 +232,19 @@ public class AI_Raddy_02 : IAIBase
                     }
                 }
 
-                if (tent != null && tentCount != 1 && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && freeTentCount != 1 && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < enemyCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < neuCells.Count)
+                else if (freeTent != null && freeTentCount != 1 && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && tentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.5)
+                else if (freeTent != null && freeTentCount != 1 && 0 < allyCells.Count && ai.GetRisk(allyCells[0]) > 0.5)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }

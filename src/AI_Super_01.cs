@@ -24,11 +24,11 @@ public class AI_Super_01 : IAIBase
         List<CellBase> supplyToCells = ai.TentaclersToTargetCells(thisSupplyTent);
         ai.SortRisk(supplyToCells, false);
 
-        List<Tentacler> enemyAttCell = ai.FilterOnlyAttack(thisAttackTo);
-        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttCell);
+        List<Tentacler> enemyAttTents = ai.FilterOnlyAttack(thisAttackTo);
+        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttTents);
         enemyAttCells = ai.FilterReachable(thisCell, enemyAttCells, reachDist);
-        List<CellBase> fattyAttEnemyCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
-        ai.SortDistance(thisCell, fattyAttEnemyCells);
+        List<CellBase> notFattyAttCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
+        ai.SortDistance(thisCell, notFattyAttCells);
 
         List<CellBase> enemyCells = ai.Difference(ai.GetAllEnemyCells(thisCell), targets);
         enemyCells = ai.Difference(enemyCells, enemyAttCells);
@@ -39,14 +39,14 @@ public class AI_Super_01 : IAIBase
         neuCells = ai.FilterReachable(thisCell, neuCells, reachDist);
         ai.SortDistance(thisCell, neuCells);
 
-        List<CellBase> supplyToCell = ai.TentaclersToCells(thisSupplyTo);
+        List<CellBase> supplierCells = ai.TentaclersToCells(thisSupplyTo);
         List<CellBase> allyCells = ai.Difference(ai.GetAllAlly(thisCell), targets);
-        allyCells = ai.Difference(allyCells, supplyToCell);
+        allyCells = ai.Difference(allyCells, supplierCells);
         // Unlike the other variants, allies use the same five-seed reach as enemies.
         allyCells = ai.FilterReachable(thisCell, allyCells, reachDist);
         ai.SortDistance(thisCell, allyCells);
 
-        Tentacler tent = ai.GetAvailableTentacler(thisCell);
+        Tentacler freeTent = ai.GetAvailableTentacler(thisCell);
 
         // 레벨이 1 이하
         if (seed <= 1)
@@ -98,9 +98,9 @@ public class AI_Super_01 : IAIBase
             }
             // The weak band only counter-attacks. It never starts new enemy, neutral or ally
             // links.
-            if (tent != null && 0 < fattyAttEnemyCells.Count)
+            if (freeTent != null && 0 < notFattyAttCells.Count)
             {
-                ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                ai.SetTarget(thisCell, notFattyAttCells[0]);
             }
         }
 
@@ -145,7 +145,7 @@ public class AI_Super_01 : IAIBase
                 }
             }
 
-            if (tent != null)
+            if (freeTent != null)
             {
                 // The top three risk-ranked enemies are tried in order. Each must have more than
                 // 10 seeds of outside help and lie beyond its seed plus 2 units.
@@ -161,9 +161,9 @@ public class AI_Super_01 : IAIBase
                 {
                     ai.SetTarget(thisCell, enemyCells[2]);
                 }
-                else if (0 < fattyAttEnemyCells.Count)
+                else if (0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
                 else if (0 < neuCells.Count && ai.GetDistance(thisCell, neuCells[0]) / seedDist < 15)
                 {
@@ -182,7 +182,7 @@ public class AI_Super_01 : IAIBase
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && 0 < enemyCells.Count)
+                else if (freeTent != null && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }

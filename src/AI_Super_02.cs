@@ -23,11 +23,11 @@ public class AI_Super_02 : IAIBase
         List<CellBase> supplyToCells = ai.TentaclersToTargetCells(thisSupplyTent);
         ai.SortRisk(supplyToCells, false);
 
-        List<Tentacler> enemyAttCell = ai.FilterOnlyAttack(thisAttackTo);
-        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttCell);
+        List<Tentacler> enemyAttTents = ai.FilterOnlyAttack(thisAttackTo);
+        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttTents);
         enemyAttCells = ai.FilterReachable(thisCell, enemyAttCells, reachDist);
-        List<CellBase> fattyAttEnemyCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
-        ai.SortDistance(thisCell, fattyAttEnemyCells);
+        List<CellBase> notFattyAttCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
+        ai.SortDistance(thisCell, notFattyAttCells);
 
         List<CellBase> enemyCells = ai.Difference(ai.GetAllEnemyCells(thisCell), targets);
         enemyCells = ai.Difference(enemyCells, enemyAttCells);
@@ -38,15 +38,15 @@ public class AI_Super_02 : IAIBase
         neuCells = ai.FilterReachable(thisCell, neuCells, reachDist);
         ai.SortDistance(thisCell, neuCells);
 
-        List<CellBase> supplyToCell = ai.TentaclersToCells(thisSupplyTo);
+        List<CellBase> supplierCells = ai.TentaclersToCells(thisSupplyTo);
         List<CellBase> allyCells = ai.Difference(ai.GetAllAlly(thisCell), targets);
-        allyCells = ai.Difference(allyCells, supplyToCell);
+        allyCells = ai.Difference(allyCells, supplierCells);
         // Allies need ten seeds of margin, the same as in the Raddy variant.
         allyCells = ai.FilterReachable(thisCell, allyCells, (seed - 10) * seedDist);
         ai.SortDistance(thisCell, allyCells);
 
 
-        Tentacler tent = ai.GetAvailableTentacler(thisCell);
+        Tentacler freeTent = ai.GetAvailableTentacler(thisCell);
         // Attack태로보다 Supply중인 태로가 많을 때
         if (thisAttackTo.Count <= thisSupplyTo.Count)
         {
@@ -73,7 +73,7 @@ public class AI_Super_02 : IAIBase
             {
                 // Supply is dropped only when some attacker is actually attacking. It does not
                 // depend on the supplied cell's risk.
-                if (thisSupplyTent.Count > 0 && 0 < enemyAttCell.Count)
+                if (thisSupplyTent.Count > 0 && 0 < enemyAttTents.Count)
                 {
                     ai.SetReturn(ai.GetTentacler(thisCell, supplyToCells[0]));
                 }
@@ -81,11 +81,11 @@ public class AI_Super_02 : IAIBase
                 // 플레이어의 부대 모두 절단 (부대가 많이 밀리면 역효과일 수 있음)
                 if (10 < seed && 0 < thisNeuTent.Count)
                 {
-                    foreach (Tentacler attTent in thisNeuTent)
+                    foreach (Tentacler neuTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED)
                         {
-                            ai.CutDistance(attTent, seedDist);
+                            ai.CutDistance(neuTent, seedDist);
                         }
                     }
                 }
@@ -109,19 +109,19 @@ public class AI_Super_02 : IAIBase
                 }
 
                 // Neutrals come before enemies in this variant.
-                if (tent != null && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && 0 < neuCells.Count)
+                else if (freeTent != null && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && 0 < enemyCells.Count)
+                else if (freeTent != null && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && 0 < allyCells.Count)
+                else if (freeTent != null && 0 < allyCells.Count)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
@@ -153,7 +153,7 @@ public class AI_Super_02 : IAIBase
 
             else
             {
-                if (thisSupplyTent.Count > 0 && 0 < enemyAttCell.Count)
+                if (thisSupplyTent.Count > 0 && 0 < enemyAttTents.Count)
                 {
                     ai.SetReturn(ai.GetTentacler(thisCell, supplyToCells[0]));
                 }
@@ -161,11 +161,11 @@ public class AI_Super_02 : IAIBase
                 // 플레이어의 부대 모두 절단 (부대가 많이 밀리면 역효과일 수 있음)
                 if (10 < seed && 0 < thisNeuTent.Count)
                 {
-                    foreach (Tentacler attTent in thisNeuTent)
+                    foreach (Tentacler neuTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED)
                         {
-                            ai.CutDistance(attTent, seedDist);
+                            ai.CutDistance(neuTent, seedDist);
                         }
                     }
                 }
@@ -185,19 +185,19 @@ public class AI_Super_02 : IAIBase
                     }
                 }
 
-                if (tent != null && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && 0 < neuCells.Count)
+                else if (freeTent != null && 0 < neuCells.Count)
                 {
                     ai.SetTarget(thisCell, neuCells[0]);
                 }
-                else if (tent != null && 0 < enemyCells.Count)
+                else if (freeTent != null && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && 0 < allyCells.Count && allyCells[0] != null)
+                else if (freeTent != null && 0 < allyCells.Count && allyCells[0] != null)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }

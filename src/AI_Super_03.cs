@@ -22,11 +22,11 @@ public class AI_Super_03 : IAIBase
         List<CellBase> supplyToCells = ai.TentaclersToTargetCells(thisSupplyTent);
         ai.SortRisk(supplyToCells, false);
 
-        List<Tentacler> enemyAttCell = ai.FilterOnlyAttack(thisAttackTo);
-        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttCell);
+        List<Tentacler> enemyAttTents = ai.FilterOnlyAttack(thisAttackTo);
+        List<CellBase> enemyAttCells = ai.TentaclersToCells(enemyAttTents);
         enemyAttCells = ai.FilterReachable(thisCell, enemyAttCells, reachDist);
-        List<CellBase> fattyAttEnemyCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
-        ai.SortDistance(thisCell, fattyAttEnemyCells);
+        List<CellBase> notFattyAttCells = ai.FilterExceptTribe(enemyAttCells, CellBase.Tribe.FATTY);
+        ai.SortDistance(thisCell, notFattyAttCells);
 
         List<CellBase> enemyCells = ai.Difference(ai.GetAllEnemyCells(thisCell), targets);
         enemyCells = ai.Difference(enemyCells, enemyAttCells);
@@ -37,14 +37,14 @@ public class AI_Super_03 : IAIBase
         neuCells = ai.FilterReachable(thisCell, neuCells, reachDist);
         ai.SortDistance(thisCell, neuCells);
 
-        List<CellBase> supplyToCell = ai.TentaclersToCells(thisSupplyTo);
+        List<CellBase> supplierCells = ai.TentaclersToCells(thisSupplyTo);
         List<CellBase> allyCells = ai.Difference(ai.GetAllAlly(thisCell), targets);
-        allyCells = ai.Difference(allyCells, supplyToCell);
+        allyCells = ai.Difference(allyCells, supplierCells);
         allyCells = ai.FilterReachable(thisCell, allyCells, (seed - 10) * seedDist);
         ai.SortDistance(thisCell, allyCells);
 
 
-        Tentacler tent = ai.GetAvailableTentacler(thisCell);
+        Tentacler freeTent = ai.GetAvailableTentacler(thisCell);
         // Attack태로보다 Supply중인 태로가 많을 때
         if (thisAttackTo.Count <= thisSupplyTo.Count)
         {
@@ -69,7 +69,7 @@ public class AI_Super_03 : IAIBase
 
             else
             {
-                if (thisSupplyTent.Count > 0 && 0 < enemyAttCell.Count)
+                if (thisSupplyTent.Count > 0 && 0 < enemyAttTents.Count)
                 {
                     ai.SetReturn(ai.GetTentacler(thisCell, supplyToCells[0]));
                 }
@@ -77,11 +77,11 @@ public class AI_Super_03 : IAIBase
                 // 플레이어의 부대 모두 절단 (부대가 많이 밀리면 역효과일 수 있음)
                 if (10 < seed && 0 < thisNeuTent.Count)
                 {
-                    foreach (Tentacler attTent in thisNeuTent)
+                    foreach (Tentacler neuTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED)
                         {
-                            ai.CutDistance(attTent, seedDist);
+                            ai.CutDistance(neuTent, seedDist);
                         }
                     }
                 }
@@ -105,15 +105,15 @@ public class AI_Super_03 : IAIBase
                 }
 
                 // The order is attacker, enemy, then ally. Neutral cells are never targeted here.
-                if (tent != null && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && 0 < enemyCells.Count)
+                else if (freeTent != null && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && 0 < allyCells.Count)
+                else if (freeTent != null && 0 < allyCells.Count)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
@@ -145,7 +145,7 @@ public class AI_Super_03 : IAIBase
 
             else
             {
-                if (thisSupplyTent.Count > 0 && 0 < enemyAttCell.Count)
+                if (thisSupplyTent.Count > 0 && 0 < enemyAttTents.Count)
                 {
                     ai.SetReturn(ai.GetTentacler(thisCell, supplyToCells[0]));
                 }
@@ -153,11 +153,11 @@ public class AI_Super_03 : IAIBase
                 // 플레이어의 부대 모두 절단 (부대가 많이 밀리면 역효과일 수 있음)
                 if (10 < seed && 0 < thisNeuTent.Count)
                 {
-                    foreach (Tentacler attTent in thisNeuTent)
+                    foreach (Tentacler neuTent in thisNeuTent)
                     {
-                        if (ai.GetTentaclerState(attTent) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(neuTent) == Tentacler.State.LINKED)
                         {
-                            ai.CutDistance(attTent, seedDist);
+                            ai.CutDistance(neuTent, seedDist);
                         }
                     }
                 }
@@ -177,15 +177,15 @@ public class AI_Super_03 : IAIBase
                     }
                 }
 
-                if (tent != null && 0 < fattyAttEnemyCells.Count)
+                if (freeTent != null && 0 < notFattyAttCells.Count)
                 {
-                    ai.SetTarget(thisCell, fattyAttEnemyCells[0]);
+                    ai.SetTarget(thisCell, notFattyAttCells[0]);
                 }
-                else if (tent != null && 0 < enemyCells.Count)
+                else if (freeTent != null && 0 < enemyCells.Count)
                 {
                     ai.SetTarget(thisCell, enemyCells[0]);
                 }
-                else if (tent != null && 0 < allyCells.Count && allyCells[0] != null)
+                else if (freeTent != null && 0 < allyCells.Count && allyCells[0] != null)
                 {
                     ai.SetTarget(thisCell, allyCells[0]);
                 }
