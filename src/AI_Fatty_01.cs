@@ -57,9 +57,9 @@ public class AI_Fatty_01 : IAIBase
 		free = ai.FilterReachable (thisCell, free, maxRange); //届く範囲に抽出
 		ai.SortDistance (thisCell, free); //距離順に並び換え(近い順)
 
-		List<CellBase> allSupplyTarget = ai.TentaclersToCells (allTargetSupplyTo); //持ってきてもらう、補給
+		List<CellBase> allSupplier = ai.TentaclersToCells (allTargetSupplyTo); //持ってきてもらう、補給
 		List<CellBase> safe = ai.Difference (ai.GetAllAlly (thisCell), allTarget); //待機中の目的のない自陣
-		safe = ai.Difference (safe, allSupplyTarget); //補給先は除く
+		safe = ai.Difference (safe, allSupplier); //補給先は除く
 		// Helping an idle ally keeps 10 seeds in reserve. With fewer than 10 seeds the range is
 		// negative and this list ends up empty.
 		safe = ai.FilterReachable (thisCell, safe, (seed - 10) * seedDistance); //届く範囲に抽出
