@@ -122,8 +122,8 @@ public class CellAI : PausibleBehaviour {
 	}
 
 	/// <summary>
-	/// Returns null, not an empty list, for a cell that is not an ActiveCell. INACTIVE tentaclers
-	/// and targets that are not cells are skipped.
+	/// Returns null, not an empty list, for a cell that is not an ActiveCell. Tentaclers in state
+	/// NONE and targets that are not cells are skipped.
 	/// </summary>
 	public List<CellBase> GetAllTargets(CellBase cell)
 	{
@@ -334,7 +334,7 @@ public class CellAI : PausibleBehaviour {
 	}
 
 	/// <summary>
-	/// A tentacler is available only when INACTIVE. A cell that is not an ActiveCell gives 0.
+	/// A tentacler is available only in state NONE. A cell that is not an ActiveCell gives 0.
 	/// </summary>
 	public int GetAvaliableTentaclerCount(CellBase cell)
 	{
