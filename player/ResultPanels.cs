@@ -1,4 +1,4 @@
-// The end of a stage round and the pause menu (issue 6): the clear panel (StageClear, StageSuccessPanel, chest), the
+// The end of a stage round and the pause menu: the clear panel (StageClear, StageSuccessPanel, chest), the
 // fail panel (StageFailedPanel, rewarded ad) and the pause panel with its broken-sunlight animation.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// The skill buttons of a round (J8), and the skill parts of the dialogs around it (J5).
+// The skill buttons of a round, and the skill parts of the dialogs around it.
 using UnityEngine;
 
 public static partial class Scenes

@@ -1,4 +1,4 @@
-// The round's in-game tutorial (J21): the TutorialManager and the Comment object (TutorialCommentManager with its dim
+// The round's in-game tutorial: the TutorialManager and the Comment object (TutorialCommentManager with its dim
 // and its two anchors) under the round's manager object, and the prefabs the map loaders instantiate for a level's
 // <Tutorial> entries: the image hint (GUITexture placed by GUITextureToObject) and the speech bubbles (the pause bubble
 // with its OK button, three plain bubble sizes and the chalk arrow), each a TutorialComment with its sprite, its text
