@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The challenge run (J14): started from the map's button, its levels, retries, time extensions and the end.</summary>
+/// <summary>The challenge run: started from the map's button, its levels, retries, time extensions and the end.</summary>
 public class ChallengeTests
 {
 	/// <summary>Boots with the challenge open (and a saved run, if given), taps the map's challenge button and waits

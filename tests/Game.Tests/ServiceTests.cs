@@ -15,7 +15,7 @@ public class ServiceTests : IDisposable
 {
 	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "service-tests-" + Guid.NewGuid().ToString("N") + ".txt");
 
-	// Nothing these jobs do may log an error or throw.
+	// Nothing these tests do may log an error or throw.
 	public void Dispose()
 	{
 		File.Delete(prefsFile);

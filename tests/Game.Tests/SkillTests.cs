@@ -118,7 +118,7 @@ public class SkillTests : IDisposable
 		return File.ReadAllText(save).Replace("\r", "");
 	}
 
-	// ---- The jobs ----
+	// ---- Buying and using skills ----
 
 	[Fact]
 	public void BuyingAPackInTheGoalDialogSpendsItsCoinsAndSavesItsUses()
