@@ -84,12 +84,12 @@ public class ResultTests : System.IDisposable
 		Assert.Equal("chest_wood_open", Commands.Find("Box").GetComponent<UISprite>().spriteName);
 		Engine.Run(1f);
 		Assert.Equal("x10", Text("ChestCoins"));
-		Assert.Equal(15, (int)StaticManager.coin);
+		Assert.Equal(15, StaticManager.coin);
 		Assert.Equal("15", Text("StatusBar/CoinPanel/Coins"));
 		Assert.Equal(3, Score(1));
 		Assert.Equal(0, Score(2));
 		Assert.True(PreferencesManager.GetMissionSuccess(1));
-		Assert.Equal(5, (int)StaticManager.sunlight);	// the first clear gave the round's sunlight back
+		Assert.Equal(5, StaticManager.sunlight);	// the first clear gave the round's sunlight back
 
 		Click("Next");
 		Engine.Run(3f);
@@ -105,12 +105,12 @@ public class ResultTests : System.IDisposable
 		PlayLevel(1);
 		Capture(true);
 		Engine.Run(6f);
-		int coins = (int)StaticManager.coin;
+		int coins = StaticManager.coin;
 
 		// No mission met this time: no star and no coins.
 		GameManager.instance.successPanel.GetComponent<StageClear>().SetClearData(new object[] { 0, 0, 0, 1, "", "", "" });
 		Engine.Run(6f);
-		Assert.Equal(coins, (int)StaticManager.coin);
+		Assert.Equal(coins, StaticManager.coin);
 		Assert.Equal(3, Score(1));
 		Assert.Empty(Engine.errors);
 	}
@@ -154,7 +154,7 @@ public class ResultTests : System.IDisposable
 		{
 			Click("Yes");
 			Engine.Run(3f);
-			Assert.Equal(coins - 100, (int)StaticManager.coin);
+			Assert.Equal(coins - 100, StaticManager.coin);
 			Assert.Equal(0, Score(12));
 			Assert.True(PreferencesManager.GetLevelPayment(11));
 			Assert.Equal(12, GameManager.instance.levelData.levelIndex);
@@ -162,7 +162,7 @@ public class ResultTests : System.IDisposable
 		else
 		{
 			Assert.Equal(Localization.Get("Next_button_Payment_Nomoney"), Text("OK_Dialog/Message"));
-			Assert.Equal(coins, (int)StaticManager.coin);
+			Assert.Equal(coins, StaticManager.coin);
 			Assert.Equal(-1, Score(12));
 		}
 		Assert.Empty(Engine.errors);
@@ -177,15 +177,15 @@ public class ResultTests : System.IDisposable
 		PlayLevel(2);
 		Capture(false);
 		GameManager.instance.failPanel.GetComponent<StageFailedPanel>().adButton.SetRewardType(type, 2);
-		int sunBefore = (int)StaticManager.sunlight;
+		int sunBefore = StaticManager.sunlight;
 		Engine.Run(0.5f);	// the offer's Active clip brings it into view
 		Advertisement.result = result;
 		try { Click("WatchAd"); }
 		finally { Advertisement.result = ShowResult.Finished; }
 
 		Assert.Equal("rewardedVideo", Advertisement.shown[Advertisement.shown.Count - 1]);
-		Assert.Equal(coins, (int)StaticManager.coin);
-		Assert.Equal(sunBefore + sunlight, (int)StaticManager.sunlight);
+		Assert.Equal(coins, StaticManager.coin);
+		Assert.Equal(sunBefore + sunlight, StaticManager.sunlight);
 		Assert.Equal(result != ShowResult.Failed, Commands.Find("Skill_reward_dialog") != null);
 		Assert.Null(Commands.Find("VideoAd"));
 		Assert.Empty(Engine.errors);
@@ -261,7 +261,7 @@ public class ResultTests : System.IDisposable
 		Assert.Equal(failed + 1, StaticManager.failedcount[9]);
 		Assert.Equal(nextScore, Score(10));
 		Assert.Equal(-1, Score(25));
-		Assert.Equal(button == "PauseSkip" ? 50 : 150, (int)StaticManager.coin);
+		Assert.Equal(button == "PauseSkip" ? 50 : 150, StaticManager.coin);
 		if (scene == "Game_Type_01") Assert.NotNull(Commands.Find("OK"));
 		Assert.Empty(Engine.errors);
 	}
@@ -272,14 +272,14 @@ public class ResultTests : System.IDisposable
 		PlayLevel(9);
 		Capture(true);
 		Next();
-		int coins = (int)StaticManager.coin;
+		int coins = StaticManager.coin;
 		Click("Yes");
 		Assert.Equal(StaticManager.androidReviewUrl, Application.openedUrls[Application.openedUrls.Count - 1]);
 		Assert.False(PreferencesManager.GetReview());
 
 		Play.Run("away", "back");
 		Assert.True(PreferencesManager.GetReview());
-		Assert.Equal(coins + 100, (int)StaticManager.coin);
+		Assert.Equal(coins + 100, StaticManager.coin);
 		Assert.NotNull(Commands.Find("Skill_reward_dialog"));
 		Assert.Equal("Game_Type_01", Engine.loadedScene);
 		Assert.Empty(Engine.errors);

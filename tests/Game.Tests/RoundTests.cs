@@ -60,14 +60,14 @@ public class RoundTests
 	{
 		LoadLevel(1);
 		Assert.Equal("Game_Type_01", Engine.loadedScene);
-		Assert.Equal(5, (int)StaticManager.sunlight);
+		Assert.Equal(5, StaticManager.sunlight);
 		Dictionary<Vector3, int> before = new Dictionary<Vector3, int>();
 		foreach (CellBase c in Cells()) before[c.transform.position] = c.seed;
 
 		Play();
 		Engine.Run(60f);
 
-		Assert.Equal(4, (int)StaticManager.sunlight);
+		Assert.Equal(4, StaticManager.sunlight);
 		Assert.Contains(Cells(), c => !before.ContainsKey(c.transform.position) || before[c.transform.position] != c.seed);
 		Assert.Contains((Tentacler[])UnityEngine.Object.FindObjectsOfType(typeof(Tentacler)),
 			t => t.parentCell.tribe != CellBase.Tribe.CHLORY && t.state == Tentacler.State.LINKED);
