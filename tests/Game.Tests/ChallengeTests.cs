@@ -57,7 +57,7 @@ public class ChallengeTests
 		StartFromMap();
 
 		Assert.Equal("Game_Type_02", Engine.loadedScene);
-		Assert.Equal(2, StaticManager.gameType);
+		Assert.Equal(GameType.Challenge, StaticManager.gameType);
 		Assert.StartsWith("Maps/Challenge/ch1_", MapPath());
 		Assert.NotNull(Commands.Find("GoalPanel"));
 		Assert.Equal("120", Commands.Find("TimeLeft").GetComponent<UILabel>().text);

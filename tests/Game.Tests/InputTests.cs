@@ -13,7 +13,7 @@ public class InputTests
 	{
 		Scenes.Start(null, 0);
 		for (int i = 0; i < 300 && Engine.loadedScene != "StageSelection"; i++) Engine.Step();
-		StaticManager.gameType = 1;
+		StaticManager.gameType = GameType.Stage;
 		WindowData data = new WindowData("Temp_Loading");
 		data.Add("sMapPath", "Maps/Chlory/c1_1");
 		data.Add("iLevelIndex", 1);

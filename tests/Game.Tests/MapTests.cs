@@ -78,7 +78,7 @@ public class MapTests : IDisposable
 		Assert.Equal("Temp_Loading", data.level);
 		Assert.Equal("Maps/Chlory/c1_1", data.GetValue("sMapPath"));
 		Assert.Equal(1, data.GetValue("iLevelIndex"));
-		Assert.Equal(1, StaticManager.gameType);
+		Assert.Equal(GameType.Stage, StaticManager.gameType);
 		Assert.Equal("Temp_Loading", Engine.loadedScene);
 	}
 

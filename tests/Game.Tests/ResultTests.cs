@@ -22,7 +22,7 @@ public class ResultTests : System.IDisposable
 		for (int i = 0; i < 300 && Engine.loadedScene != "StageSelection"; i++) Engine.Step();
 		PreferencesManager.SetCoin(coins);
 		if (Score(level) < 0) PreferencesManager.SetLevelScore(LevelData.GetLevelSigniture(level), StaticManager.levelscore[level] = 0);
-		StaticManager.gameType = 1;
+		StaticManager.gameType = GameType.Stage;
 		WindowData data = new WindowData("Temp_Loading");
 		data.Add("sMapPath", "Maps/Chlory/c" + (level + 14) / 15 + "_" + level);
 		data.Add("iLevelIndex", level);

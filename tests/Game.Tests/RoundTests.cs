@@ -12,7 +12,7 @@ public class RoundTests
 	{
 		Scenes.Start(null, 0);
 		for (int i = 0; i < 300 && Engine.loadedScene != "StageSelection"; i++) Engine.Step();
-		StaticManager.gameType = 1;
+		StaticManager.gameType = GameType.Stage;
 		WindowData data = new WindowData("Temp_Loading");
 		data.Add("sMapPath", mapPath ?? "Maps/Chlory/c" + (level + 14) / 15 + "_" + level);
 		data.Add("iLevelIndex", level);

@@ -80,7 +80,7 @@ public class SkillTests : IDisposable
 			+ "<Cell character=\"mivolia\" pos=\"5,3\" seed=\"40\" init_seed=\"40\" max_seed=\"100\"/>\n"
 			+ "<Wall type=\"1\" pos=\"0,0\" appearTime=\"0\"/>\n<Wall type=\"1\" pos=\"1,0\" appearTime=\"0\"/>\n"
 			+ "<Wall type=\"1\" pos=\"3.5,0\" appearTime=\"0\"/>\n</map>\n");
-		StaticManager.gameType = 1;
+		StaticManager.gameType = GameType.Stage;
 		WindowData data = new WindowData("Temp_Loading");
 		data.Add("sMapPath", "Maps/" + name);
 		data.Add("iLevelIndex", 50);
