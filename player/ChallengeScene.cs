@@ -49,7 +49,7 @@ public static partial class Scenes
 		loader.raddyPrefab = r.pieces.cells[CellBase.Character.RADDY];
 		loader.neutralityPrefab = r.pieces.cells[CellBase.Character.NEUTRALITY];
 		loader.wallPrefab = r.pieces.wall;
-		loader.switchPrefab = r.pieces.sw;
+		loader.switchPrefab = r.pieces.switchButton;
 		loader.appearParticle = r.pieces.appear;
 		loader.appearParticleBomb = r.pieces.appearBomb;
 		SetTutorialPrefabs(loader);

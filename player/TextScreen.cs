@@ -44,9 +44,9 @@ public static class TextScreen
 			sb.AppendLine("  cell " + name + ": " + cell.tribe + " seeds " + cell.seed + " at " + Pos(cell.transform.position));
 		if (go.GetComponent<Wall>() != null)
 			sb.AppendLine("  wall " + name + " at " + Pos(go.transform.position));
-		SwitchButton sw = go.GetComponent<SwitchButton>();
-		if (sw != null)
-			sb.AppendLine("  switch " + name + (sw.linekdCount > 0 ? " (on)" : "") + " at " + Pos(go.transform.position));
+		SwitchButton switchButton = go.GetComponent<SwitchButton>();
+		if (switchButton != null)
+			sb.AppendLine("  switch " + name + (switchButton.linekdCount > 0 ? " (on)" : "") + " at " + Pos(go.transform.position));
 		Tentacler tentacle = go.GetComponent<Tentacler>();
 		if (tentacle != null && tentacle.parentCell != null && tentacle.state != Tentacler.State.NONE)
 			sb.AppendLine("  tentacle " + tentacle.parentCell.name + " at " + Pos(tentacle.parentCell.transform.position) + " -> "
