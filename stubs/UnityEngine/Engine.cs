@@ -417,11 +417,11 @@ namespace UnityEngine
 						if (w.waitFor == co && !w.done) { w.waitFor = null; if (w.yieldFrame < frame) Resume(w); }
 					return;
 				}
-				object y = top.Current;
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
+				object yielded = top.Current;
+				if (yielded is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.yieldFrame = frame;
-				co.waitFor = y as Coroutine;
-				co.until = y is WaitForSeconds w4 ? time + w4.seconds : double.NegativeInfinity;
+				co.waitFor = yielded as Coroutine;
+				co.until = yielded is WaitForSeconds wait ? time + wait.seconds : double.NegativeInfinity;
 				return;
 			}
 		}
