@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The challenge run (J14): started from the map's button, its levels, retries, time extensions and the end.</summary>
+/// <summary>The challenge run: started from the map's button, its levels, retries, time extensions and the end.</summary>
 public class ChallengeTests
 {
 	/// <summary>Boots with the challenge open (and a saved run, if given), taps the map's challenge button and waits
@@ -57,7 +57,7 @@ public class ChallengeTests
 		StartFromMap();
 
 		Assert.Equal("Game_Type_02", Engine.loadedScene);
-		Assert.Equal(2, StaticManager.gameType);
+		Assert.Equal(GameType.Challenge, StaticManager.gameType);
 		Assert.StartsWith("Maps/Challenge/ch1_", MapPath());
 		Assert.NotNull(Commands.Find("GoalPanel"));
 		Assert.Equal("120", Commands.Find("TimeLeft").GetComponent<UILabel>().text);
