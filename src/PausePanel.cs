@@ -194,10 +194,10 @@ public class PausePanel : MonoBehaviour
 	
 	void SkipFunction()
 	{
-			// The coin count is cast to int; exactly 100 coins is enough.
-			if((int)StaticManager.coin >= 100)
+			// Exactly 100 coins is enough.
+			if(StaticManager.coin >= 100)
 			{
-				PreferencesManager.SetCoin((int)StaticManager.coin-100);
+				PreferencesManager.SetCoin(StaticManager.coin-100);
 				GameObject.FindGameObjectWithTag("HeartManager").SendMessage("GetStarsCoins");
 				PreferencesManager.SetLevelPayment(levelIndex,true);
 				PreferencesManager.SetLevelScore(LevelData.GetLevelSigniture(levelIndex + 1), 0);

@@ -17,9 +17,9 @@ public class PreferencesManager {
 	public static void	SetSunlight(int count){
 		// Only a decrease counts as spending: going from 5 to 3 adds 2 to "Consumed Sunlight",
 		// while a gain adds nothing.
-		if(count<(int)StaticManager.sunlight){	//	소비된 경우
+		if(count<StaticManager.sunlight){	//	소비된 경우
 			// Spending tallies sit outside the per-player prefix and are never obscured.
-			PlayerPrefs.SetInt("Consumed Sunlight", GetConsumedSunlightCount() + (int)StaticManager.sunlight - count);
+			PlayerPrefs.SetInt("Consumed Sunlight", GetConsumedSunlightCount() + StaticManager.sunlight - count);
 		}
 		// The static copy updates before the save so the next comparison uses the new amount.
 		StaticManager.sunlight = count;
@@ -43,8 +43,8 @@ public class PreferencesManager {
 		return ObscuredPrefs.GetInt(GetPrefix() + "Sunlight_", 0);
 	}
 	public static void SetCoin(int count){
-		if(count<(int)StaticManager.coin){
-			PlayerPrefs.SetInt("Consumed Coin", GetConsumedCoinCount() + (int)StaticManager.coin - count);
+		if(count<StaticManager.coin){
+			PlayerPrefs.SetInt("Consumed Coin", GetConsumedCoinCount() + StaticManager.coin - count);
 		}
 		StaticManager.coin = count;
 		ObscuredPrefs.SetInt(GetPrefix() + "Sunlight_", count);

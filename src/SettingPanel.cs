@@ -172,7 +172,7 @@ public class SettingPanel : MonoBehaviour
 			GameObject.FindGameObjectWithTag ("Fade").SendMessage ("ColliderPosition", true);
 			PreferencesManager.SetCoin (0);
 			
-			PreferencesManager.SetSunlight ((int)StaticManager.maxsunlight);
+			PreferencesManager.SetSunlight (StaticManager.maxsunlight);
 			PreferencesManager.SetSunlightState ("Chlory_1", false);
 			
 			PreferencesManager.SetLastPlayLevel (1);

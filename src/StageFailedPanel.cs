@@ -64,7 +64,7 @@ public class StageFailedPanel : MonoBehaviour
 		btnNext.isEnabled = false;
 		
 		// Without sunlight a retry goes back to stage selection instead of replaying the level.
-		if ((int)StaticManager.sunlight == 0) {
+		if (StaticManager.sunlight == 0) {
 			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("RemoveBehind", "StageSelection");
 			WindowData data = new WindowData ("StageSelection");
 			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("LoadLevel", data);
@@ -94,7 +94,7 @@ public class StageFailedPanel : MonoBehaviour
 			btnReplay.isEnabled = false;
 			btnNext.isEnabled = false; 
 			
-			if ((int)StaticManager.sunlight == 0) {
+			if (StaticManager.sunlight == 0) {
 				gotoStageSelection (levelIndex);
 				return;
 			} else {
@@ -118,7 +118,7 @@ public class StageFailedPanel : MonoBehaviour
 			Analytics.instance.SendEvent("Shop", "Skip Try", levelIndex.ToString());
 			
 			// Skipping ahead costs 100 coins.
-			if ((int)StaticManager.coin >= 100) {
+			if (StaticManager.coin >= 100) {
 				Singleton<DialogManager>.Instance.ShowYesNoDialog ("Next_button_Payment", Payment, PayCancel, null);
 			} else {
 				Singleton<DialogManager>.Instance.ShowOkDialog ("Next_button_Payment_Nomoney", ShowShopPopup);
@@ -141,7 +141,7 @@ public class StageFailedPanel : MonoBehaviour
 		Analytics.instance.SendEvent ("Shop", "Skip Buy", levelIndex.ToString ());
 		
 		PreferencesManager.SetLevelPayment (levelIndex, true);
-		PreferencesManager.SetCoin ((int)StaticManager.coin-100);
+		PreferencesManager.SetCoin (StaticManager.coin-100);
 		
 		GameObject.FindGameObjectWithTag ("HeartManager").SendMessage ("GetStarsCoins");
 		
@@ -157,7 +157,7 @@ public class StageFailedPanel : MonoBehaviour
 			PreferencesManager.SetLevelScore (LevelData.GetLevelSigniture (levelIndex + 1), 0);
 			StaticManager.levelscore [levelIndex + 1] = 0;
 			
-			if ((int)StaticManager.sunlight == 0 || levelIndex == 2) {
+			if (StaticManager.sunlight == 0 || levelIndex == 2) {
 				gotoStageSelection (levelIndex);
 				return;
 			} else {

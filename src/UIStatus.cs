@@ -46,9 +46,9 @@ public class UIStatus : MonoBehaviour
     void EndSetting()
     {
         ontimer = false;
-        sunlight = (int)StaticManager.sunlight;
-        maxSunlight =(int)StaticManager.maxsunlight;
-        chargeTime = (int)StaticManager.chargeTime;
+        sunlight = StaticManager.sunlight;
+        maxSunlight =StaticManager.maxsunlight;
+        chargeTime = StaticManager.chargeTime;
 
         if (StaticManager.sunlightitem == (int)SunlightItem.On)
         {
@@ -79,9 +79,9 @@ public class UIStatus : MonoBehaviour
     public void RefreshText()
     {
         GetStarsCoins();
-        sunlight = (int)StaticManager.sunlight;
-        maxSunlight = (int)StaticManager.maxsunlight;
-        chargeTime = (int)StaticManager.chargeTime;
+        sunlight = StaticManager.sunlight;
+        maxSunlight = StaticManager.maxsunlight;
+        chargeTime = StaticManager.chargeTime;
 
         MyLocalization myLocalization = Singleton<MyLocalization>.Instance;
 
@@ -153,7 +153,7 @@ public class UIStatus : MonoBehaviour
 
                 // Time to next unit: 1300 s since the last stamp with a 1200 s charge shows 1100
                 // s.
-                int subseconds = (int)chargeTime - (seconds % (int)chargeTime);
+                int subseconds = chargeTime - (seconds % chargeTime);
 
                 tempcount = subseconds;
                 timerStatus = Timer.Recharge;
@@ -219,7 +219,7 @@ public class UIStatus : MonoBehaviour
                     {
                         heartTimer.text = "00:00";
                     }
-                    tempcount = (int)chargeTime;
+                    tempcount = chargeTime;
                 }
                 else
                 {
@@ -314,7 +314,7 @@ public class UIStatus : MonoBehaviour
         starText.text = string.Format("{0} / [FFFF56]{1}[-]", star, totalStar);
         StaticManager.star = star;
 
-        coinText.Play((int)StaticManager.coin);
+        coinText.Play(StaticManager.coin);
     }
 
     /// <summary>
@@ -327,7 +327,7 @@ public class UIStatus : MonoBehaviour
         Notification.CancelNotification(1);
         if (ontimer)
         {
-            int totalsec = ((maxSunlight - sunlight - 1) * (int)chargeTime) + tempcount;
+            int totalsec = ((maxSunlight - sunlight - 1) * chargeTime) + tempcount;
             Notification.ClearNotification();
             PushManager.CombackNoti();
             Notification.ScheduleLocalNotification(1, 1, Localization.Get("Chlory Title"), Localization.Get("Chlory Title"), Localization.Get("Full Sunlight Noti"), "chloy_system_icon", null, System.DateTime.Now.AddSeconds(totalsec));
