@@ -17,7 +17,7 @@ public class PausePanel : MonoBehaviour
 	public UISprite btnsound;
 	public UIButton uiBtnSound;
 	public GameItem[] otherItem;
-	private bool onT = false;
+	private bool inTutorial = false;
 	private bool onanimation = false;
 	private bool clicked = false;
 	private int levelIndex = 1;
@@ -54,7 +54,7 @@ public class PausePanel : MonoBehaviour
 	void Start ()
 	{
 		PanelOpen= false;
-		onT = false;
+		inTutorial = false;
 		if(PanelBackTweener != null)
 		{
 			PanelBackTweener.Play(false);
@@ -83,7 +83,7 @@ public class PausePanel : MonoBehaviour
 	/// Ending the tutorial with the panel open closes it.
 	/// </summary>
 	void onTutorial(bool on){
-		onT = on;
+		inTutorial = on;
 		if(!on && PanelOpen){
 			PanelOpen = false;
 			uiback.GetComponent<Animation>().Play(animationClose);
@@ -99,7 +99,7 @@ public class PausePanel : MonoBehaviour
 			PanelOpen= false;
 			uiback.GetComponent<Animation>().Play(animationClose);
 			PanelBackAlpha.Play(false);
-			if(!onT){
+			if(!inTutorial){
 				GameObject.FindGameObjectWithTag("GameManager").SendMessage("ShowPauseMenu", false);
 			}
 			else{
@@ -112,7 +112,7 @@ public class PausePanel : MonoBehaviour
 			PanelOpen = true;
 			uiback.GetComponent<Animation>().Play(animationOpen);
 			PanelBackAlpha.Play(true);
-			if(!onT){
+			if(!inTutorial){
 				GameObject.FindGameObjectWithTag("GameManager").SendMessage("ShowPauseMenu", true);
 				GameObject.FindGameObjectWithTag("UISkill").SendMessage("SkillPause", true);
 				GameObject.FindGameObjectWithTag("GameBoard").SendMessage("destroyFocus");
@@ -136,7 +136,7 @@ public class PausePanel : MonoBehaviour
 	void EndRestartAni()
 	{
 		PanelBackTweener.Play(false);
-		if(!onT){
+		if(!inTutorial){
 			GameObject.FindGameObjectWithTag("UISkill").SendMessage("SkillPause", false);
 		}
 	}
