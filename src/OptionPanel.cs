@@ -19,7 +19,7 @@ public GameObject buttonCover;
 		buttonCover.SetActive(false);
 	}
 	
-	void OnApplicationPause(bool pasue){
+	void OnApplicationPause(bool pause){
 	}
 	
 	void ButtonOptionClick(bool on)
