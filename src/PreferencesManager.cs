@@ -76,9 +76,9 @@ public class PreferencesManager {
 		PlayerPrefs.Save();
 	}
 	
-	public static void SetLastPlayTime(DateTime date2) {
-		StaticManager.lastPlaytime = date2;
-		string currentPlayTime = date2.ToString(CultureInfo.InvariantCulture);
+	public static void SetLastPlayTime(DateTime date) {
+		StaticManager.lastPlaytime = date;
+		string currentPlayTime = date.ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(GetPrefix() + "LastPlayTime_", currentPlayTime);
 		PlayerPrefs.Save();
 	}
@@ -398,16 +398,14 @@ public class PreferencesManager {
 	//	leveldebug모드에서 이용중인 최소 시간, 이전에 성공했던 시간보다 작으면 변경하고 기록됨
 	public static int GetBestTime(string postFix) {
 		// -1 means no best time recorded.
-		int bestTime = PlayerPrefs.GetInt(GetPrefix() + "BestTime_" + postFix, -1);
-		return bestTime;
+		return PlayerPrefs.GetInt(GetPrefix() + "BestTime_" + postFix, -1);
 	}
 public static void SetBestTime(string postFix, int time) {
 		PlayerPrefs.SetInt(GetPrefix() + "BestTime_" + postFix, time);
 		PlayerPrefs.Save();
 	}
 	public static int GetLevelScore(string postFix) {
-		int levelScore = PlayerPrefs.GetInt(GetPrefix() + "LevelScore_" + postFix, -1);
-		return levelScore;
+		return PlayerPrefs.GetInt(GetPrefix() + "LevelScore_" + postFix, -1);
 	}
 	public static void SetLevelScore(string postFix, int score) {
 		PlayerPrefs.SetInt(GetPrefix() + "LevelScore_" + postFix, score);
