@@ -14,7 +14,7 @@ public class SettingPanel : MonoBehaviour
 	public UIButton uiBtnSound;
 	public UISprite btnsound;
 	
-	private int count;
+	private int languageIndex;
 	public String[] langs;	
 	private MyLocalization localization;
 	public UIButton uiBtnLanguage;
@@ -51,12 +51,12 @@ public class SettingPanel : MonoBehaviour
 		}
 		localization = Singleton<MyLocalization>.Instance;
 		language = localization.GetLanguage ();
-		// Leaves count at 0 when the current language is not in langs or langs is null, so the
+		// Leaves languageIndex at 0 when the current language is not in langs or langs is null, so the
 		// first press then moves to index 1.
 		for (int i = 0; langs != null &&i < langs.Length; i++) {
 			string lang = langs [i];
 			if (lang.Equals (language)) {
-				count = i;
+				languageIndex = i;
 			}
 		}
 
@@ -77,12 +77,12 @@ public class SettingPanel : MonoBehaviour
 	{
 		// Wraps to index 0 after the last entry. An empty langs array throws here because of
 		// modulo zero.
-		count = (count + 1) % langs.Length;
+		languageIndex = (languageIndex + 1) % langs.Length;
 		// The game's localization and NGUI's Localization.language are set separately, so both
 		// must change for every label to switch.
-		Localization.language = langs [count];
-		localization.ChangeLanguage (langs [count]);
-		switch (langs [count]) {
+		Localization.language = langs [languageIndex];
+		localization.ChangeLanguage (langs [languageIndex]);
+		switch (langs [languageIndex]) {
 		case "English":
 			btnlanguage.spriteName = "lang_en";
 			uiBtnLanguage.normalSprite = "lang_en";
