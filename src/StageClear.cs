@@ -144,10 +144,7 @@ public class StageClear : MonoBehaviour
         }
     }
 
-	/// <summary>
-	/// time receives the score value from SetClearData.
-	/// </summary>
-	void ShowContents(int time, int starCount, int totalChlorySeed, int totalSeed, int level)
+	void ShowContents(int score, int starCount, int totalChlorySeed, int totalSeed, int level)
 	{
         bubble.Play();
 
@@ -163,7 +160,7 @@ public class StageClear : MonoBehaviour
 		StartCoroutine("ShowStar", starCount);
 		
 		//coin count	
-		int star = PreferencesManager.GetLevelScore(stage);	
+		int previousStars = PreferencesManager.GetLevelScore(stage);	
 		
 		// Coin reward table: rows are the previous best (0 means first clear), columns are this
 		// clear's stars. Chapters 1 to 3 pay less than later chapters. With 0 stars, or a previous
@@ -171,7 +168,7 @@ public class StageClear : MonoBehaviour
 		default_coin_reward = 0;
 		if(chapter <= 3)
 		{
-			if(star == 0) // 첫 클리어일 때
+			if(previousStars == 0) // 첫 클리어일 때
 			{					
 				if(starCount == 1)
 				{
@@ -186,7 +183,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 5;
 				}
 			}
-			else if(star == 1) // 별 하나를 딴 스테이지를 다시 클리어했을 때
+			else if(previousStars == 1) // 별 하나를 딴 스테이지를 다시 클리어했을 때
 			{					
 				if(starCount == 1)
 				{
@@ -201,7 +198,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 9;
 				}
 			}
-			else if(star == 2)// 별 2개를 딴 스테이지를 다시 클리어 했을 때
+			else if(previousStars == 2)// 별 2개를 딴 스테이지를 다시 클리어 했을 때
 			{
 				if(starCount == 1)
 				{
@@ -216,7 +213,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 7;
 				}
 			}
-			else if(star == 3) // 별 3개를 딴 스테이지를 다시 클리어 했을 때
+			else if(previousStars == 3) // 별 3개를 딴 스테이지를 다시 클리어 했을 때
 			{
 				if(starCount == 1)
 				{
@@ -234,7 +231,7 @@ public class StageClear : MonoBehaviour
 		}
 		else
 		{
-			if(star == 0) // 첫 클리어일 때
+			if(previousStars == 0) // 첫 클리어일 때
 			{					
 				if(starCount == 1)
 				{
@@ -249,7 +246,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 6;
 				}
 			}
-			else if(star == 1) // 별 하나를 딴 스테이지를 다시 클리어했을 때
+			else if(previousStars == 1) // 별 하나를 딴 스테이지를 다시 클리어했을 때
 			{					
 				if(starCount == 1)
 				{
@@ -264,7 +261,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 10;
 				}
 			}
-			else if(star == 2)// 별 2개를 딴 스테이지를 다시 클리어 했을 때
+			else if(previousStars == 2)// 별 2개를 딴 스테이지를 다시 클리어 했을 때
 			{
 				if(starCount == 1)
 				{
@@ -279,7 +276,7 @@ public class StageClear : MonoBehaviour
 					default_coin_reward = 8;
 				}
 			}
-			else if(star == 3) // 별 3개를 딴 스테이지를 다시 클리어 했을 때
+			else if(previousStars == 3) // 별 3개를 딴 스테이지를 다시 클리어 했을 때
 			{
 				if(starCount == 1)
 				{
@@ -360,12 +357,12 @@ public class StageClear : MonoBehaviour
 		boxobject.transform.parent.GetComponent<Animation>().Play("TreasureIdle");	
 						
 		//update best score
-		if(star < starCount)
+		if(previousStars < starCount)
 		{
 			PreferencesManager.SetLevelScore(stage, starCount);
             StaticManager.levelscore[level] = starCount;
 
-            if (star < 1)
+            if (previousStars < 1)
             {
                 Analytics.instance.SendEvent("Game", "First Success", level.ToString(), starCount);
             }
