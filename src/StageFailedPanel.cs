@@ -66,9 +66,9 @@ public class StageFailedPanel : MonoBehaviour
 		// Without sunlight a retry goes back to stage selection instead of replaying the level.
 		if (StaticManager.sunlight == 0) {
 			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("RemoveBehind", "StageSelection");
-			WindowData data = new WindowData ("StageSelection");
-			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("LoadLevel", data);
-			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("Push", data);
+			WindowData selectionWindow = new WindowData ("StageSelection");
+			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("LoadLevel", selectionWindow);
+			GameObject.FindGameObjectWithTag ("WindowManager").SendMessage ("Push", selectionWindow);
 		} else {
 			// Pops the stored level data and loads it again, which replays the same stage.
 			Singleton<WindowManager>.Instance.LoadLevel (Singleton<WindowManager>.Instance.Pop ());
