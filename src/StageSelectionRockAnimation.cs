@@ -179,21 +179,21 @@ public class StageSelectionRockAnimation : MonoBehaviour
 
     IEnumerator StartRockAnimation(int chapter)
     {
-        int lastclear;
-        // lastclear is the chapter holding the last played level: 30 gives 2, 31 gives 3.
+        int lastPlayedChapter;
+        // lastPlayedChapter is the chapter holding the last played level: 30 gives 2, 31 gives 3.
         if (PreferencesManager.GetLastPlayLevel() % 15 == 0)
         {
-            lastclear = PreferencesManager.GetLastPlayLevel() / 15;
+            lastPlayedChapter = PreferencesManager.GetLastPlayLevel() / 15;
         }
         else
         {
-            lastclear = PreferencesManager.GetLastPlayLevel() / 15 + 1;
+            lastPlayedChapter = PreferencesManager.GetLastPlayLevel() / 15 + 1;
         }
-        // Wait time grows by one second per chapter: chapter 3 with lastclear 2 waits 2.5 s. The
-        // chapters array is 0-based, hence chapter - 1.
-        float time = chapter - lastclear + 1.5f;
+        // Wait time grows by one second per chapter: chapter 3 with lastPlayedChapter 2 waits 2.5 s.
+        // The chapters array is 0-based, hence chapter - 1.
+        float delay = chapter - lastPlayedChapter + 1.5f;
 
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(delay);
         chapters[chapter - 1].DoAnimations();
     }
 
@@ -234,13 +234,13 @@ public class StageSelectionRockAnimation : MonoBehaviour
         Level lastLevel = chapters[chapter - 1].levels[14];
         lastLevel.cover.enabled = false;
         chapters[chapter].ShowNextButtonRock();
-        Level lvl = chapters[chapter].levels[0];
-        lvl.state = Level.State.OPEN;
-        lvl.road.color = new Color(0.5882f, 0.9176f, 0.0863f, 1);
-        lvl.label.enabled = true;
-        lvl.lockimg.enabled = false;
-        lvl.cover.enabled = true;
-        lvl.starCount = 0;
+        Level firstLevel = chapters[chapter].levels[0];
+        firstLevel.state = Level.State.OPEN;
+        firstLevel.road.color = new Color(0.5882f, 0.9176f, 0.0863f, 1);
+        firstLevel.label.enabled = true;
+        firstLevel.lockimg.enabled = false;
+        firstLevel.cover.enabled = true;
+        firstLevel.starCount = 0;
         // level moves to the next chapter's last level, so level - 14 is its first level: 30
         // becomes 45, and 31 is sent.
         level = level + 15;
