@@ -377,9 +377,7 @@ public class StageSuccessPanel : MonoBehaviour {
     /// </summary>
     void GetReviewConfirm()
     {
-        string url = string.Empty;
-
-        url = StaticManager.androidReviewUrl;
+        string url = StaticManager.androidReviewUrl;
 
         isReviewReward = true;
         Analytics.instance.SendEvent("Social", "Review"
