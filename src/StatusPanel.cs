@@ -124,14 +124,14 @@ public class StatusPanel : MonoBehaviour
         float from = 120;
         float to = -30;
         float fracY = from;
-        float positX = currencyPanel[indexOfPanel].localPosition.x;
-        currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+        float panelX = currencyPanel[indexOfPanel].localPosition.x;
+        currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
 
         while (true)
         {
             yield return null;
             fracY = Mathf.Lerp(fracY, to, 0.1f);
-            currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+            currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
             // Both branches exist so the same loop serves either direction; here from > to, so
             // only the second one ends the loop.
             if (from < to)
@@ -139,14 +139,14 @@ public class StatusPanel : MonoBehaviour
                 if (fracY > (to - 5))
                 {
                     fracY = to;
-                    currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+                    currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
                     break;
                 }
             }
             else if (from >= to && fracY < (to + 5))
             {
                 fracY = to;
-                currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+                currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
                 break;
             }
         }
@@ -157,27 +157,27 @@ public class StatusPanel : MonoBehaviour
         float from = -30;
         float to = 120;
         float fracY = from;
-        float positX = currencyPanel[indexOfPanel].localPosition.x;
-        currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+        float panelX = currencyPanel[indexOfPanel].localPosition.x;
+        currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
 
         while (true)
         {
             yield return null;
             fracY = Mathf.Lerp(fracY, to, 0.1f);
-            currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+            currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
             if (from < to)
             {
                 if (fracY > (to - 5))
                 {
                     fracY = to;
-                    currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+                    currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
                     break;
                 }
             }
             else if (from >= to && fracY < (to + 5))
             {
                 fracY = to;
-                currencyPanel[indexOfPanel].localPosition = new Vector3(positX, fracY, 0);
+                currencyPanel[indexOfPanel].localPosition = new Vector3(panelX, fracY, 0);
                 break;
             }
         }
