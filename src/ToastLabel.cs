@@ -8,11 +8,11 @@ public class ToastLabel : MonoBehaviour {
     /// </summary>
     UILabel ToastMsg;
     public string key;
-    MyLocalization local;
+    MyLocalization localization;
     UIFont font;
 
 	void Awake () {
-	    local = Singleton<MyLocalization>.Instance;
+	    localization = Singleton<MyLocalization>.Instance;
 	    font = MyLocalization.uifont;
 	    RefreshText();
 	}
@@ -27,7 +27,7 @@ public class ToastLabel : MonoBehaviour {
 		if(ToastMsg == null)
 			ToastMsg = gameObject.GetComponent<UILabel>();
 
-        TextData textdata = local.Get(key);
+        TextData textdata = localization.Get(key);
         if (textdata != null)
         {
             // Localized text stores line breaks as a literal backslash-n; this turns them into
@@ -42,7 +42,7 @@ public class ToastLabel : MonoBehaviour {
 	/// </summary>
 	string GetLocalText()
 	{
-	    return local.Get(key).text;
+	    return localization.Get(key).text;
 	}
 	void SetText(string text)
 	{
