@@ -10,7 +10,7 @@ public class TutorialComment : MonoBehaviour {
 	public UISprite background;
 	public UILabel commentlabel;
 
-	MyLocalization local;
+	MyLocalization localization;
 	UIFont font;
 
 
@@ -31,23 +31,23 @@ public class TutorialComment : MonoBehaviour {
 	public BasePosition basePosition;
 	public string linkurl;
 	public GameObject linkBtn;
-	private Vector3 ancpos;
+	private Vector3 leftAnchorPosition;
 
 	void Awake()
 	{
-		local = Singleton<MyLocalization>.Instance;
+		localization = Singleton<MyLocalization>.Instance;
 		font = MyLocalization.uifont;
 		
 		// Requires an object tagged "Comment" that has a TutorialCommentManager, otherwise Awake
 		// throws.
-		ancpos = GameObject.FindGameObjectWithTag ("Comment").GetComponent<TutorialCommentManager> ().ancL.transform.position;
+		leftAnchorPosition = GameObject.FindGameObjectWithTag ("Comment").GetComponent<TutorialCommentManager> ().ancL.transform.position;
 	}
 	// Use this for initialization
 	void Start () {
-		TextData mes = local.Get (comment);
+		TextData textData = localization.Get (comment);
 		// Localised text stores line breaks as a literal backslash-n, which is turned into real
 		// newlines here.
-		commentlabel.text = mes.text.Replace ("\\n","\n");
+		commentlabel.text = textData.text.Replace ("\\n","\n");
 		commentlabel.bitmapFont = font;
 
 		//배경 위치 조정하기
@@ -56,16 +56,16 @@ public class TutorialComment : MonoBehaviour {
 			float aspectRate = (float)Screen.width/(float)Screen.height;
 			// LEFT bubbles are placed from the left anchor and shifted further left by the aspect
 			// ratio, so wider screens push them further out.
-			transform.position = new Vector3(ancpos.x * -0.5f + position.x - aspectRate - 0.35f,
+			transform.position = new Vector3(leftAnchorPosition.x * -0.5f + position.x - aspectRate - 0.35f,
 			                                 position.y, 0);
 		}
 
-		if(local.GetLanguage() == "English"){
-			AudioClip au_comment = (AudioClip)Resources.Load ("Sound/Tutorial/" + comment + "_en",typeof(AudioClip));
+		if(localization.GetLanguage() == "English"){
+			AudioClip voiceClip = (AudioClip)Resources.Load ("Sound/Tutorial/" + comment + "_en",typeof(AudioClip));
 			// The voice clip is optional. Background music is ducked to 0.1 only when a clip
 			// actually plays.
-			if(au_comment != null) {
-				AudioManager.instance.PlayEffect (au_comment);
+			if(voiceClip != null) {
+				AudioManager.instance.PlayEffect (voiceClip);
 				BGMManager.instance.SetVolume(0.1f);
 			}
 		}
@@ -74,7 +74,7 @@ public class TutorialComment : MonoBehaviour {
 		if (linkBtn != null && linkurl == string.Empty) {
 			linkBtn.SetActive (false);
 		}
-		if (linkBtn != null && local.GetLanguage() == "Russian")	{
+		if (linkBtn != null && localization.GetLanguage() == "Russian")	{
 			linkBtn.SetActive (false);
 		}
 	}
