@@ -19,7 +19,7 @@ public class newDialog_Reward : WindowView {
 	[HideInInspector]
 	public string msgkey=string.Empty;
 
-	MyLocalization local;
+	MyLocalization localization;
 	Action okAction;
 
 	void OnEnable()
@@ -35,13 +35,13 @@ public class newDialog_Reward : WindowView {
 		this.gameObject.SetActive(false);
 		back.Play(true);
 
-		local=MyLocalization.Instance;
-		TextData temp = null;
-		if (local != null)
+		localization=MyLocalization.Instance;
+		TextData textData = null;
+		if (localization != null)
 		{
 			 // Entries from MyLocalization win over the Localization table, and their literal "\n"
 			 // sequences become real line breaks.
-			 temp=local.Get(msgkey);
+			 textData=localization.Get(msgkey);
 		}
 
 		// An index outside -1..4 leaves the icon sprite as it was.
@@ -72,9 +72,9 @@ public class newDialog_Reward : WindowView {
 		// Shows as "x 3" for a rewardnum of 3.
 		reward.text="x "+rewardnum.ToString();
 
-		if(temp!=null&&!string.IsNullOrEmpty(temp.text))
+		if(textData!=null&&!string.IsNullOrEmpty(textData.text))
 		{
-			message.text=temp.text.Replace("\\n","\n");
+			message.text=textData.text.Replace("\\n","\n");
 		}
 		else
 		{
