@@ -26,39 +26,39 @@ public class newDialog_Skill : MonoBehaviour {
 	public GameObject New4;
 
 	UIFont font;
-	MyLocalization local;
+	MyLocalization localization;
 
 	void OnEnable()
 	{
 		// Both are read on every enable, so a language change shows the next time the panel opens.
-		local=MyLocalization.Instance;
+		localization=MyLocalization.Instance;
 		font=MyLocalization.uifont;
 		Set();
 		SetLabel();
 	}
 	void SetLabel()
 	{
-		TextData t1 = null;
-		TextData t2 = null;
-		TextData t3 = null;
-		TextData t4 = null;
+		TextData message1 = null;
+		TextData message2 = null;
+		TextData message3 = null;
+		TextData message4 = null;
 		
-		TextData tt1 = null;
-		TextData tt2 = null;
-		TextData tt3 = null;
-		TextData tt4 = null;
+		TextData title1 = null;
+		TextData title2 = null;
+		TextData title3 = null;
+		TextData title4 = null;
 		
 		// Every key must exist in MyLocalization; a missing entry leaves a null TextData and the
 		// line below throws.
-		t1=local.Get("Skill_Tutorial_Popup_01");
-		t2=local.Get("Skill_Tutorial_Popup_02");
-		t3=local.Get("Skill_Tutorial_Popup_03");
-		t4=local.Get("Skill_Tutorial_Popup_04");
+		message1=localization.Get("Skill_Tutorial_Popup_01");
+		message2=localization.Get("Skill_Tutorial_Popup_02");
+		message3=localization.Get("Skill_Tutorial_Popup_03");
+		message4=localization.Get("Skill_Tutorial_Popup_04");
 		
-		skill1Message.text=t1.text.Replace("\\n","\n");
-		skill2Message.text=t2.text.Replace("\\n","\n");
-		skill3Message.text=t3.text.Replace("\\n","\n");
-		skill4Message.text=t4.text.Replace("\\n","\n");
+		skill1Message.text=message1.text.Replace("\\n","\n");
+		skill2Message.text=message2.text.Replace("\\n","\n");
+		skill3Message.text=message3.text.Replace("\\n","\n");
+		skill4Message.text=message4.text.Replace("\\n","\n");
 		
 		// Only the message labels get the localized font; the title labels keep their own.
 		skill1Message.bitmapFont=font;
@@ -66,15 +66,15 @@ public class newDialog_Skill : MonoBehaviour {
 		skill3Message.bitmapFont=font;
 		skill4Message.bitmapFont=font;
 		
-		tt1=local.Get("Skill_Tutorial_Title_01");
-		tt2=local.Get("Skill_Tutorial_Title_02");
-		tt3=local.Get("Skill_Tutorial_Title_03");
-		tt4=local.Get("Skill_Tutorial_Title_04");
+		title1=localization.Get("Skill_Tutorial_Title_01");
+		title2=localization.Get("Skill_Tutorial_Title_02");
+		title3=localization.Get("Skill_Tutorial_Title_03");
+		title4=localization.Get("Skill_Tutorial_Title_04");
 		
-		skill1Title.text=tt1.text.Replace("\\n","\n");
-		skill2Title.text=tt2.text.Replace("\\n","\n");
-		skill3Title.text=tt3.text.Replace("\\n","\n");
-		skill4Title.text=tt4.text.Replace("\\n","\n");
+		skill1Title.text=title1.text.Replace("\\n","\n");
+		skill2Title.text=title2.text.Replace("\\n","\n");
+		skill3Title.text=title3.text.Replace("\\n","\n");
+		skill4Title.text=title4.text.Replace("\\n","\n");
 	}
 	void Set()
 	{
