@@ -116,8 +116,8 @@ public class TutorialCommentManager : MonoBehaviour {
 				else {
 					// A comment with a subMsg appears only if that message already arrived in an
 					// earlier event.
-					foreach( string msglist in submsglist ) {
-						if( comment.GetComponent<TutorialComment>().subMsg == msglist ) {
+					foreach( string arrivedMsg in submsglist ) {
+						if( comment.GetComponent<TutorialComment>().subMsg == arrivedMsg ) {
 							comment.SetActive( true );
 						}
 					}
@@ -137,9 +137,9 @@ public class TutorialCommentManager : MonoBehaviour {
 					commentpause.SetActive( true );
 				}
 				else {
-					foreach( string msglist in submsglist ) {
+					foreach( string arrivedMsg in submsglist ) {
 						// As above, the bubble opens only if its subMsg arrived in an earlier event.
-						if( commentpause.GetComponent<TutorialComment>().subMsg == msglist ) {
+						if( commentpause.GetComponent<TutorialComment>().subMsg == arrivedMsg ) {
 							GameObject.FindGameObjectWithTag("GameManager").SendMessage("ShowPauseMenu", true);
 							GameObject.FindGameObjectWithTag("Pause").SendMessage("onTutorial", true);
 							commentbackground.Play (true);
@@ -162,11 +162,11 @@ public class TutorialCommentManager : MonoBehaviour {
 	}
 
 	void CellMovement(string msg){
-		List<Movement> mexxages = GameObject.FindGameObjectWithTag ("GameBoard").GetComponent<GameBoard> ().GetMovementsByMsg (msg);
-		foreach (Movement x in mexxages) {
+		List<Movement> movements = GameObject.FindGameObjectWithTag ("GameBoard").GetComponent<GameBoard> ().GetMovementsByMsg (msg);
+		foreach (Movement movement in movements) {
 			// Only MESSAGE movements are triggered, and null entries are skipped.
-			if(x != null && x.type == Movement.Type.MESSAGE){
-				x.SendMessage("OnPlay", SendMessageOptions.DontRequireReceiver);
+			if(movement != null && movement.type == Movement.Type.MESSAGE){
+				movement.SendMessage("OnPlay", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

@@ -78,8 +78,8 @@ public class TutorialManager : MonoBehaviour {
 					tutorial.SendMessage("OnPlay");
 				}
 				else {
-					foreach( string msglist in submsglist ) {
-						if(tutorial.GetComponent<Tutorial>().subMsg == msglist) {
+					foreach( string arrivedMsg in submsglist ) {
+						if(tutorial.GetComponent<Tutorial>().subMsg == arrivedMsg) {
 							tutorial.SetActive( true );
 							// If a message was recorded more than once, OnPlay is sent once per
 							// matching entry.
