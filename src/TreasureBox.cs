@@ -48,9 +48,9 @@ public class TreasureBox : MonoBehaviour {
 
 		reward = coinsPerChapter[kind - 1] * Mathf.Max(chapter, 1);
 		PreferencesManager.SetCoin(PreferencesManager.GetCoin() + reward);
-		GameObject heart = GameObject.FindGameObjectWithTag("HeartManager");
-		if(heart != null) {
-			heart.SendMessage("GetStarsCoins", SendMessageOptions.DontRequireReceiver);
+		GameObject heartManager = GameObject.FindGameObjectWithTag("HeartManager");
+		if(heartManager != null) {
+			heartManager.SendMessage("GetStarsCoins", SendMessageOptions.DontRequireReceiver);
 		}
 
 		opening = true;
