@@ -111,7 +111,7 @@ public class Window : MonoBehaviour
         }
         else if (tween)
         {
-            StartCoroutine(CloseRutine(view));
+            StartCoroutine(CloseRoutine(view));
         }
         else
         {
@@ -129,7 +129,7 @@ public class Window : MonoBehaviour
         }
     }
 
-    private IEnumerator CloseRutine(WindowView view)
+    private IEnumerator CloseRoutine(WindowView view)
     {
         if (view != null)
         {
