@@ -19,7 +19,7 @@ public class TweenActiveAnimation : MonoBehaviour
   public string func;
   
   protected bool finishInactive = false;
-  protected bool finishDestory = false;
+  protected bool finishDestroy = false;
 
   public AnimationClip activeAnimation;
   public AnimationClip inactiveAnimation;
@@ -74,7 +74,7 @@ public class TweenActiveAnimation : MonoBehaviour
             OnCompleteAnimation();
           }
           // Destroy takes precedence over deactivating.
-          if(finishDestory){
+          if(finishDestroy){
             Destroy(gameObject);
           }else if(finishInactive){
             gameObject.SetActive(false);
@@ -86,9 +86,9 @@ public class TweenActiveAnimation : MonoBehaviour
   #endregion
 
   #region Virtual Methods
-  public virtual void SetActive(States state, bool finishInactive, bool finishDestory){
+  public virtual void SetActive(States state, bool finishInactive, bool finishDestroy){
       this.finishInactive = finishInactive;
-      this.finishDestory = finishDestory;
+      this.finishDestroy = finishDestroy;
       // Clears callbacks left over from an earlier call so they do not fire for this one.
       activeAction = null;
       inactiveAction = null;
