@@ -58,11 +58,11 @@ public class newTutorialDialog : MonoBehaviour {
 		gameObject.SendMessage ("PlayAni", presentTutorialNum);
 	}
 	
-	void CheckButton(int i){
-		if (i == 0) {
+	void CheckButton(int page){
+		if (page == 0) {
 			btnbefore.SetActive (false);
 			btnnext.SetActive (true);
-		} else if (i == (newTutorials.Length - 1)) {
+		} else if (page == (newTutorials.Length - 1)) {
 			btnbefore.SetActive (true);
 			btnnext.SetActive (false);
 		} else {
@@ -71,15 +71,15 @@ public class newTutorialDialog : MonoBehaviour {
 		}
 	}
 
-	IEnumerator PlayAni (int num){
-		newTutorials[num].TutorialPanel.SetActive(true);
-		for(int i=0; i<newTutorials[num].aniObjs.Length; i++){
-			newTutorials[num].aniObjs[i].SetActive (false);
+	IEnumerator PlayAni (int page){
+		newTutorials[page].TutorialPanel.SetActive(true);
+		for(int i=0; i<newTutorials[page].aniObjs.Length; i++){
+			newTutorials[page].aniObjs[i].SetActive (false);
 		}
 		// Sub-objects reset immediately, but the first animation starts 0.5 s later.
 		yield return new WaitForSeconds (0.5f);
-		newTutorials[num].firstAniObj.SetActive(true);
-		newTutorials[num].firstAniObj.GetComponent<Animation>().Play(newTutorials[num].AniName);
+		newTutorials[page].firstAniObj.SetActive(true);
+		newTutorials[page].firstAniObj.GetComponent<Animation>().Play(newTutorials[page].AniName);
 	}
 
 	/// <summary>
