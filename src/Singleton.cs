@@ -17,8 +17,7 @@ public class Singleton<T> : MonoBehaviour where T :MonoBehaviour
 				
 				if(_instance == null)                    
 				{
-					GameObject obj = new GameObject();
-					_instance = obj.AddComponent<T>();
+					_instance = new GameObject().AddComponent<T>();
                     Debug.LogError("No instance of" + typeof(T).ToString());           
 				}
 			}
