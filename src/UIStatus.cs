@@ -247,12 +247,11 @@ public class UIStatus : MonoBehaviour
     /// Adds without exceeding max; the timer stops at max and the labels are redrawn a second
     /// later.
     /// </summary>
-    void AddHeart(int h)
+    void AddHeart(int amount)
     {
         if (sunlight < maxSunlight)
         {
-            int sumh = h + sunlight;
-            PreferencesManager.SetSunlight(System.Math.Min(sumh, maxSunlight));
+            PreferencesManager.SetSunlight(System.Math.Min(amount + sunlight, maxSunlight));
         }
 
         sunlight = PreferencesManager.GetSunlight();
@@ -304,10 +303,10 @@ public class UIStatus : MonoBehaviour
         // Sums scores for the first 106 levels only; negative scores are ignored.
         for (int i = 0; i < 106; ++i)
         {
-            int temp = StaticManager.levelscore[i];
-            if (temp > 0)
+            int score = StaticManager.levelscore[i];
+            if (score > 0)
             {
-                star += temp;
+                star += score;
             }
         }
 
