@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class TutorialSeedLabel : MonoBehaviour {
 	
-	UILabel Seed;
-	UILabel Seed2;
+	UILabel chloryLabel;
+	UILabel mivoliaLabel;
 	public	GameObject	target;
 	public  string firstNumber1;
 	
@@ -20,201 +20,201 @@ public class TutorialSeedLabel : MonoBehaviour {
 			// text then overwrites the first.
 			target = gameObject;
 		}
-		Seed = target.GetComponent<UILabel>();
-		Seed.text = firstNumber1;
+		chloryLabel = target.GetComponent<UILabel>();
+		chloryLabel.text = firstNumber1;
 
 		if (target2 == null){
 			target2 = gameObject;
 		}
-		Seed2 = target2.GetComponent<UILabel>();
-		Seed2.text = firstNumber2;
+		mivoliaLabel = target2.GetComponent<UILabel>();
+		mivoliaLabel.text = firstNumber2;
 	}
 
 	void ChloryShow30(){
-		Seed.text = "30";
+		chloryLabel.text = "30";
 	}
 	void ChloryShow29(){
-		Seed.text = "29";
+		chloryLabel.text = "29";
 	}
 	void ChloryShow28(){
-		Seed.text = "28";
+		chloryLabel.text = "28";
 	}
 	void ChloryShow27(){
-		Seed.text = "27";
+		chloryLabel.text = "27";
 	}
 	void ChloryShow26(){
-		Seed.text = "26";
+		chloryLabel.text = "26";
 	}
 	void ChloryShow25(){
-		Seed.text = "25";
+		chloryLabel.text = "25";
 	}
 	void ChloryShow24(){
-		Seed.text = "24";
+		chloryLabel.text = "24";
 	}
 	void ChloryShow23(){
-		Seed.text = "23";
+		chloryLabel.text = "23";
 	}
 	void ChloryShow22(){
-		Seed.text = "22";
+		chloryLabel.text = "22";
 	}
 	void ChloryShow21(){
-		Seed.text = "21";
+		chloryLabel.text = "21";
 	}
 	void ChloryShow20(){
-		Seed.text = "20";
+		chloryLabel.text = "20";
 	}
 	void ChloryShow19(){
-		Seed.text = "19";
+		chloryLabel.text = "19";
 	}
 	void ChloryShow18(){
-		Seed.text = "18";
+		chloryLabel.text = "18";
 	}
 	void ChloryShow17(){
-		Seed.text = "17";
+		chloryLabel.text = "17";
 	}
 	void ChloryShow16(){
-		Seed.text = "16";
+		chloryLabel.text = "16";
 	}
 	void ChloryShow15(){
-		Seed.text = "15";
+		chloryLabel.text = "15";
 	}
 	void ChloryShow14(){
-		Seed.text = "14";
+		chloryLabel.text = "14";
 	}
 	void ChloryShow13(){
-		Seed.text = "13";
+		chloryLabel.text = "13";
 	}
 	void ChloryShow12(){
-		Seed.text = "12";
+		chloryLabel.text = "12";
 	}
 	void ChloryShow11(){
-		Seed.text = "11";
+		chloryLabel.text = "11";
 	}
 	void ChloryShow10(){
-		Seed.text = "10";
+		chloryLabel.text = "10";
 	}
 	void ChloryShow9(){
-		Seed.text = "9";
+		chloryLabel.text = "9";
 	}
 	void ChloryShow8(){
-		Seed.text = "8";
+		chloryLabel.text = "8";
 	}
 	void ChloryShow7(){
-		Seed.text = "7";
+		chloryLabel.text = "7";
 	}
 	void ChloryShow6(){
-		Seed.text = "6";
+		chloryLabel.text = "6";
 	}
 	void ChloryShow5(){
-		Seed.text = "5";
+		chloryLabel.text = "5";
 	}
 	void ChloryShow4(){
-		Seed.text = "4";
+		chloryLabel.text = "4";
 	}
 	void ChloryShow3(){
-		Seed.text = "3";
+		chloryLabel.text = "3";
 	}
 	void ChloryShow2(){
-		Seed.text = "2";
+		chloryLabel.text = "2";
 	}
 	void ChloryShow1(){
-		Seed.text = "1";
+		chloryLabel.text = "1";
 	}
 
 	void MivoliaShow30(){
-		Seed2.text = "30";
+		mivoliaLabel.text = "30";
 	}
 	void MivoliaShow29(){
-		Seed2.text = "29";
+		mivoliaLabel.text = "29";
 	}
 	void MivoliaShow28(){
-		Seed2.text = "28";
+		mivoliaLabel.text = "28";
 	}
 	void MivoliaShow27(){
-		Seed2.text = "27";
+		mivoliaLabel.text = "27";
 	}
 	void MivoliaShow26(){
-		Seed2.text = "26";
+		mivoliaLabel.text = "26";
 	}
 	void MivoliaShow25(){
-		Seed2.text = "25";
+		mivoliaLabel.text = "25";
 	}
 	void MivoliaShow24(){
-		Seed2.text = "24";
+		mivoliaLabel.text = "24";
 	}
 	void MivoliaShow23(){
-		Seed2.text = "23";
+		mivoliaLabel.text = "23";
 	}
 	void MivoliaShow22(){
-		Seed2.text = "22";
+		mivoliaLabel.text = "22";
 	}
 	void MivoliaShow21(){
-		Seed2.text = "21";
+		mivoliaLabel.text = "21";
 	}
 	void MivoliaShow20(){
-		Seed2.text = "20";
+		mivoliaLabel.text = "20";
 	}
 	void MivoliaShow19(){
-		Seed2.text = "19";
+		mivoliaLabel.text = "19";
 	}
 	void MivoliaShow18(){
-		Seed2.text = "18";
+		mivoliaLabel.text = "18";
 	}
 	void MivoliaShow17(){
-		Seed2.text = "17";
+		mivoliaLabel.text = "17";
 	}
 	void MivoliaShow16(){
-		Seed2.text = "16";
+		mivoliaLabel.text = "16";
 	}
 	void MivoliaShow15(){
-		Seed2.text = "15";
+		mivoliaLabel.text = "15";
 	}
 	void MivoliaShow14(){
-		Seed2.text = "14";
+		mivoliaLabel.text = "14";
 	}
 	void MivoliaShow13(){
-		Seed2.text = "13";
+		mivoliaLabel.text = "13";
 	}
 	void MivoliaShow12(){
-		Seed2.text = "12";
+		mivoliaLabel.text = "12";
 	}
 	void MivoliaShow11(){
-		Seed2.text = "11";
+		mivoliaLabel.text = "11";
 	}
 	void MivoliaShow10(){
-		Seed2.text = "10";
+		mivoliaLabel.text = "10";
 	}
 	void MivoliaShow9(){
-		Seed2.text = "9";
+		mivoliaLabel.text = "9";
 	}
 	void MivoliaShow8(){
-		Seed2.text = "8";
+		mivoliaLabel.text = "8";
 	}
 	void MivoliaShow7(){
-		Seed2.text = "7";
+		mivoliaLabel.text = "7";
 	}
 	void MivoliaShow6(){
-		Seed2.text = "6";
+		mivoliaLabel.text = "6";
 	}
 	void MivoliaShow5(){
-		Seed2.text = "5";
+		mivoliaLabel.text = "5";
 	}
 	void MivoliaShow4(){
-		Seed2.text = "4";
+		mivoliaLabel.text = "4";
 	}
 	void MivoliaShow3(){
-		Seed2.text = "3";
+		mivoliaLabel.text = "3";
 	}
 	void MivoliaShow2(){
-		Seed2.text = "2";
+		mivoliaLabel.text = "2";
 	}
 	void MivoliaShow1(){
-		Seed2.text = "1";
+		mivoliaLabel.text = "1";
 	}
 	/// <summary>
 	/// Only the Mivolia counter has a method for 0.
 	/// </summary>
 	void MivoliaShow0(){
-		Seed2.text = "0";
+		mivoliaLabel.text = "0";
 	}
 }
