@@ -17,9 +17,9 @@ public class PreferencesManager {
 	public static void	SetSunlight(int count){
 		// Only a decrease counts as spending: going from 5 to 3 adds 2 to "Consumed Sunlight",
 		// while a gain adds nothing.
-		if(count<(int)StaticManager.sunlight){	//	소비된 경우
+		if(count<StaticManager.sunlight){	//	소비된 경우
 			// Spending tallies sit outside the per-player prefix and are never obscured.
-			PlayerPrefs.SetInt("Consumed Sunlight", GetConsumedSunlightCount() + (int)StaticManager.sunlight - count);
+			PlayerPrefs.SetInt("Consumed Sunlight", GetConsumedSunlightCount() + StaticManager.sunlight - count);
 		}
 		// The static copy updates before the save so the next comparison uses the new amount.
 		StaticManager.sunlight = count;
@@ -43,8 +43,8 @@ public class PreferencesManager {
 		return ObscuredPrefs.GetInt(GetPrefix() + "Sunlight_", 0);
 	}
 	public static void SetCoin(int count){
-		if(count<(int)StaticManager.coin){
-			PlayerPrefs.SetInt("Consumed Coin", GetConsumedCoinCount() + (int)StaticManager.coin - count);
+		if(count<StaticManager.coin){
+			PlayerPrefs.SetInt("Consumed Coin", GetConsumedCoinCount() + StaticManager.coin - count);
 		}
 		StaticManager.coin = count;
 		ObscuredPrefs.SetInt(GetPrefix() + "Sunlight_", count);
@@ -76,9 +76,9 @@ public class PreferencesManager {
 		PlayerPrefs.Save();
 	}
 	
-	public static void SetLastPlayTime(DateTime date2) {
-		StaticManager.lastPlaytime = date2;
-		string currentPlayTime = date2.ToString(CultureInfo.InvariantCulture);
+	public static void SetLastPlayTime(DateTime date) {
+		StaticManager.lastPlaytime = date;
+		string currentPlayTime = date.ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(GetPrefix() + "LastPlayTime_", currentPlayTime);
 		PlayerPrefs.Save();
 	}
@@ -398,16 +398,14 @@ public class PreferencesManager {
 	//	leveldebug모드에서 이용중인 최소 시간, 이전에 성공했던 시간보다 작으면 변경하고 기록됨
 	public static int GetBestTime(string postFix) {
 		// -1 means no best time recorded.
-		int bestTime = PlayerPrefs.GetInt(GetPrefix() + "BestTime_" + postFix, -1);
-		return bestTime;
+		return PlayerPrefs.GetInt(GetPrefix() + "BestTime_" + postFix, -1);
 	}
 public static void SetBestTime(string postFix, int time) {
 		PlayerPrefs.SetInt(GetPrefix() + "BestTime_" + postFix, time);
 		PlayerPrefs.Save();
 	}
 	public static int GetLevelScore(string postFix) {
-		int levelScore = PlayerPrefs.GetInt(GetPrefix() + "LevelScore_" + postFix, -1);
-		return levelScore;
+		return PlayerPrefs.GetInt(GetPrefix() + "LevelScore_" + postFix, -1);
 	}
 	public static void SetLevelScore(string postFix, int score) {
 		PlayerPrefs.SetInt(GetPrefix() + "LevelScore_" + postFix, score);
