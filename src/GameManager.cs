@@ -98,12 +98,12 @@ public class GameManager : MonoBehaviour
 	{
 		// The panel is picked by aspect ratio: below 1.49, from 1.49 up to 1.59, and from 1.59
 		// upward. For example, 1024x768 is 1.33, 960x640 is 1.5, and 1136x640 is 1.775.
-		float num = (float)Screen.width / (float)Screen.height;
-		if ((double)num < 1.49)
+		float ratio = (float)Screen.width / (float)Screen.height;
+		if ((double)ratio < 1.49)
 		{
 			this.missionpanel = (GameObject)UnityEngine.Object.Instantiate(this.missionpanelipad);
 		}
-		else if (1.49 <= (double)num && (double)num < 1.59)
+		else if (1.49 <= (double)ratio && (double)ratio < 1.59)
 		{
 			this.missionpanel = (GameObject)UnityEngine.Object.Instantiate(this.missionpaneliphone);
 		}
@@ -221,21 +221,21 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	public void setMission(string Mission)
+	public void setMission(string missionType)
 	{
-		string[] array = Mission.Split(new string[]
+		string[] fields = missionType.Split(new string[]
 		{
 			","
 		}, StringSplitOptions.RemoveEmptyEntries);
 		// Needs at least 5 comma-separated fields. The first three are mission codes and the
 		// fourth is the rate; anything shorter is ignored and leaves the missions empty.
-		if (array.Length >= 5)
+		if (fields.Length >= 5)
 		{
-			this.mission1text = array[0];
-			this.mission2text = array[1];
-			this.mission3text = array[2];
-			this.missionrate = int.Parse(array[3]);
-			this.missionpanel.SendMessage("setMission", Mission);
+			this.mission1text = fields[0];
+			this.mission2text = fields[1];
+			this.mission3text = fields[2];
+			this.missionrate = int.Parse(fields[3]);
+			this.missionpanel.SendMessage("setMission", missionType);
 		}
 	}
 
@@ -245,32 +245,32 @@ public class GameManager : MonoBehaviour
 		// With no mission set, the goal dialog is skipped and play starts directly.
 		if (this.mission1text != string.Empty)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.missionPrefab);
-			gameObject.transform.localPosition = Vector3.zero;
-			MissionDialog component = gameObject.GetComponent<MissionDialog>();
-			string text = null;
+			GameObject dialogObject = (GameObject)UnityEngine.Object.Instantiate(this.missionPrefab);
+			dialogObject.transform.localPosition = Vector3.zero;
+			MissionDialog dialog = dialogObject.GetComponent<MissionDialog>();
+			string goalText = null;
 			if (this.levelData.clearType == "normal")
 			{
 				// Mission code "002" selects the king goal text for normal stages; other clear
 				// types show the defense goal with the mission time.
 				if (this.mission1text == "002" || this.mission2text == "002" || this.mission3text == "002")
 				{
-					text = Localization.Get("Game Goal King");
+					goalText = Localization.Get("Game Goal King");
 				}
 				else
 				{
-					text = Localization.Get("Game Goal Attack");
+					goalText = Localization.Get("Game Goal Attack");
 				}
 			}
 			else
 			{
 				FormatLocalize formatLocalize = new FormatLocalize();
 				formatLocalize.param["second"] = this.levelData.missionTime.ToString();
-				text = formatLocalize.Get("Game Goal Defense");
+				goalText = formatLocalize.Get("Game Goal Defense");
 			}
-			component.SetAction(new Action(this.Play));
-			component.SetData(text, this.missionrate, this);
-			gameObject.SetActive(true);
+			dialog.SetAction(new Action(this.Play));
+			dialog.SetData(goalText, this.missionrate, this);
+			dialogObject.SetActive(true);
 			if (this.missionpanel != null)
 			{
 				this.missionpanel.SendMessage("AppearAnimation");
@@ -353,20 +353,19 @@ public class GameManager : MonoBehaviour
 
 	private void PauseAnimation(bool isPause)
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("pause_Animation");
-		GameObject gameObject2 = GameObject.FindGameObjectWithTag("notPause");
+		GameObject pauseAnimationObj = GameObject.FindGameObjectWithTag("pause_Animation");
+		GameObject notPauseObj = GameObject.FindGameObjectWithTag("notPause");
 		GameItem.ispause = isPause;
-		Animation[] array = (Animation[])UnityEngine.Object.FindObjectsOfType(typeof(Animation));
-		Animation[] array2 = array;
+		Animation[] animations = (Animation[])UnityEngine.Object.FindObjectsOfType(typeof(Animation));
 		int i = 0;
-		while (i < array2.Length)
+		while (i < animations.Length)
 		{
-			Animation animation = array2[i];
+			Animation animation = animations[i];
 			foreach (AnimationState animationState in animation)
 			{
 				// Stage markers and the four skill buttons are excluded from the blanket speed
 				// change, because the buttons need speeds for each state.
-				if (animation.gameObject != gameObject && animation.gameObject != gameObject2 && animation.gameObject != this.otherItem[0].gameObject && animation.gameObject != this.otherItem[1].gameObject && animation.gameObject != this.otherItem[2].gameObject && animation.gameObject != this.otherItem[3].gameObject)
+				if (animation.gameObject != pauseAnimationObj && animation.gameObject != notPauseObj && animation.gameObject != this.otherItem[0].gameObject && animation.gameObject != this.otherItem[1].gameObject && animation.gameObject != this.otherItem[2].gameObject && animation.gameObject != this.otherItem[3].gameObject)
 				{
 					if (isPause)
 					{
@@ -432,25 +431,23 @@ public class GameManager : MonoBehaviour
 			}
 			i++;
 		}
-		tk2dAnimatedSprite[] array3 = (tk2dAnimatedSprite[])UnityEngine.Object.FindObjectsOfType(typeof(tk2dAnimatedSprite));
-		tk2dAnimatedSprite[] array4 = array3;
-		for (i = 0; i < array4.Length; i++)
+		tk2dAnimatedSprite[] sprites = (tk2dAnimatedSprite[])UnityEngine.Object.FindObjectsOfType(typeof(tk2dAnimatedSprite));
+		for (i = 0; i < sprites.Length; i++)
 		{
-			tk2dAnimatedSprite tk2dAnimatedSprite = array4[i];
+			tk2dAnimatedSprite sprite = sprites[i];
 			if (isPause)
 			{
-				tk2dAnimatedSprite.Stop();
+				sprite.Stop();
 			}
 			else
 			{
-				tk2dAnimatedSprite.Play();
+				sprite.Play();
 			}
 		}
-		ParticleSystem[] array5 = (ParticleSystem[])UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem));
-		ParticleSystem[] array6 = array5;
-		for (i = 0; i < array6.Length; i++)
+		ParticleSystem[] particleSystems = (ParticleSystem[])UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem));
+		for (i = 0; i < particleSystems.Length; i++)
 		{
-			ParticleSystem particleSystem = array6[i];
+			ParticleSystem particleSystem = particleSystems[i];
 			if (isPause)
 			{
 				particleSystem.Pause();
