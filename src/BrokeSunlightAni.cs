@@ -30,7 +30,7 @@ public class BrokeSunlightAni : MonoBehaviour {
 	void EndReplayAni()
 	{
 		// With no sunlight left a replay is not possible, so it falls back to stage selection.
-		if((int)StaticManager.sunlight < 1)
+		if(StaticManager.sunlight < 1)
 				GameObject.FindGameObjectWithTag("WindowManager").SendMessage("LoadLevel", "StageSelection");
 		else{
 		WindowManager wm = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();

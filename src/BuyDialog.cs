@@ -61,9 +61,8 @@ public class BuyDialog : WindowView
 
     void Buy()
     {
-        // The coin balance is truncated to int for the comparison; when coins are short, the shop
-        // opens and this dialog stays open.
-        if (price <= (int)StaticManager.coin)
+        // When coins are short, the shop opens and this dialog stays open.
+        if (price <= StaticManager.coin)
         {
             int stage = 0;
             // The stage number for analytics comes from the top window's LevelData; it stays 0
@@ -76,7 +75,7 @@ public class BuyDialog : WindowView
                 stage = levelData.levelIndex;
             }
             // The label is 1-based, so skillIndex 0 is sent as "Buy Skill 1".
-            Analytics.instance.SendEvent("Shop", "Buy Skill " + ((int)skillIndex + 1).ToString(), "normal_" + stage.ToString(), 0);
+            Analytics.instance.SendEvent("Shop", "Buy Skill " + (skillIndex + 1).ToString(), "normal_" + stage.ToString(), 0);
             PreferencesManager.SetCoin(PreferencesManager.GetCoin() - price);
 
             // skillIndex 0..3 maps to skill1..skill4, saved in item slot skillIndex + 1.
@@ -84,19 +83,19 @@ public class BuyDialog : WindowView
             {
                 case 0:
                     StaticManager.skill1 += addCount;
-                    PreferencesManager.SetItem(skillIndex + 1, (int)StaticManager.skill1);
+                    PreferencesManager.SetItem(skillIndex + 1, StaticManager.skill1);
                     break;
                 case 1:
                     StaticManager.skill2 += addCount;
-                    PreferencesManager.SetItem(skillIndex + 1, (int)StaticManager.skill2);
+                    PreferencesManager.SetItem(skillIndex + 1, StaticManager.skill2);
                     break;
                 case 2:
                     StaticManager.skill3 += addCount;
-                    PreferencesManager.SetItem(skillIndex + 1, (int)StaticManager.skill3);
+                    PreferencesManager.SetItem(skillIndex + 1, StaticManager.skill3);
                     break;
                 case 3:
                     StaticManager.skill4 += addCount;
-                    PreferencesManager.SetItem(skillIndex + 1, (int)StaticManager.skill4);
+                    PreferencesManager.SetItem(skillIndex + 1, StaticManager.skill4);
                     break;
                 default:
                     break;

@@ -70,9 +70,9 @@ public class ChallengeGameEnd : MonoBehaviour {
 		if(!check)
 		{
 			StopCoroutine("TimerText");
-			if((int)StaticManager.sunlight >= 1)
+			if(StaticManager.sunlight >= 1)
 			{
-				PreferencesManager.SetSunlight((int)StaticManager.sunlight - 1);
+				PreferencesManager.SetSunlight(StaticManager.sunlight - 1);
 				StaticManager.challengefail ++;
 
 				WindowManager wm = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();

@@ -99,11 +99,11 @@ public class GameManager : MonoBehaviour
 		// The panel is picked by aspect ratio: below 1.49, from 1.49 up to 1.59, and from 1.59
 		// upward. For example, 1024x768 is 1.33, 960x640 is 1.5, and 1136x640 is 1.775.
 		float ratio = (float)Screen.width / (float)Screen.height;
-		if ((double)ratio < 1.49)
+		if (ratio < 1.49)
 		{
 			this.missionpanel = (GameObject)UnityEngine.Object.Instantiate(this.missionpanelipad);
 		}
-		else if (1.49 <= (double)ratio && (double)ratio < 1.59)
+		else if (1.49 <= ratio && ratio < 1.59)
 		{
 			this.missionpanel = (GameObject)UnityEngine.Object.Instantiate(this.missionpaneliphone);
 		}

@@ -100,7 +100,7 @@ public class LevelSelection : MonoBehaviour {
 		if(loading || level < 1 || level > StaticManager.maxlevel || StaticManager.levelscore[level] == -1) {
 			return;
 		}
-		if((int)StaticManager.sunlight <= 0) {
+		if(StaticManager.sunlight <= 0) {
 			Singleton<DialogManager>.Instance.ShowNoSunlightPopup("stageselection");
 			return;
 		}
