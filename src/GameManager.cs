@@ -70,8 +70,8 @@ public class GameManager : MonoBehaviour
 		WindowData windowData = Singleton<WindowManager>.Instance.Peek();
 		this.levelData = (LevelData)windowData.GetValue("LevelData");
 		this.level = this.levelData.levelIndex;
-		// A value of -1 keeps the screen from dimming during play.
-		Screen.sleepTimeout = -1;
+		// Keeps the screen from dimming during play.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		this.MakeMission();
 		Analytics.instance.SendView("stage_lvl_" + this.level.ToString());
 	}
