@@ -129,7 +129,7 @@ public class ChallengeManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shoes the pause menu.
+	/// Shows the pause menu.
 	/// </summary>
 	/// <param name="isShow">If set to <c>true</c> is show.</param>
 	public void ShowPauseMenu( bool isShow )
@@ -257,18 +257,18 @@ public class ChallengeManager : MonoBehaviour
 	/// more. With fewer fields nothing is set, the mission texts stay empty and Play skips the
 	/// mission dialog.
 	/// </summary>
-	private void setMission(string Mission)
+	private void setMission(string missionType)
 	{
-		string[] strArr = Mission.Split(new string[]{","}, System.StringSplitOptions.RemoveEmptyEntries);
-		if(strArr.Length >= 5)
+		string[] fields = missionType.Split(new string[]{","}, System.StringSplitOptions.RemoveEmptyEntries);
+		if(fields.Length >= 5)
 		{
-			mission1text = strArr[0];
-			mission2text = strArr[1];
-			mission3text = strArr[2];
+			mission1text = fields[0];
+			mission2text = fields[1];
+			mission3text = fields[2];
 			// int.Parse throws if the fourth field is not an integer.
-			missionrate = int.Parse( strArr[3] );
+			missionrate = int.Parse( fields[3] );
 			
-			missionpanel.SendMessage("setMission", Mission);
+			missionpanel.SendMessage("setMission", missionType);
 
 			mission1ClearAddTime = levelData.challengeTime.x;
 			// challengeTime holds cumulative thresholds, so each mission's bonus is the difference
@@ -368,7 +368,7 @@ public class ChallengeManager : MonoBehaviour
 	
 		foreach ( Animation target in list )
 		{
-			foreach ( AnimationState a in target )
+			foreach ( AnimationState state in target )
 			{
 				// The pause_Animation object and the four otherItem objects are left out, so the
 				// pause screen keeps animating and the items can be handled by state below.
@@ -377,11 +377,11 @@ public class ChallengeManager : MonoBehaviour
 				{
 					if ( isPause )
 					{
-						a.speed = 0;
+						state.speed = 0;
 					}
 					else
 					{
-						a.speed = 1;
+						state.speed = 1;
 					}
 				}
 			}

@@ -37,18 +37,18 @@ public class Missionpanel : MonoBehaviour {
 		}
 	}
 
-	void setMission(string Mission)
+	void setMission(string missionType)
 	{
-		string[] txt = Mission.Split(new string[]{","}, StringSplitOptions.RemoveEmptyEntries);
+		string[] fields = missionType.Split(new string[]{","}, StringSplitOptions.RemoveEmptyEntries);
 		// Five entries are required even though only the first three are read; shorter strings
 		// leave the previous missions in place.
-		if ( txt.Length >= 5)
+		if ( fields.Length >= 5)
 		{
-			mission[0].text = txt[0];
+			mission[0].text = fields[0];
 			mission[0].success = false;	
-			mission[1].text = txt[1];
+			mission[1].text = fields[1];
 			mission[1].success = false;	
-			mission[2].text = txt[2];
+			mission[2].text = fields[2];
 			mission[2].success = false;	
 		}
 		
