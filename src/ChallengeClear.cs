@@ -32,7 +32,7 @@ public class ChallengeClear : MonoBehaviour
 	private int starscore;
 	private int clearMap, clearLevel;
 
-	private int star;
+	private int shownStars;
 	void OnEnable()
 	{
 		local = Singleton<MyLocalization>.Instance;
@@ -51,7 +51,7 @@ public class ChallengeClear : MonoBehaviour
 		rewardTime = 0;
 		// Clicks are blocked until the star sequence finishes; a click before that fast-forwards
 		// instead.
-		starscore = 0; star = 0; canBtnClick = false;
+		starscore = 0; shownStars = 0; canBtnClick = false;
 		AdManager.challengeAdCount++;
 	}
 
@@ -60,7 +60,7 @@ public class ChallengeClear : MonoBehaviour
 	/// </summary>
 	public void SetClearData(object[] objs)
 	{
-		int starCount = (int)objs[0];
+		int time = (int)objs[0];
 		int totalChlorySeed = (int)objs[1];
 		int totalSeed = (int)objs[2];
 		int level = (int)objs[3];
@@ -105,7 +105,7 @@ public class ChallengeClear : MonoBehaviour
 
 		// The first argument is the time value, passed on as ShowContents's time parameter;
 		// starscore becomes the star count.
-		ShowContents(starCount, starscore, totalChlorySeed, totalSeed, level);
+		ShowContents(time, starscore, totalChlorySeed, totalSeed, level);
 	}
 
 	private float star1time = 1.4f;
@@ -149,8 +149,8 @@ public class ChallengeClear : MonoBehaviour
 			stars[0].transform.FindChild("medal 1").GetComponent<Animation>()["medal"].speed = 1;
 			stars[0].transform.FindChild("medal 1").GetComponent<Animation>().Play("medal");
 			AudioManager.instance.PlayEffect(soundstar12);
-			// star records how many were already shown so FastForward only plays the rest.
-			star = 1;
+			// shownStars records how many were already shown so FastForward only plays the rest.
+			shownStars = 1;
 		}
 		else
 		{
@@ -165,7 +165,7 @@ public class ChallengeClear : MonoBehaviour
 			stars[1].transform.FindChild("medal 2").GetComponent<Animation>()["medal"].speed = 1;
 			stars[1].transform.FindChild("medal 2").GetComponent<Animation>().Play("medal");
 			AudioManager.instance.PlayEffect(soundstar12);
-			star = 2;
+			shownStars = 2;
 		}
 		else
 		{
@@ -180,7 +180,7 @@ public class ChallengeClear : MonoBehaviour
 			stars[2].transform.FindChild("medal 3").GetComponent<Animation>()["medal"].speed = 1;
 			stars[2].transform.FindChild("medal 3").GetComponent<Animation>().Play("medal");
 			AudioManager.instance.PlayEffect(soundstar3);
-			star = 3;
+			shownStars = 3;
 		}
 		else
 		{
@@ -208,19 +208,19 @@ public class ChallengeClear : MonoBehaviour
 		canBtnClick = true;
 
 		StopCoroutine("ShowStar");
-		if(starscore >= 1 && star < 1)
+		if(starscore >= 1 && shownStars < 1)
 		{
 			stars[0].SetActive(true);
 			stars[0].transform.FindChild("medal 1").GetComponent<Animation>()["medal"].speed = 1;
 			stars[0].transform.FindChild("medal 1").GetComponent<Animation>().Play("medal");
 		}
-		if(starscore >= 2 && star < 2)
+		if(starscore >= 2 && shownStars < 2)
 		{
 			stars[1].SetActive(true);
 			stars[1].transform.FindChild("medal 2").GetComponent<Animation>()["medal"].speed = 1;
 			stars[1].transform.FindChild("medal 2").GetComponent<Animation>().Play("medal");
 		}
-		if(starscore >= 3 && star < 3)
+		if(starscore >= 3 && shownStars < 3)
 		{
 			stars[2].SetActive(true);
 			stars[2].transform.FindChild("medal 3").GetComponent<Animation>()["medal"].speed = 1;

@@ -24,7 +24,7 @@ public class ChallengeGameEnd : MonoBehaviour {
 		}
 	}
 
-	private bool check = false;
+	private bool closing = false;
 
 	void Start () {
 		// With no retries left, skips the countdown and goes straight to the fail screen.
@@ -66,8 +66,8 @@ public class ChallengeGameEnd : MonoBehaviour {
 	}
 
 	public void ButtonReplayClick() {
-		// check blocks retrying once Fail has started the closing animation.
-		if(!check)
+		// closing blocks retrying once Fail has started the closing animation.
+		if(!closing)
 		{
 			StopCoroutine("TimerText");
 			if(StaticManager.sunlight >= 1)
@@ -88,7 +88,7 @@ public class ChallengeGameEnd : MonoBehaviour {
 
 	void Fail()
 	{
-		check = true;
+		closing = true;
 
 		ani.SetBool("disappear", true);
 		

@@ -7,7 +7,7 @@ public class ChallengeTimeup : MonoBehaviour {
     private Timer gameTime;
     public Animator ani;
 
-	private bool check;
+	private bool closing;
     
 	void OnEnable ()
     {
@@ -44,7 +44,7 @@ public class ChallengeTimeup : MonoBehaviour {
 	/// stops even when coins are short, so the timeout never fires in that case.
 	/// </summary>
 	public void ButtonReplay30Click () {
-		if(!check) {
+		if(!closing) {
 			StopCoroutine("TimerText");
 			if (StaticManager.coin >= 100)
 			{
@@ -67,7 +67,7 @@ public class ChallengeTimeup : MonoBehaviour {
 	}
 	
 	public void ButtonReplay60Click () {
-		if(!check) {
+		if(!closing) {
 			StopCoroutine("TimerText");
 			if (StaticManager.coin >= 250)
             {
@@ -98,10 +98,10 @@ public class ChallengeTimeup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// check blocks purchases during the 1 s fade before End.
+	/// closing blocks purchases during the 1 s fade before End.
 	/// </summary>
 	void Fail() {
-		check = true;
+		closing = true;
         ani.SetBool("disappear", true);
 		Invoke("End", 1f);
 	}
