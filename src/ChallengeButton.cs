@@ -21,9 +21,9 @@ public class ChallengeButton : MonoBehaviour {
 
 	public void ButtonSet()
 	{
-		bool confirm = PreferencesManager.GetChallengeConfirm();
+		bool challengeOpen = PreferencesManager.GetChallengeConfirm();
 		// Level 1 means no run in progress, so the default view is shown instead of progress.
-		bool confirm2 = !(StaticManager.challengeLevel == 1);
+		bool runInProgress = !(StaticManager.challengeLevel == 1);
 		// Only Russian and Spanish have their own title sprites; every other language uses the
 		// English one.
 		if(PreferencesManager.GetLanguage() == "Russian"){
@@ -40,10 +40,10 @@ public class ChallengeButton : MonoBehaviour {
 			inactiveTitle.spriteName = "challenge_text_eng";
 		}
 
-		activeGo.SetActive(confirm);
-		inactiveGo.SetActive(!confirm);
-		progressGo.SetActive(confirm2);
-		defaultGo.SetActive(!confirm2);
+		activeGo.SetActive(challengeOpen);
+		inactiveGo.SetActive(!challengeOpen);
+		progressGo.SetActive(runInProgress);
+		defaultGo.SetActive(!runInProgress);
 		challengeLevel.text = (StaticManager.challengeLevel).ToString();
 		challengeStar.text = StaticManager.challengeStar.ToString();
 	}
