@@ -51,7 +51,7 @@ public class ChallengeMaploader : MonoBehaviour
     /// Counts the draws inside one GetChallengeMapPath call; ConfirmMappath uses it as an escape
     /// hatch.
     /// </summary>
-    private static int confirm = 0;
+    private static int drawCount = 0;
 
     void Awake()
     {
@@ -289,7 +289,7 @@ public class ChallengeMaploader : MonoBehaviour
                 tempCell.GetComponent<CellBase>().SoundApeear();
             }
             
-            loacateMovement(tempCell, cellData.movementData);
+            locateMovement(tempCell, cellData.movementData);
 
             // Initialize comes last so it sees the seed, AI and movement already set.
             tempCell.GetComponent<CellBase>().Initialize();
@@ -331,8 +331,8 @@ public class ChallengeMaploader : MonoBehaviour
     private IEnumerator RandomParticle(GameObject particle)
     {
         // Integer range 310 to 409 divided by 100 gives a delay of 3.10 to 4.09 s.
-        var rd = Random.Range(310, 410)/100f;
-        yield return new WaitForSeconds(rd);
+        var delay = Random.Range(310, 410)/100f;
+        yield return new WaitForSeconds(delay);
         particle.SetActive(true);
     }
 
@@ -392,7 +392,7 @@ public class ChallengeMaploader : MonoBehaviour
 			
 		 	tempWall.GetComponent<Wall>().itemtype = wallData.itemType;
 		
-            loacateMovement(tempWall, wallData.movementData);
+            locateMovement(tempWall, wallData.movementData);
         }
     }
 
@@ -430,10 +430,10 @@ public class ChallengeMaploader : MonoBehaviour
             var sw = Utils.getChildObj(tempSwitch, "Sprite").GetComponent<tk2dSprite>();
             sw.spriteId = sw.GetSpriteIdByName("sw_"+switchData.switchType);
             tempSwitch.GetComponent<LinkHole>().tID = switchData.tID;
-            SwitchButton shb = tempSwitch.GetComponent<SwitchButton>();
-            shb.id = switchData.id;
+            SwitchButton switchButton = tempSwitch.GetComponent<SwitchButton>();
+            switchButton.id = switchData.id;
             
-            loacateMovement(tempSwitch, switchData.movementData);
+            locateMovement(tempSwitch, switchData.movementData);
         }
     }
     
@@ -515,7 +515,7 @@ public class ChallengeMaploader : MonoBehaviour
                 tutorial.appearMsg = tutorialData.appearMsg;
                 tutorial.disappearMsg = tutorialData.disappearMsg;
                 tutorial.subMsg = tutorialData.subMsg;
-                loacateMovement(tutorialObj, tutorialData.movementData);
+                locateMovement(tutorialObj, tutorialData.movementData);
 
                 GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("AddTutorial", tutorialObj);
             }
@@ -555,7 +555,7 @@ public class ChallengeMaploader : MonoBehaviour
                 commentScr.position = pos;
                 commentScr.subMsg = tutorialData.subMsg;
                 commentScr.linkurl = tutorialData.linkurl;
-                loacateMovement(commentObj, tutorialData.movementData);
+                locateMovement(commentObj, tutorialData.movementData);
 
                 // The receiver gets an object array in the order commentObj, pause, basePos.
                 GameObject.FindGameObjectWithTag("Comment").SendMessage("AddTutorialComments", new object[]{commentObj, tutorialData.pause, tutorialData.basePos});
@@ -571,7 +571,7 @@ public class ChallengeMaploader : MonoBehaviour
     /// <summary>
     /// Does nothing for null movement data; otherwise the object must carry a Movement component.
     /// </summary>
-    void loacateMovement(GameObject obj, MovementData movementData)
+    void locateMovement(GameObject obj, MovementData movementData)
     {
         if (movementData != null)
         {
@@ -640,7 +640,7 @@ public class ChallengeMaploader : MonoBehaviour
 		if(nextlevel == 1) maplist.Clear();
         int cid = 0;
         int mid = 0;
-        confirm = 0;
+        drawCount = 0;
 
         // The start value 0 is always rejected, so at least one draw happens.
         while(!ConfirmMappath(cid * 100 + mid))
@@ -703,15 +703,15 @@ public class ChallengeMaploader : MonoBehaviour
     /// Rejects 0 and ids already in maplist; after more than 10 draws within one call it accepts
     /// anything, so duplicates are allowed then (e.g. once every map of the band was used).
     /// </summary>
-    private static bool ConfirmMappath(int mappath)
+    private static bool ConfirmMappath(int mapId)
     {
-        if (confirm > 10) return true;
-        if (mappath == 0) return false;
+        if (drawCount > 10) return true;
+        if (mapId == 0) return false;
 
-        confirm++;
-        foreach (int m in maplist)
+        drawCount++;
+        foreach (int usedId in maplist)
         {
-            if (mappath == m) return false;
+            if (mapId == usedId) return false;
         }
         return true;
     }
