@@ -21,17 +21,17 @@ public class FormatLocalize
     /// Replaces every "[%name]" token with its value. For example, {"n":"3"} turns "Get [%n] coins"
     /// into "Get 3 coins". A null dictionary leaves the text unchanged.
     /// </summary>
-    string ApplyParmams(string formatText)
+    string ApplyParams(string formatText)
     {
-        string FormatText = formatText;
+        string text = formatText;
         if (m_Params != null)
         {
             foreach (KeyValuePair<string, string> keyvalue in m_Params)
             {
-                FormatText = FormatText.Replace(string.Format("[%{0}]", keyvalue.Key), keyvalue.Value);
+                text = text.Replace(string.Format("[%{0}]", keyvalue.Key), keyvalue.Value);
             }
         }
-        return FormatText;
+        return text;
     }
     /// <summary>
     ///  Get formatted content with certain key.
@@ -44,8 +44,7 @@ public class FormatLocalize
         if (!string.IsNullOrEmpty(key))
         {
             string baseValue = Localization.Get(key);
-            string formatttedValue =  ApplyParmams(baseValue);
-            return formatttedValue;
+            return ApplyParams(baseValue);
         }
         return null;
     }
