@@ -30,9 +30,9 @@ public class DialogManager : Singleton<DialogManager> {
 				}
                 // The overlay's DestroyObject gets the window container and the delete time, so it
                 // can time itself out after deleteTime seconds (6 by default).
-                DestroyObject d = progress.transform.GetComponent<DestroyObject>();
-                d.pool = dialogWindow.container;
-                d.dTime = deleteTime;
+                DestroyObject destroyObject = progress.transform.GetComponent<DestroyObject>();
+                destroyObject.pool = dialogWindow.container;
+                destroyObject.dTime = deleteTime;
 			}
 			dialogWindow.Show(progress , true);
 			if (progress == null)
@@ -64,30 +64,30 @@ public class DialogManager : Singleton<DialogManager> {
 	{
 		if (progress != null)
 		{
-			DestroyObject d = progress.transform.GetComponent<DestroyObject>();
-            d.Reset();
+			DestroyObject destroyObject = progress.transform.GetComponent<DestroyObject>();
+            destroyObject.Reset();
             progress.Close();
             // Clearing the reference lets the next ShowProgress build a fresh overlay.
             progress = null;
         }
 	}
 
-    public void ShowOkDialog(string locallizeKey, System.Action okAction = null)
+    public void ShowOkDialog(string localizeKey, System.Action okAction = null)
     {
 		newDialog_Ok nd = dialogWindow.Create<newDialog_Ok>("OK_Dialog");
 		nd.SetAction (okAction);
-		nd.localText = locallizeKey;
+		nd.localText = localizeKey;
 		dialogWindow.Show (nd, true);
     }
 
-    public void ShowYesNoDialog(string locallizeKey,
+    public void ShowYesNoDialog(string localizeKey,
                                 System.Action yesAction = null,
                                 System.Action noAction = null,
 								System.Action showAction = null)
     {
 		newDialog_YesNo nd = dialogWindow.Create<newDialog_YesNo> ("YesNo_Dialog");
 		nd.SetAction (yesAction, noAction, showAction);
-		nd.localText = locallizeKey;
+		nd.localText = localizeKey;
 		dialogWindow.Show (nd, true);
     }
 
