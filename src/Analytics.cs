@@ -111,13 +111,13 @@ public class Analytics : MonoBehaviour {
 	EventHitBuilder GetEventHitBuilder() {
 		EventHitBuilder builder = new EventHitBuilder();
 		
-		int count = 0;
+		int totalStars = 0;
 		// Stars are summed over level indices 0 to 105; negative scores are skipped so unplayed
 		// levels add nothing.
 		for(int i = 0; i < 106; i++) {
-			int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));;
+			int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));
 			if(score > 0) {
-				count += score;
+				totalStars += score;
 			}
 		}
 		
@@ -130,7 +130,7 @@ public class Analytics : MonoBehaviour {
 		builder.SetCustomDimension(dimensionDict["Total Challenge Count"], PreferencesManager.GetFinishChallengeCount().ToString());
 		builder.SetCustomDimension(dimensionDict["Current Sunlight"], PreferencesManager.GetSunlight().ToString());
 		builder.SetCustomDimension(dimensionDict["Current Coin"], PreferencesManager.GetCoin().ToString());
-		builder.SetCustomDimension(dimensionDict["Total Star"], count.ToString());
+		builder.SetCustomDimension(dimensionDict["Total Star"], totalStars.ToString());
 		builder.SetCustomDimension(dimensionDict["Facebook Connect"], Singleton<FacebookManager>.Instance.isLogin ? "1" : "0");
 		builder.SetCustomDimension(dimensionDict["Last Stage"], PreferencesManager.GetLastPlayLevel().ToString());
 		// Event hits carry no "Free Sunlight" dimension; only view hits set it.
@@ -142,11 +142,11 @@ public class Analytics : MonoBehaviour {
 	AppViewHitBuilder GetViewHitBuilder() {
 		AppViewHitBuilder viewBuilder = new AppViewHitBuilder();
 		
-		int count = 0;
+		int totalStars = 0;
 		for(int i = 0; i < 106; i++) {
-			int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));;
+			int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));
 			if(score > 0) {
-				count += score;
+				totalStars += score;
 			}
 		}
 		
@@ -157,7 +157,7 @@ public class Analytics : MonoBehaviour {
 		viewBuilder.SetCustomDimension(dimensionDict["Total Challenge Count"], PreferencesManager.GetFinishChallengeCount().ToString());
 		viewBuilder.SetCustomDimension(dimensionDict["Current Sunlight"], PreferencesManager.GetSunlight().ToString());
 		viewBuilder.SetCustomDimension(dimensionDict["Current Coin"], PreferencesManager.GetCoin().ToString());
-		viewBuilder.SetCustomDimension(dimensionDict["Total Star"], count.ToString());
+		viewBuilder.SetCustomDimension(dimensionDict["Total Star"], totalStars.ToString());
 		viewBuilder.SetCustomDimension(dimensionDict["Facebook Connect"], Singleton<FacebookManager>.Instance.isLogin ? "1" : "0");
 		viewBuilder.SetCustomDimension(dimensionDict["Last Stage"], PreferencesManager.GetLastPlayLevel().ToString());
 		viewBuilder.SetCustomDimension(dimensionDict["Free Sunlight"], PreferencesManager.GetHeartItemState() ? "1" : "0");
@@ -176,11 +176,11 @@ public class Analytics : MonoBehaviour {
 		if(lastDate != today) {
 			EventHitBuilder builder = GetEventHitBuilder();
 			
-			int count = 0;
+			int totalStars = 0;
 			for(int i = 0; i < 106; i++) {
-				int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));;
+				int score = PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(i));
 				if(score > 0) {
-					count += score;
+					totalStars += score;
 				}
 			}
 
@@ -193,7 +193,7 @@ public class Analytics : MonoBehaviour {
 			builder.SetCustomMetric(metricDict["M Total Play Count2"], PreferencesManager.GetFinishChallengeCount().ToString());
 			builder.SetCustomMetric(metricDict["Best Challenge Score"], PreferencesManager.GetChallengeBestScore().ToString());
 			builder.SetCustomMetric(metricDict["Purchase Count"], PreferencesManager.GetPurchaseItemCount().ToString());
-			builder.SetCustomMetric(metricDict["M Total Star"], count.ToString());
+			builder.SetCustomMetric(metricDict["M Total Star"], totalStars.ToString());
 			builder.SetCustomMetric(metricDict["Current Skill 1"], PreferencesManager.GetItem(1).ToString());
 			builder.SetCustomMetric(metricDict["Current Skill 2"], PreferencesManager.GetItem(2).ToString());
 			builder.SetCustomMetric(metricDict["Current Skill 3"], PreferencesManager.GetItem(3).ToString());
