@@ -21,27 +21,27 @@ public class GameStage : MonoBehaviour
 	private void Start()
 	{
 		WindowData windowData = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>().Peek();
-		int num = (int)windowData.GetValue("iLevelIndex");
-		if (num / 100 == 0)
+		int levelIndex = (int)windowData.GetValue("iLevelIndex");
+		if (levelIndex / 100 == 0)
 		{
-			if (num % 100 / 10 == 0)
+			if (levelIndex % 100 / 10 == 0)
 			{
-				this.index1 = "font3_0" + (num % 10).ToString();
+				this.index1 = "font3_0" + (levelIndex % 10).ToString();
 				this.index2sp.gameObject.SetActive(false);
 				this.index3sp.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.index1 = "font3_0" + (num % 100 / 10).ToString();
-				this.index2 = "font3_0" + (num % 10).ToString();
+				this.index1 = "font3_0" + (levelIndex % 100 / 10).ToString();
+				this.index2 = "font3_0" + (levelIndex % 10).ToString();
 				this.index3sp.gameObject.SetActive(false);
 			}
 		}
-		else if (num >= 100)
+		else if (levelIndex >= 100)
 		{
-			this.index1 = "font3_0" + (num / 100).ToString();
-			this.index2 = "font3_0" + (num % 100 / 10).ToString();
-			this.index3 = "font3_0" + (num % 10).ToString();
+			this.index1 = "font3_0" + (levelIndex / 100).ToString();
+			this.index2 = "font3_0" + (levelIndex % 100 / 10).ToString();
+			this.index3 = "font3_0" + (levelIndex % 10).ToString();
 		}
 		// The Spanish sprite set uses an "_es" suffix. A hidden sprite's name becomes "_es" alone,
 		// which does no harm because that sprite is hidden.
