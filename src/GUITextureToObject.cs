@@ -191,12 +191,12 @@ public class GUITextureToObject : MonoBehaviour
 	{
 		// Sizes are authored for a 640-pixel-tall screen. For example, a 128x64 texture at scale 1
 		// on a 960-tall screen becomes 192x96.
-		float size_64= (float)(Screen.height) / 640.0f;
+		float screenScale= (float)(Screen.height) / 640.0f;
 		int width, height;
 		if(( texture != null ) && ( texture.texture != null ))
 		{
-			width= (int)(((float)(texture.texture.width)) * size_64 * scale.x);
-			height= (int)(((float)(texture.texture.height)) * size_64 * scale.y);
+			width= (int)(((float)(texture.texture.width)) * screenScale * scale.x);
+			height= (int)(((float)(texture.texture.height)) * screenScale * scale.y);
 		}
 		else
 		{
