@@ -13,13 +13,13 @@ public class AnimationMessage {
 public class AnimationFuction : MonoBehaviour {
 	public AnimationMessage[] am;
 	
-	private int i = 0;
+	private int next = 0;
 
 	void AnimationMessageEvent() {
-		if(am != null && i < am.Length) {
+		if(am != null && next < am.Length) {
 			// DontRequireReceiver keeps a misnamed function from raising an error.
-			am[i].target.SendMessage(am[i].functionName, SendMessageOptions.DontRequireReceiver);
-			i++;
+			am[next].target.SendMessage(am[next].functionName, SendMessageOptions.DontRequireReceiver);
+			next++;
 		}
 	}
 	
