@@ -90,8 +90,7 @@ public class MyLocalization : Singleton<MyLocalization> {
 				string k = node.GetAttribute("key");
 				if(k == key){
 					// The replacement strips only "&amp" and leaves the ";" behind.
-					TextData data = new TextData(node.GetAttribute("font"), node.InnerXml.Replace("&amp", "&"));
-					return data;
+					return new TextData(node.GetAttribute("font"), node.InnerXml.Replace("&amp", "&"));
 				}
 			}
 		}
@@ -110,8 +109,7 @@ public class MyLocalization : Singleton<MyLocalization> {
 			foreach(XmlElement node in xmlElement){
 				string k = node.GetAttribute("key");
 				if(k == key){
-					TextData data = new TextData(node.GetAttribute("font"), node.InnerXml.Replace("&amp", "&"));
-					return data;
+					return new TextData(node.GetAttribute("font"), node.InnerXml.Replace("&amp", "&"));
 				}
 			}
 		}
