@@ -83,11 +83,11 @@ public class MissionDialog : MonoBehaviour {
 		ani.Play("StartPopupAni");
 
 		//StartPopupSkillUI스크립트를 통해서 스킬 데이터를 뽑 
-		foreach(StartPopupSkillUI su in skillUIs)
+		foreach(StartPopupSkillUI skillUI in skillUIs)
 		{
-			if(su != null)
+			if(skillUI != null)
 			{
-				su.UpdateData(gm, levelindex);
+				skillUI.UpdateData(gm, levelindex);
 			}
 		}
 	}
