@@ -91,13 +91,13 @@ public class ChallengeMissionDialog : MonoBehaviour
 
         // challengeTime holds running totals; labels show the steps. E.g. (30, 50, 90) shows +30,
         // +20, +40.
-        float time_0 = levelData.challengeTime.x;
-        float time_1 = levelData.challengeTime.y - time_0;
-        float time_2 = levelData.challengeTime.z - time_0 - time_1;
+        float mission1Time = levelData.challengeTime.x;
+        float mission2Time = levelData.challengeTime.y - mission1Time;
+        float mission3Time = levelData.challengeTime.z - mission1Time - mission2Time;
 
-        mission1timeLabel.text = "+" + time_0;
-        mission2timeLabel.text = "+" + time_1;
-        mission3timeLabel.text = "+" + time_2;
+        mission1timeLabel.text = "+" + mission1Time;
+        mission2timeLabel.text = "+" + mission2Time;
+        mission3timeLabel.text = "+" + mission3Time;
 
         ani.Play("StartPopupChallenge");
 
