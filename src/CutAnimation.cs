@@ -29,7 +29,7 @@ public class CutAnimation : PausibleBehaviour {
 
 		// The cut boundary is re-read later because the locater can move after start; game type 1
 		// reads it twice.
-		if(StaticManager.gameType == 1) {
+		if(StaticManager.gameType == GameType.Stage) {
 			Invoke ("UpdateLocation", 10); 
 			Invoke ("UpdateLocation", 20); 
 		}

@@ -75,13 +75,13 @@ public class GameBoard : PausibleBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// 1 selects gameManager and 2 selects challengeManager everywhere below; any other game
-		// type leaves 0, which falls into the challenge branches.
+		// Stage selects gameManager and Challenge selects challengeManager everywhere below; any
+		// other game type leaves 0, which falls into the challenge branches.
 		if (StaticManager.gameType == GameType.Stage){
-			gameType = 1;
+			gameType = GameType.Stage;
 		}
 		else if (StaticManager.gameType == GameType.Challenge){
-			gameType = 2;
+			gameType = GameType.Challenge;
 		}
 
 		guideSprite = (tk2dSprite)Instantiate (guideSpritePrefab);
@@ -143,7 +143,7 @@ public class GameBoard : PausibleBehaviour
 					if (isFailed () && isPlaying)
 					{
 						isPlaying = false;
-						if(gameType == 1){
+						if(gameType == GameType.Stage){
 							gameManager.EndPlaying ();
 						}else{
 							challengeManager.EndPlaying ();
@@ -153,7 +153,7 @@ public class GameBoard : PausibleBehaviour
 					else if (isPlaying)
 					{
 						isPlaying = false;
-						if(gameType == 1){
+						if(gameType == GameType.Stage){
 							gameManager.EndPlaying ();
 							gameManager.StartCoroutine("ShowSuccess");
 						}else{
@@ -167,7 +167,7 @@ public class GameBoard : PausibleBehaviour
 					if (isSuccess () && isPlaying)
 					{
 						isPlaying = false;
-						if(gameType == 1){
+						if(gameType == GameType.Stage){
 							gameManager.EndPlaying ();
 							gameManager.StartCoroutine("ShowSuccess");
 						}else{
@@ -178,7 +178,7 @@ public class GameBoard : PausibleBehaviour
 					else if (isPlaying)
 					{
 						isPlaying = false;
-						if(gameType == 1){
+						if(gameType == GameType.Stage){
 							gameManager.EndPlaying ();
 						}else{
 							challengeManager.EndPlaying ();
@@ -418,7 +418,7 @@ public class GameBoard : PausibleBehaviour
 		if (isSuccess () && isPlaying)
 		{
 			isPlaying = false;
-			if(gameType == 1){
+			if(gameType == GameType.Stage){
 				gameManager.EndPlaying ();
 				gameManager.StartCoroutine("ShowSuccess");
 			}else{
@@ -429,7 +429,7 @@ public class GameBoard : PausibleBehaviour
 		else if (isFailed() && isPlaying)
 		{
 			isPlaying = false;
-			if(gameType == 1){
+			if(gameType == GameType.Stage){
 				gameManager.EndPlaying ();
 			}else{
 				challengeManager.EndPlaying ();
@@ -494,7 +494,7 @@ public class GameBoard : PausibleBehaviour
 			CellAI tCellAI = tobj.GetComponent<CellAI>();
 			tCellAI.ai = newAI;
 			LevelData _levelData = null;
-			if(gameType == 1){
+			if(gameType == GameType.Stage){
 				_levelData = gameManager.levelData;
 			}else{
 				_levelData = challengeManager.levelData;
@@ -527,7 +527,7 @@ public class GameBoard : PausibleBehaviour
 			if(msg != string.Empty)
 			{
 				isPlaying = false;
-				if(gameType == 1){
+				if(gameType == GameType.Stage){
 					gameManager.EndPlaying ();
 				}else{
 					challengeManager.EndPlaying ();
@@ -538,7 +538,7 @@ public class GameBoard : PausibleBehaviour
 				}
 				else if(msg == "neutrality"){
 					if(tribe == CellBase.Tribe.CHLORY){
-						if(gameType == 1){
+						if(gameType == GameType.Stage){
 							gameManager.StartCoroutine("ShowSuccess");
 						}else{
 							challengeManager.StartCoroutine("ShowSuccess");
@@ -548,7 +548,7 @@ public class GameBoard : PausibleBehaviour
 					}
 				}
 				else{
-					if(gameType == 1){
+					if(gameType == GameType.Stage){
 						gameManager.StartCoroutine("ShowSuccess");
 					}else{
 						challengeManager.StartCoroutine("ShowSuccess");
@@ -562,7 +562,7 @@ public class GameBoard : PausibleBehaviour
 			if(isSuccess() && isPlaying)
 			{
 				isPlaying = false;
-				if(gameType == 1){
+				if(gameType == GameType.Stage){
 					gameManager.EndPlaying ();
 					gameManager.StartCoroutine("ShowSuccess");
 				}else{
@@ -573,7 +573,7 @@ public class GameBoard : PausibleBehaviour
 			else if(isFailed() && isPlaying)
 			{
 				isPlaying = false;
-				if(gameType == 1){
+				if(gameType == GameType.Stage){
 					gameManager.EndPlaying ();
 				}else{
 					challengeManager.EndPlaying ();
@@ -585,7 +585,7 @@ public class GameBoard : PausibleBehaviour
 	
 	void Fail()
 	{
-		if(gameType == 1){
+		if(gameType == GameType.Stage){
 			gameManager.StartCoroutine("ShowFail");
 		}else{
 			challengeManager.ChallengeFail();

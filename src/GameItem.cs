@@ -90,9 +90,9 @@ public class GameItem : StateBehaviour<States>
 		};
 		WindowData windowData = Singleton<WindowManager>.Instance.Peek();
 		this.levelData = (LevelData)windowData.GetValue("LevelData");
-		// gameType 1 is the normal stage path; any other value takes the stage number from the
-		// challenge level.
-		if (StaticManager.gameType == 1)
+		// A stage game takes the level's own index; any other game type takes the stage number
+		// from the challenge level.
+		if (StaticManager.gameType == GameType.Stage)
 		{
 			this.levelIndex = this.levelData.levelIndex;
 		}
@@ -209,7 +209,7 @@ public class GameItem : StateBehaviour<States>
 				// On normal stage 3, a speed of 0.2 makes the cooldown last 5 seconds whatever the
 				// data says. For example, a coolingDuration of 8 would give a speed of 0.125, or 8
 				// seconds.
-				if (this.levelIndex == 3 && StaticManager.gameType == 1)
+				if (this.levelIndex == 3 && StaticManager.gameType == GameType.Stage)
 				{
 					base.gameObject.GetComponent<Animation>()["Cooling"].speed = 0.2f;
 				}
@@ -248,7 +248,7 @@ public class GameItem : StateBehaviour<States>
 
 	private void NoMoneyCoolingHandler(object param)
 	{
-		if (this.levelIndex == 3 && StaticManager.gameType == 1)
+		if (this.levelIndex == 3 && StaticManager.gameType == GameType.Stage)
 		{
 			base.gameObject.GetComponent<Animation>()["NoMoneyCooling"].speed = 0.2f;
 		}
@@ -353,7 +353,7 @@ public class GameItem : StateBehaviour<States>
 			this.itemManager.SendMessage("UseItem", this.itemType);
 		}
 		string label = string.Empty;
-		if (StaticManager.gameType == 1)
+		if (StaticManager.gameType == GameType.Stage)
 		{
 			label = "normal_" + this.levelIndex.ToString();
 		}

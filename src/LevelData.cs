@@ -50,20 +50,20 @@ public class LevelData {
 		return false;
 	}
     /// <summary>
-    /// Returns a window only when loading succeeds and gameType is 1 or 2. Any other gameType, or a
+    /// Returns a window only when loading succeeds and the game type is Stage or Challenge. Any other type, or a
     /// missing resource, returns null.
     /// </summary>
     public WindowData LoadLevel() {
         if (LoadLevelData(mapPath)) {
             WindowData windowData = null;
-            if (StaticManager.gameType == 1) {
+            if (StaticManager.gameType == GameType.Stage) {
                 windowData = new WindowData("Game_Type_01");
                 if (windowData != null) {
                     windowData.Add("iLevelIndex", levelIndex);
                     windowData.Add("LevelData", this);
                 }
                 return windowData;
-            }else if (StaticManager.gameType == 2) {
+            }else if (StaticManager.gameType == GameType.Challenge) {
                 windowData = new WindowData("Game_Type_02");
                 if (windowData != null) {
                     windowData.Add("iLevelIndex", levelIndex);

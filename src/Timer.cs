@@ -41,7 +41,7 @@ public class Timer : PausibleBehaviour
         WindowData win = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>().Peek();
         levelData = (LevelData)win.GetValue("LevelData");
 
-        if( StaticManager.gameType == 1 )
+        if( StaticManager.gameType == GameType.Stage )
         {
             if( levelData.clearType == "normal" )
             {
@@ -131,7 +131,7 @@ public class Timer : PausibleBehaviour
 	
 	public void Refresh()
 	{
-		if(StaticManager.gameType == 1)
+		if(StaticManager.gameType == GameType.Stage)
 		{	
 			if(levelData.clearType == "normal")
 			{
@@ -223,7 +223,7 @@ public class Timer : PausibleBehaviour
 
 	void EndGame()
 	{	
-		if(StaticManager.gameType == 2)
+		if(StaticManager.gameType == GameType.Challenge)
 		{
 			int playTime = PreferencesManager.GetChallengePlayTime();
 			
