@@ -9,7 +9,7 @@ public class Angry : MonoBehaviour
     public GameObject randomrotation;
     int MaxTentacle;
     int presenttentacler = 0;// 현저가지고있는 촉수   
-    int AT;//AvailableTentacle
+    int availableTentacle;
     public List<GameObject> tentaclers = new List<GameObject>();
     public GameObject[] tentaclerbases = new GameObject[3];
     public GameObject[] tentacleridle = new GameObject[3];
@@ -19,21 +19,21 @@ public class Angry : MonoBehaviour
         set
         {
             // The animation runs only when the count changes, since Update sets this every frame.
-            if (AT != value)
+            if (availableTentacle != value)
             {
                 DoIdleAnimation(value);
             }
-            AT = value;
+            availableTentacle = value;
         }
         get
         {
-            return AT;
+            return availableTentacle;
         }
 
     }
-    void DoIdleAnimation(int After)
+    void DoIdleAnimation(int freeCount)
     {
-        if (After == 0)
+        if (freeCount == 0)
         {
             for (int i = 0; i < 3; i++)
             {
@@ -44,7 +44,7 @@ public class Angry : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
-                if (i + 1 <= After)
+                if (i + 1 <= freeCount)
                 {
                     SetActiveWithAnimation(tentacleridle[i],true);
                 }
@@ -63,11 +63,11 @@ public class Angry : MonoBehaviour
         }
         // Turns the second idle tentacle so the visible ones are spread evenly: 180 degrees for
         // two, 120 for three.
-        if (After == 2)
+        if (freeCount == 2)
         {
             tentacleridle[1].transform.localRotation=Quaternion.Euler(0,0,180);
         }
-        else if(After==3)
+        else if(freeCount==3)
         {
             tentacleridle[1].transform.localRotation = Quaternion.Euler(0, 0, 120);
         }
@@ -106,7 +106,7 @@ public class Angry : MonoBehaviour
     void ExtractAnimation(object[] objs)
     {
         GameObject tentacle = (GameObject)objs[0];
-        float AngleinRadian = (float)objs[1];
+        float angle = (float)objs[1];
         tentaclers.Add(tentacle);
         // The first free base slot is taken; with all three in use the tentacle gets no new base,
         // and the rotation below then uses the one it already has.
@@ -129,8 +129,7 @@ public class Angry : MonoBehaviour
             registed[2] = true;
         }
         presenttentacler++;
-        // The value is passed to Euler as degrees even though the variable name says radians.
-        tentacle.GetComponent<Tentacler>().tentaclebase.transform.localRotation = Quaternion.Euler(0, 0, AngleinRadian);
+        tentacle.GetComponent<Tentacler>().tentaclebase.transform.localRotation = Quaternion.Euler(0, 0, angle);
     }
     void ReturnAnimation(GameObject tentacle)
     {

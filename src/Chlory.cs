@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Keeps three tentacle bases; registed[k] marks base k as bound to an extracted tentacle, and the
-/// field i picks the base in use, where 3 means none is free.
+/// field aimedBase picks the base in use, where 3 means none is free.
 /// </summary>
 public class Chlory : MonoBehaviour {
     public List<GameObject> tentaclers = new List<GameObject>();
@@ -18,7 +18,7 @@ public class Chlory : MonoBehaviour {
     private bool moving = false;
     private bool aiming = false;
 
-    private int i;
+    private int aimedBase;
 
     public string aimingsprite;
     public string fixedsprite;
@@ -34,17 +34,17 @@ public class Chlory : MonoBehaviour {
     /// <summary>
     /// Setting a different value replays the idle tentacle display before storing it.
     /// </summary>
-    private int AT;
+    private int availableTentacle;
     public int AvailableTentacle {
         get {
-            return AT;
+            return availableTentacle;
         }
         set {
-            if (AT != value) {
+            if (availableTentacle != value) {
 		        DoIdleAnimation(value);
 			}
 			
-			AT = value;
+			availableTentacle = value;
         }
     }
 
@@ -78,8 +78,8 @@ public class Chlory : MonoBehaviour {
 
     private void ExtractCheck() {
         if (!extracted) {
-		    if(i != 3) {
-	        	SetActiveWithAnimation(tentaclerbases[i], false);
+		    if(aimedBase != 3) {
+	        	SetActiveWithAnimation(tentaclerbases[aimedBase], false);
 			}
 		}
 		
@@ -136,38 +136,38 @@ public class Chlory : MonoBehaviour {
         return MaxTentacle - tentaclers.Count;
     }
 
-    private void DoIdleAnimation(int After) {
-        if (After == 0) {
-            // With After 0, every idle tentacle is hidden.
+    private void DoIdleAnimation(int freeCount) {
+        if (freeCount == 0) {
+            // With freeCount 0, every idle tentacle is hidden.
             for (int j = 0; j < 3; j++) {
                 SetActiveWithAnimation(tentacleridle[j], false);
             }
         } else {
             for (int j = 0; j < 3; j++) {
-                if (j + 1 <= After) {
+                if (j + 1 <= freeCount) {
                     SetActiveWithAnimation(tentacleridle[j], true);
                 } else {
                     SetActiveWithAnimation(tentacleridle[j], false);
                 }
             }
 
-            // Below three slots the third idle tentacle stays hidden even when After is 3 or more.
+            // Below three slots the third idle tentacle stays hidden even when freeCount is 3 or more.
             if (MaxTentacle < 3) {
                 SetActiveWithAnimation(tentacleridle[2], false);
             }
         }
 
         // Rotates the second idle tentacle so two are 180° apart and three are 120° apart.
-        if (After == 2) {
+        if (freeCount == 2) {
             tentacleridle[1].transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
-        } else if (After == 3) {
+        } else if (freeCount == 3) {
             tentacleridle[1].transform.localRotation = Quaternion.Euler(0f, 0f, 120f);
         }
     }
 
     /// <summary>
     /// Receives an object[] of (tentacle GameObject, boxed float angle) and binds the tentacle to
-    /// the base chosen in UIAngle, unless i is 3.
+    /// the base chosen in UIAngle, unless aimedBase is 3.
     /// </summary>
     private void ExtractAnimation(object[] objs) {
 	    GameObject tentacle = (GameObject)objs[0];
@@ -175,15 +175,15 @@ public class Chlory : MonoBehaviour {
 
         tentaclers.Add(tentacle);
 	    extracted = true;
-	    if(i != 3) {
-			tentacle.GetComponent<Tentacler>().tentaclebase = tentaclerbases[i];
+	    if(aimedBase != 3) {
+			tentacle.GetComponent<Tentacler>().tentaclebase = tentaclerbases[aimedBase];
 			tentacle.GetComponent<Tentacler>().tentaclebase.transform.localRotation = Quaternion.Euler(0, 0, angle);
-			registed[i] = true;
+			registed[aimedBase] = true;
 		}
     }
 
     private void ReturnAnimation(GameObject tentacle) {
-        // This local i shadows the field; a tentacle matching no base falls through to base 0.
+        // A tentacle matching no base falls through to base 0.
         int i = 0;
 
         if (tentacle.GetComponent<Tentacler>().tentaclebase == tentaclerbases[0]) {
@@ -208,20 +208,20 @@ public class Chlory : MonoBehaviour {
     private void UIAngle(float angle) {
         if (!aiming) {
             if (!registed[0]) {
-                i = 0;
+                aimedBase = 0;
             } else if (!registed[1]) {
-                i = 1;
+                aimedBase = 1;
             } else if (!registed[2]) {
-                i = 2;
+                aimedBase = 2;
             } else {
-                i = 3;
+                aimedBase = 3;
             }
         }
 
-        if(i != 3)
+        if(aimedBase != 3)
 		if(IdleCount() > 0) {
-			SetActiveWithAnimation(tentaclerbases[i], true); 
-			tentaclerbases[i].transform.localRotation = Quaternion.Euler(0f,0f,angle);
+			SetActiveWithAnimation(tentaclerbases[aimedBase], true); 
+			tentaclerbases[aimedBase].transform.localRotation = Quaternion.Euler(0f,0f,angle);
 		}
 		
         aiming = true;

@@ -9,7 +9,7 @@ public class Mivolia : MonoBehaviour {
 	public GameObject randomrotation;
 	int MaxTentacle;
 	int presenttentacler;
-	int AT;
+	int availableTentacle;
 	public List<GameObject> tentaclers=new List<GameObject>();
 
 	public GameObject[] tentaclerbases=new GameObject[3];
@@ -21,28 +21,28 @@ public class Mivolia : MonoBehaviour {
 	/// </summary>
 	public int AvailableTentacle {
 		get {
-			return AT;
+			return availableTentacle;
 		}
 		set {
 			
-			if (AT != value) {
+			if (availableTentacle != value) {
 				DoIdleAnimation(value);
 			}
-			AT = value;
+			availableTentacle = value;
 		}
 	}
 	/// <summary>
-	/// Shows one idle sprite per free slot, e.g. After=2 turns on idle 0 and 1 and turns 2 off.
+	/// Shows one idle sprite per free slot, e.g. freeCount=2 turns on idle 0 and 1 and turns 2 off.
 	/// Slot 2 stays hidden when MaxTentacle is below 3.
 	/// </summary>
-	void DoIdleAnimation(int After){
-		if (After == 0) {
+	void DoIdleAnimation(int freeCount){
+		if (freeCount == 0) {
 			for (int n = 0; n <3; n++) {
 				SetActiveWithAnimation (tentacleridle [n], false);
 			}
 		}else{
 			for(int i=0;i<3;i++){
-				if(i+1<=After){
+				if(i+1<=freeCount){
 					SetActiveWithAnimation(tentacleridle[i],true);
 				}else{
 					SetActiveWithAnimation(tentacleridle[i],false);
@@ -55,9 +55,9 @@ public class Mivolia : MonoBehaviour {
 		}
 		// Idle 1 is rotated to 180 degrees with two free slots and to 120 with three, which
 		// spreads the visible idle sprites around the cell.
-		if (After == 2) {
+		if (freeCount == 2) {
 			tentacleridle [1].transform.localRotation=Quaternion.Euler(0, 0, 180);
-		}else if(After==3){
+		}else if(freeCount==3){
 			tentacleridle [1].transform.localRotation=Quaternion.Euler (0,0,120);
 		}
 	}
