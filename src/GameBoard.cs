@@ -297,9 +297,9 @@ public class GameBoard : PausibleBehaviour
 		CellAI tCellAI = cell.gameObject.GetComponent<CellAI>();
 		List<Tentacler> tentaclerTargetToSrc = tCellAI.GetAllTargetTo (tCell);
 		
-		foreach (Tentacler tentaclerTargetToSrc_element in tentaclerTargetToSrc)
+		foreach (Tentacler incoming in tentaclerTargetToSrc)
 		{
-			tentaclerTargetToSrc_element.SetReturning ();
+			incoming.SetReturning ();
 		}
 		
 		// Both incoming and outgoing tentacles are recalled before the cell is removed, so nothing
@@ -325,17 +325,17 @@ public class GameBoard : PausibleBehaviour
 		
 		cell.SendMessage("OnUnselect");
 		
-		Movement tmov = tCell.gameObject.GetComponent<Movement>();
-		UnregistMoveObj(tmov);
+		Movement movement = tCell.gameObject.GetComponent<Movement>();
+		UnregistMoveObj(movement);
 		// The cell is taken off linkableList before the delayed end check, so that check no longer
 		// counts it.
 		linkableList.Remove (tCell);
 		
 		Destroy (cell.gameObject);
 		
-		GameObject temp = GameObject.FindGameObjectWithTag("TutorialManager");
+		GameObject tutorialManager = GameObject.FindGameObjectWithTag("TutorialManager");
 
-		temp.SendMessage("OnTutorialEvent", "d("+tCell.GetComponent<LinkHole>().tID+")");
+		tutorialManager.SendMessage("OnTutorialEvent", "d("+tCell.GetComponent<LinkHole>().tID+")");
 		
 		// The end check is delayed by 0.2 s, so it runs after the destroyed object is gone.
 		Invoke ("CheckGameEnding", 0.2f);
@@ -351,9 +351,9 @@ public class GameBoard : PausibleBehaviour
 		CellAI tCellAI = cell.gameObject.GetComponent<CellAI>();
 		List<Tentacler> tentaclerTargetToSrc = tCellAI.GetAllTargetTo (tCell);
 		
-		foreach (Tentacler tentaclerTargetToSrc_element in tentaclerTargetToSrc)
+		foreach (Tentacler incoming in tentaclerTargetToSrc)
 		{
-			tentaclerTargetToSrc_element.SetReturning ();
+			incoming.SetReturning ();
 		}
 		
 		List<Tentacler> srcTentaclers = tCellAI.GetAllTentaclers (tCell);
@@ -387,25 +387,25 @@ public class GameBoard : PausibleBehaviour
 		CellBase tCell = cell.parent();
 		Disconnect (cell);
 
-		Movement tmov = tCell.gameObject.GetComponent<Movement>();
-		UnregistMoveObj(tmov);
+		Movement movement = tCell.gameObject.GetComponent<Movement>();
+		UnregistMoveObj(movement);
 		linkableList.Remove (tCell);
 		
-		GameObject temp = GameObject.FindGameObjectWithTag("TutorialManager");
-		temp.SendMessage("OnTutorialEvent", "d("+tCell.GetComponent<LinkHole>().tID+")");
+		GameObject tutorialManager = GameObject.FindGameObjectWithTag("TutorialManager");
+		tutorialManager.SendMessage("OnTutorialEvent", "d("+tCell.GetComponent<LinkHole>().tID+")");
 		
 		Destroy (cell.gameObject);
 		Invoke ("CheckGameEnding", 0.2f);
 	}
 	
-	public void Disconnect (InactiveCell tempCell)
+	public void Disconnect (InactiveCell cell)
 	{
-		CellBase tCell = tempCell.parent();
+		CellBase tCell = cell.parent();
 		List<Tentacler> tentaclerTargetToSrc = GetTentaclersTargetTo (tCell);
 		
-		foreach (Tentacler tentaclerTargetToSrc_element in tentaclerTargetToSrc)
+		foreach (Tentacler incoming in tentaclerTargetToSrc)
 		{
-			tentaclerTargetToSrc_element.SetReturning ();
+			incoming.SetReturning ();
 		}
 	}
 	
@@ -447,84 +447,84 @@ public class GameBoard : PausibleBehaviour
 	{
 		Transform preTransform = preCell.transform;
 		CellBasedInformation preCellInfo = preCell.cellInformation;
-		CharacterBasedInformation cInfo = dataBank.GetCharacterInformation (character);
+		CharacterBasedInformation characterInfo = dataBank.GetCharacterInformation (character);
 		// Read before the swap. A non-empty king value marks this as the deciding cell of the
 		// level.
-		string msg = preCellInfo != null ? preCellInfo.king : string.Empty;
+		string king = preCellInfo != null ? preCellInfo.king : string.Empty;
 		
-		if (cInfo != null && preCellInfo != null)
+		if (characterInfo != null && preCellInfo != null)
 		{
-			GameObject tobj = (GameObject)Instantiate (cInfo.characterSpritePrefab);
-			ActiveCell tActiveCell = tobj.GetComponent<ActiveCell>();
-			tActiveCell.transform.parent = preTransform.parent;
-			tActiveCell.transform.localPosition = preTransform.localPosition;
+			GameObject newCellObj = (GameObject)Instantiate (characterInfo.characterSpritePrefab);
+			ActiveCell newCell = newCellObj.GetComponent<ActiveCell>();
+			newCell.transform.parent = preTransform.parent;
+			newCell.transform.localPosition = preTransform.localPosition;
 						
 			mission.CellChange(preCell, tribe);
 				
-			tActiveCell.tribe = tribe;
-			tActiveCell.character = character;
-			tActiveCell.cellInformation = preCellInfo;
-			tActiveCell.cellInformation.eventInterval = eventInterval;
-			tActiveCell.gameObject.GetComponent<LinkHole>().tID = preCell.gameObject.GetComponent<LinkHole>().tID;
+			newCell.tribe = tribe;
+			newCell.character = character;
+			newCell.cellInformation = preCellInfo;
+			newCell.cellInformation.eventInterval = eventInterval;
+			newCell.gameObject.GetComponent<LinkHole>().tID = preCell.gameObject.GetComponent<LinkHole>().tID;
 			
-			GameObject temp = GameObject.FindGameObjectWithTag("TutorialManager");
-			temp.SendMessage("OnTutorialEvent", "o("+preCell.gameObject.GetComponent<LinkHole>().tID+"->"+tribe.ToString()+")");
+			GameObject tutorialManager = GameObject.FindGameObjectWithTag("TutorialManager");
+			tutorialManager.SendMessage("OnTutorialEvent", "o("+preCell.gameObject.GetComponent<LinkHole>().tID+"->"+tribe.ToString()+")");
 
 			
 			if (preCell.tribe == CellBase.Tribe.NEUTRALITY)
 			{
 				// A captured neutral cell keeps its starting seed plus the bonus. A cell taken
 				// from another tribe restarts at 10 plus the bonus.
-				tActiveCell.seed = preCellInfo.initSeed + plusSeed;
+				newCell.seed = preCellInfo.initSeed + plusSeed;
 			}
 			else
 			{
-				tActiveCell.seed = 10 + plusSeed;
+				newCell.seed = 10 + plusSeed;
 			}
 			
 			if (preCell is ActiveCell)
 			{
-				ActiveCell tempActiveCell = (ActiveCell)preCell;
-				tempActiveCell.ReturnAllTentaclers();			
-				tempActiveCell.ChangeTentaclersParent(tActiveCell);			
-				if (tempActiveCell.onDrawGuide)
+				ActiveCell oldActiveCell = (ActiveCell)preCell;
+				oldActiveCell.ReturnAllTentaclers();			
+				oldActiveCell.ChangeTentaclersParent(newCell);			
+				if (oldActiveCell.onDrawGuide)
 					RemoveGuideLine();
 			}
 			
-			CellAI tCellAI = tobj.GetComponent<CellAI>();
-			tCellAI.ai = newAI;
-			LevelData _levelData = null;
+			CellAI newCellAI = newCellObj.GetComponent<CellAI>();
+			newCellAI.ai = newAI;
+			LevelData currentLevelData = null;
 			if(gameType == GameType.Stage){
-				_levelData = gameManager.levelData;
+				currentLevelData = gameManager.levelData;
 			}else{
-				_levelData = challengeManager.levelData;
+				currentLevelData = challengeManager.levelData;
 			}
-			tCellAI.timeRate = UnityEngine.Random.Range(_levelData.defaultAIDelay.x, _levelData.defaultAIDelay.y);
+			newCellAI.timeRate = UnityEngine.Random.Range(currentLevelData.defaultAIDelay.x, currentLevelData.defaultAIDelay.y);
 			
-			Movement pMove = preCell.gameObject.GetComponent<Movement>();
-			Movement tMove = tobj.GetComponent<Movement>();
+			Movement oldMovement = preCell.gameObject.GetComponent<Movement>();
+			Movement newMovement = newCellObj.GetComponent<Movement>();
 			
 			// The movement must be copied while preCell still exists; Destroy further down removes
 			// its Movement too.
-			tMove.Copy(pMove);
-			tMove.ChangeGameObject(tActiveCell);
+			newMovement.Copy(oldMovement);
+			newMovement.ChangeGameObject(newCell);
 			
-			UnregistMoveObj(pMove);
-			RegistMoveObj(tMove);
+			UnregistMoveObj(oldMovement);
+			RegistMoveObj(newMovement);
 			
 			// Retargets registered tentacles to the new cell before the old one is destroyed.
-			ChangeTarget(preCell, tActiveCell);
+			ChangeTarget(preCell, newCell);
 			
 			linkableList.Remove (preCell);
 			Destroy (preCell.gameObject);
 			
-			tActiveCell.Initialize();
+			newCell.Initialize();
 			
-			itemManager.AddReadyObj(tobj);
+			itemManager.AddReadyObj(newCellObj);
 			
 			// Capturing a king cell ends the game at once. "chlory" means a loss, "neutrality"
 			// means a win only if LINK captured it, and any other value means a win.
-			if(msg != string.Empty)
+			if(king != string.Empty)
 			{
 				isPlaying = false;
 				if(gameType == GameType.Stage){
@@ -533,10 +533,10 @@ public class GameBoard : PausibleBehaviour
 					challengeManager.EndPlaying ();
 				}
 				
-				if(msg == "chlory"){
+				if(king == "chlory"){
 					Fail();
 				}
-				else if(msg == "neutrality"){
+				else if(king == "neutrality"){
 					if(tribe == CellBase.Tribe.CHLORY){
 						if(gameType == GameType.Stage){
 							gameManager.StartCoroutine("ShowSuccess");
@@ -755,17 +755,17 @@ public class GameBoard : PausibleBehaviour
 	/// </summary>
 	public Tentacler GetTentaclerTargetTo(ActiveCell fromCell, LinkHole toLinkHole)
 	{
-		Tentacler tempT = null;
+		Tentacler tentacler = null;
 		foreach (TentaclerTarget target in targets)
 		{
 			if(target != null && target.fromCell != null && fromCell != null){
 				if (target.fromCell.gameObject == fromCell.gameObject && target.toLinkHole.gameObject == toLinkHole.gameObject)
 				{
-					tempT = target.fromCell.GetTentaclerTargetTo(toLinkHole);
+					tentacler = target.fromCell.GetTentaclerTargetTo(toLinkHole);
 				}
 			}
 		}
-		return tempT;
+		return tentacler;
 	}
 	
 	/// <summary>
@@ -774,17 +774,17 @@ public class GameBoard : PausibleBehaviour
 	/// </summary>
 	public List<Tentacler> GetTentaclersTargetTo(LinkHole toLinkHole)
 	{
-		List<Tentacler> tempTs = new List<Tentacler> ();
+		List<Tentacler> tentaclers = new List<Tentacler> ();
 		foreach (TentaclerTarget target in targets)
 		{
 			if(target != null && toLinkHole != null){
 				if (target.toLinkHole.gameObject == toLinkHole.gameObject)
 				{
-					tempTs.Add(target.fromCell.GetTentaclerTargetTo(toLinkHole));
+					tentaclers.Add(target.fromCell.GetTentaclerTargetTo(toLinkHole));
 				}
 			}
 		}
-		return tempTs;
+		return tentaclers;
 	}
 	
 	public void UnresgistTarget(ActiveCell fromCell, LinkHole toLinkHole)
@@ -879,8 +879,7 @@ public class GameBoard : PausibleBehaviour
 		{
 			if (cell != null && cell is ActiveCell && cell.tribe == ControllableTribe)
 			{
-				int tempSeed = ((ActiveCell)cell).getTotalSeed();
-				seed += tempSeed;
+				seed += ((ActiveCell)cell).getTotalSeed();
 			}
 		}
 		return seed;
@@ -913,8 +912,7 @@ public class GameBoard : PausibleBehaviour
 		{
 			if (cell != null && cell is ActiveCell)
 			{
-				int tempSeed = ((ActiveCell)cell).getTotalSeed();
-				seed += tempSeed;
+				seed += ((ActiveCell)cell).getTotalSeed();
 			}
 		}
 		return seed;
