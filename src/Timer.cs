@@ -69,12 +69,11 @@ public class Timer : PausibleBehaviour
             timerdefence.challengeTimerText.text = StaticManager.challengeTime.ToString();
 
             // The challenge bar uses 12000 hundredths, which is 120 seconds, as its full scale.
-            float cval =StaticManager.challengeTime * 100 - time;
-            float mval = 12000;
-            float inval = cval / mval;
+            float remaining =StaticManager.challengeTime * 100 - time;
+            float fullScale = 12000;
 
-            timerdefence.slider.value = inval;
-			timerdefence.challengeTimerText.text = (cval / 100).ToString("F0");
+            timerdefence.slider.value = remaining / fullScale;
+			timerdefence.challengeTimerText.text = (remaining / 100).ToString("F0");
         }
 
         onsound = false;
@@ -140,15 +139,15 @@ public class Timer : PausibleBehaviour
 			else if(levelData.clearType == "defence")
 			{	
 				// missionTime is in seconds; the warning starts when 5 seconds or less remain.
-				int gamble = levelData.missionTime * 100;
+				int totalTime = levelData.missionTime * 100;
 				
-				int resttime = gamble - time;
+				int restTime = totalTime - time;
 				
-                float value = (float)resttime / (float)gamble;
+                float value = (float)restTime / totalTime;
 
                 timerdefence.slider.value = value;
 				
-				if(resttime <= 500)
+				if(restTime <= 500)
 				{				
 					onsound = true;
 				}
@@ -158,27 +157,26 @@ public class Timer : PausibleBehaviour
 		{
 			if(levelData.clearType == "normal")
 			{
-				float cval =StaticManager.challengeTime * 100 - time;
-				float mval = 12000;
-				float inval = cval / mval;
+				float remaining =StaticManager.challengeTime * 100 - time;
+				float fullScale = 12000;
 				
-				timerdefence.slider.value = inval;
+				timerdefence.slider.value = remaining / fullScale;
 
-				timerdefence.challengeTimerText.text = (cval / 100).ToString("F0");
+				timerdefence.challengeTimerText.text = (remaining / 100).ToString("F0");
 				
 				// The 30-second alarm window is 100 hundredths wide, so an update interval above
 				// 100 could skip over it.
-				if(cval < 3000 && cval > 2900 && alarm30 == false)
+				if(remaining < 3000 && remaining > 2900 && alarm30 == false)
 				{
                     ChallengeAlarm(30);
 				}
-				if(cval < 300 && alarm3 == false)
+				if(remaining < 300 && alarm3 == false)
 				{
                     ChallengeAlarm(3);
 				}
 
 				// Once time passes zero, this message is sent on every refresh.
-				if(cval < 0)
+				if(remaining < 0)
 				{
                     if (PreferencesManager.GetChallengeTimeExtension() == false)
                     {
@@ -193,13 +191,13 @@ public class Timer : PausibleBehaviour
 		}
 	}
 
-    void ChallengeAlarm( int i )
+    void ChallengeAlarm( int seconds )
     {
-		if(i == 3)
+		if(seconds == 3)
 		{
 			alarm3 = true;
 		}
-		else if( i == 30 )
+		else if( seconds == 30 )
 		{
             alarm30 = true;
 		}
