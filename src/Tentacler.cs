@@ -121,10 +121,10 @@ public class Tentacler : PausibleBehaviour
 		{
 			// Each half retracts at the same rate, but never past zero, so the equality check
 			// below can be met exactly.
-			float dec=Mathf.Min(deltaTime*information.GetReturningRate(parentCell.level,parentCell.seed),tentaclers[LEFT].distance);
-			float dec2=Mathf.Min(deltaTime*information.GetReturningRate(parentCell.level,parentCell.seed),tentaclers[RIGHT].distance);
-			tentaclers[LEFT].distance-=dec;
-			tentaclers[RIGHT].distance-=dec2;
+			float leftStep=Mathf.Min(deltaTime*information.GetReturningRate(parentCell.level,parentCell.seed),tentaclers[LEFT].distance);
+			float rightStep=Mathf.Min(deltaTime*information.GetReturningRate(parentCell.level,parentCell.seed),tentaclers[RIGHT].distance);
+			tentaclers[LEFT].distance-=leftStep;
+			tentaclers[RIGHT].distance-=rightStep;
 			isUpdate=true;
 			if (isAnimate) {
 				isAnimate = false;
@@ -182,8 +182,8 @@ public class Tentacler : PausibleBehaviour
 		{
 			if(this.state==State.LINKED||this.state==State.LOCKED)
 			{
-				bool temp;
-				float marginDist=getMarginDistance(out temp);
+				bool existTargetMe;
+				float marginDist=getMarginDistance(out existTargetMe);
 				// Re-snaps to the target line after the cell or target moved, even if the
 				// remaining gap is tiny.
 				if(Mathf.Abs(marginDist)>=0.0001f||isMoved)
@@ -394,10 +394,10 @@ public class Tentacler : PausibleBehaviour
 			tentaclers[RIGHT].distance=(originDistance-leftDistance);
 			List<Core> lostCore=tentaclers[LEFT].reallocateCoreList(originDistance);
 			tentaclers[RIGHT].allocateCoreList(lostCore);
-			int givedSeed=getSeedOfDistance(tentaclers[RIGHT].distance)+1;
+			int cutOffSeed=getSeedOfDistance(tentaclers[RIGHT].distance)+1;
 			
-			tentaclers[LEFT].depositedSeed-=givedSeed;
-			tentaclers[RIGHT].depositedSeed=givedSeed;
+			tentaclers[LEFT].depositedSeed-=cutOffSeed;
+			tentaclers[RIGHT].depositedSeed=cutOffSeed;
 			GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("OnTutorialEvent","c("+parentCell.tID+"->"+targetLinkHole.tID+")");
 			
 
@@ -422,10 +422,10 @@ public class Tentacler : PausibleBehaviour
 			tentaclers[RIGHT].distance=0;
 			List<Core> lostCore=tentaclers[LEFT].reallocateCoreList(originDistance);
 			tentaclers[RIGHT].allocateCoreList(lostCore);
-			int givedSeed=getSeedOfDistance(tentaclers[RIGHT].distance)+1;
+			int cutOffSeed=getSeedOfDistance(tentaclers[RIGHT].distance)+1;
 			
-			tentaclers[LEFT].depositedSeed-=givedSeed;
-			tentaclers[RIGHT].depositedSeed=givedSeed;
+			tentaclers[LEFT].depositedSeed-=cutOffSeed;
+			tentaclers[RIGHT].depositedSeed=cutOffSeed;
 			GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("OnTutorialEvent","c("+parentCell.tID+"->"+targetLinkHole.tID+")");
 			
 			mission.Cut(targetLinkHole);
@@ -499,8 +499,8 @@ public class Tentacler : PausibleBehaviour
 	}
 	else if(state==State.LINKED)
 	{
-		Vector3 collionPos=collision.contacts[0].point;
-		float leftDist=new Line2(parentCell.GetCenterPoint(),collionPos).Distance();
+		Vector3 collisionPos=collision.contacts[0].point;
+		float leftDist=new Line2(parentCell.GetCenterPoint(),collisionPos).Distance();
 		CutTentacler(leftDist);
 	}
 }
