@@ -44,9 +44,9 @@ public class MapLoader : MonoBehaviour {
         // levels shares one image. Level 15 gives 1, level 16 gives 2, and level 30 gives 2.
         int backNo = 1;
         if (levelIndex % 15 == 0)
-            backNo = (int)(levelIndex / 15);
+            backNo = levelIndex / 15;
         else
-            backNo = (int)(levelIndex / 15) + 1;
+            backNo = (levelIndex / 15) + 1;
 
         string backPath = string.Format("{0}{1}{2}", Const.BackGroundPathPrefix, backNo, Const.BackGroundPathPostfix);
         background.mainTexture = Resources.Load(backPath, typeof(Texture)) as Texture;
@@ -107,16 +107,16 @@ public class MapLoader : MonoBehaviour {
 	private void ResizeView(string viewStr){
 		// viewSize is a comma-separated list of "min~max:zoom" entries. Each is split on '~' and
 		// ':' into three numbers.
-		string[] splited = viewStr.ToLower().Split(new string[]{","}, System.StringSplitOptions.RemoveEmptyEntries);
-		float curration = (float)Screen.width / Screen.height;
+		string[] views = viewStr.ToLower().Split(new string[]{","}, System.StringSplitOptions.RemoveEmptyEntries);
+		float screenRatio = (float)Screen.width / Screen.height;
 
-		foreach(string view in splited){
+		foreach(string view in views){
 			string[] size = view.Split(new string[]{"~", ":"}, System.StringSplitOptions.RemoveEmptyEntries);
 			// The lower bound is inclusive and the upper bound exclusive, and the first matching
 			// entry wins. For "1.5~1.8:1.2" and a 1.6 screen ratio, both cameras get a zoom of
 			// 1/1.2 ≈ 0.833. If no entry matches, the zoom is left unchanged. An entry with fewer
 			// than three parts or a non-numeric part throws.
-			if(float.Parse(size[0]) <= curration && float.Parse(size[1]) > curration){
+			if(float.Parse(size[0]) <= screenRatio && float.Parse(size[1]) > screenRatio){
 				mainCam.ZoomFactor = 1 / float.Parse(size[2]);
 				subCam.ZoomFactor = 1 / float.Parse(size[2]);
 				break;
@@ -155,12 +155,12 @@ public class MapLoader : MonoBehaviour {
 	private void locateCell(CellData cellData){
 		// A cell that already has a particle was held back for delayed appearance. Its placeholder
 		// particle is replaced with the burst effect, and the cell plays its appear sound.
-		bool cellbool = false;
+		bool wasDelayed = false;
 		if(cellData.particle != null){
 			Object.Destroy(cellData.particle);
             cellData.particle = (GameObject)Object.Instantiate(appearParticleBomb, new Vector3(cellData.pos.x, cellData.pos.y, -0.1f), Quaternion.identity);
 			board.CheckGameEnding ();
-			cellbool = true;
+			wasDelayed = true;
 		}
 		// The flag is set before the tutorial event is raised. That way an event coming back
 		// through OnTutorialEvent cannot place the same cell a second time.
@@ -212,10 +212,10 @@ public class MapLoader : MonoBehaviour {
 				go.GetComponent<CellBase>().cellInformation.eventInterval = cellData.easymodeeventInterval;
 			}
 			go.GetComponent<CellBase>().cellInformation.king = cellData.king;
-			if(cellbool){
+			if(wasDelayed){
 				go.GetComponent<CellBase>().SoundApeear();
 			}
-			loacateMovement(go, cellData.movementData);
+			locateMovement(go, cellData.movementData);
 			//Position, Scale 설정이 끝난 후에 Initialize를 호출해줍니다 >~<
 			go.GetComponent<CellBase>().Initialize();
 		}
@@ -248,8 +248,8 @@ public class MapLoader : MonoBehaviour {
 	IEnumerator RandomParticle(GameObject particle){
 		// The integer Random.Range excludes its maximum, so the delay falls between 3.10 and 4.09
 		// seconds.
-		float rd = Random.Range(310, 410)/100.0f;
-		yield return new WaitForSeconds(rd);
+		float delay = Random.Range(310, 410)/100.0f;
+		yield return new WaitForSeconds(delay);
 		particle.SetActive(true);
 	}
 
@@ -299,7 +299,7 @@ public class MapLoader : MonoBehaviour {
 				go.transform.FindChild("GameWall").GetComponent<tk2dSprite>().SortingOrder++;
 			}
 			go.GetComponent<Wall>().itemtype = wallData.itemType;
-			loacateMovement(go, wallData.movementData);
+			locateMovement(go, wallData.movementData);
 		}
 	}
 
@@ -333,7 +333,7 @@ public class MapLoader : MonoBehaviour {
 			go.GetComponent<LinkHole>().tID = switchData.tID;
 			SwitchButton button = go.GetComponent<SwitchButton>();
 			button.id = switchData.id;
-			loacateMovement(go, switchData.movementData);
+			locateMovement(go, switchData.movementData);
 
 		}
 	}
@@ -413,7 +413,7 @@ public class MapLoader : MonoBehaviour {
 				tutorial.disappearMsg = tutorialData.disappearMsg;
                 tutorial.subMsg = tutorialData.subMsg;
 
-				loacateMovement(goTutorialObject, tutorialData.movementData);
+				locateMovement(goTutorialObject, tutorialData.movementData);
 				
 				GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("AddTutorial", goTutorialObject);
 			}else{
@@ -450,7 +450,7 @@ public class MapLoader : MonoBehaviour {
 
                 tutorialComment.linkurl = tutorialData.linkurl;
 
-				loacateMovement(goTutorial, tutorialData.movementData);
+				locateMovement(goTutorial, tutorialData.movementData);
                 // The receiver gets an object array of the bubble, the pause flag and the base
                 // position, in that order.
                 GameObject.FindGameObjectWithTag("Comment").SendMessage("AddTutorialComments", new object[]{goTutorial, tutorialData.pause, tutorialData.basePos});
@@ -464,7 +464,7 @@ public class MapLoader : MonoBehaviour {
 		return path;
 	}
 
-	private void loacateMovement(GameObject obj, MovementData movementData){
+	private void locateMovement(GameObject obj, MovementData movementData){
 		// A null movement leaves the object static. Otherwise the object must carry a Movement
 		// component.
 		if(movementData != null){
