@@ -24,7 +24,7 @@ public class GameItem : StateBehaviour<States>
 
 	public GameObject ReadyEffect;
 
-	private UIButton btncollider;
+	private UIButton button;
 
 	public float coolingDuration = 5f;
 
@@ -74,7 +74,7 @@ public class GameItem : StateBehaviour<States>
 
 	private void Awake()
 	{
-		this.btncollider = base.gameObject.GetComponent<UIButton>();
+		this.button = base.gameObject.GetComponent<UIButton>();
 		// Each state's handler runs on entry; the animations these handlers start end in
 		// OnCompleteAnimation, which moves on to the next state.
 		base.definedStates = new StateBehaviour<States>.StateDefine[]
@@ -168,8 +168,8 @@ public class GameItem : StateBehaviour<States>
 		LevelData levelData = (LevelData)windowData.GetValue("LevelData");
 		// A skill unlocks once the stage before openLevel has a score; an openLevel of 1 or less
 		// checks stage 0.
-		int levelIndex = Mathf.Max(this.openLevel - 1, 0);
-		if (PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(levelIndex)) > 0 && !levelData.lockSkillList.Contains(this.itemIndex.ToString()))
+		int unlockStage = Mathf.Max(this.openLevel - 1, 0);
+		if (PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(unlockStage)) > 0 && !levelData.lockSkillList.Contains(this.itemIndex.ToString()))
 		{
 			base.gameObject.GetComponent<Animation>().Play("Init");
 		}
@@ -197,10 +197,10 @@ public class GameItem : StateBehaviour<States>
 		}
 		else if (this.type == GameItem.Types.DOUBLE_CLICK)
 		{
-			int num = StaticManager.coin;
+			int coins = StaticManager.coin;
 			// With no coins for the price and no free uses left, the button cools down greyed out
 			// instead.
-			if (num < this.price && this.reward == 0)
+			if (coins < this.price && this.reward == 0)
 			{
 				this.NextState(States.NO_MONEY_COOLING, null);
 			}
@@ -227,8 +227,8 @@ public class GameItem : StateBehaviour<States>
 		// While paused, the cooldown start is retried every 10 seconds instead of being dropped.
 		if (!GameItem.ispause)
 		{
-			int num = StaticManager.coin;
-			if (num < this.price && this.reward == 0)
+			int coins = StaticManager.coin;
+			if (coins < this.price && this.reward == 0)
 			{
 				this.NextState(States.NO_MONEY_COOLING, null);
 			}
@@ -258,22 +258,22 @@ public class GameItem : StateBehaviour<States>
 		}
 		base.gameObject.GetComponent<Animation>().Play("NoMoneyCooling");
 		// The button stays disabled until a click path brings it back to READY.
-		this.btncollider.isEnabled = false;
+		this.button.isEnabled = false;
 	}
 
 	private void ReadyHandler(object param)
 	{
 		// Undoes the no-money states: the button works again and the icon loses its grey.
-		this.btncollider.isEnabled = true;
+		this.button.isEnabled = true;
 		this.skillicon.color = Color.white;
 	}
 
 	private void CheckMoney()
 	{
-		int num = StaticManager.coin;
+		int coins = StaticManager.coin;
 		// Called on ready siblings after a use spends coins; a sibling that can no longer pay goes
 		// to NO_MONEY.
-		if (num < this.price && this.reward == 0)
+		if (coins < this.price && this.reward == 0)
 		{
 			this.NextState(States.NO_MONEY, null);
 		}
@@ -287,7 +287,7 @@ public class GameItem : StateBehaviour<States>
 		// The locked flag makes OnCompleteAnimation and OnClickItem ignore this button from now
 		// on.
 		this.locked = true;
-		this.btncollider.isEnabled = false;
+		this.button.isEnabled = false;
 		base.EndState();
 		this.pricego.SetActive(false);
 		this.rewardgo.SetActive(false);
@@ -297,7 +297,7 @@ public class GameItem : StateBehaviour<States>
 	{
 		base.gameObject.GetComponent<Animation>()["NoMoney"].speed = 1f;
 		base.gameObject.GetComponent<Animation>().Play("NoMoney");
-		this.btncollider.isEnabled = false;
+		this.button.isEnabled = false;
 	}
 
 	private void LockOnHandler(object param)
@@ -402,8 +402,8 @@ public class GameItem : StateBehaviour<States>
 				{
 					// After the intro, free uses skip the coin check; otherwise a shortage starts
 					// the no-money cooldown.
-					int num = StaticManager.coin;
-					if (num < this.price)
+					int coins = StaticManager.coin;
+					if (coins < this.price)
 					{
 						this.NextState(States.NO_MONEY_COOLING, null);
 					}
@@ -428,10 +428,10 @@ public class GameItem : StateBehaviour<States>
 	{
 		if (!this.locked)
 		{
-			int num = StaticManager.coin;
+			int coins = StaticManager.coin;
 			// A READY button acts only if it can pay or has free uses; one-click uses it
 			// immediately, and double-click waits for a target.
-			if (base.state == States.READY && (num >= this.price || this.reward > 0))
+			if (base.state == States.READY && (coins >= this.price || this.reward > 0))
 			{
 				if (this.type == GameItem.Types.ONE_CLICK)
 				{
@@ -455,7 +455,7 @@ public class GameItem : StateBehaviour<States>
 				this.UpdateDisplay();
 				// Other clicks re-check funds and revive a disabled button into READY, but never
 				// interrupt a running cooldown.
-				if (num >= this.price || this.reward > 0)
+				if (coins >= this.price || this.reward > 0)
 				{
 					if (base.state != States.COOLING)
 					{
