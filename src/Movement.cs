@@ -24,7 +24,7 @@ public class Movement : PausibleBehaviour {
     public bool _isReverse = false;  // Don't touch outside this script.
 
     private GameBoard board;
-    private ActiveCell go;
+    private ActiveCell activeCell;
     private List<GameObject> cells;
     public string appearMsg;
     public bool isReverse {
@@ -56,7 +56,7 @@ public class Movement : PausibleBehaviour {
         curPathIndex = movement.curPathIndex;
         curTime = movement.curTime;
         timeSum = movement.timeSum;
-	    go = movement.go;
+	    activeCell = movement.activeCell;
         appearMsg = movement.appearMsg;
     }
 
@@ -67,14 +67,14 @@ public class Movement : PausibleBehaviour {
         centerPos = transform.position;
 
         if (gameObject.GetComponent<ActiveCell>() != null) {
-            go = gameObject.GetComponent<ActiveCell>();
+            activeCell = gameObject.GetComponent<ActiveCell>();
         } else {
-            go = null;
+            activeCell = null;
         }
     }
 
     public void ChangeGameObject(ActiveCell post) {
-        go = post;
+        activeCell = post;
     }
 
     protected override void PausibleUpdate() {
@@ -100,26 +100,26 @@ public class Movement : PausibleBehaviour {
             Vector2 newPos = path.GetPosition(timeSum, isReverse);
 
             transform.position = new Vector3(newPos.x, newPos.y, transform.position.z);
-            Vector3 deltaPos = transform.position;
+            Vector3 position = transform.position;
 
-            if (deltaPos != centerPos) {
-                gameObject.SendMessage("OnTranslate", deltaPos, SendMessageOptions.DontRequireReceiver); //OnTranslate is defined in each body script.
+            if (position != centerPos) {
+                gameObject.SendMessage("OnTranslate", position, SendMessageOptions.DontRequireReceiver); //OnTranslate is defined in each body script.
             }
-            centerPos = deltaPos;
+            centerPos = position;
             
             // A zero-duration path signals Disconnect and a negative one Disappear, sent to the
             // ActiveCell or else the InactiveCell.
             if(path.duration == 0) {
-	            if(go != null) {
-       	         	board.SendMessage("Disconnect", go);
+	            if(activeCell != null) {
+       	         	board.SendMessage("Disconnect", activeCell);
        	        } else if((gameObject.GetComponent<InactiveCell>()) != null) {
 	                board.SendMessage("Disconnect", gameObject.GetComponent<InactiveCell>());
                 }
             }
             
             if(path.duration < 0) {
-	            if(go != null) {
-       	         	board.SendMessage("Disappear", go); //Removing active cell
+	            if(activeCell != null) {
+       	         	board.SendMessage("Disappear", activeCell); //Removing active cell
        	        } else if((gameObject.GetComponent<InactiveCell>()) != null) {
 	                board.SendMessage("Disappear", gameObject.GetComponent<InactiveCell>());
                 }
