@@ -12,7 +12,7 @@ public class CellAnimationNew : MonoBehaviour
 	private int level = 1;
 
 	private CellAI		ai;
-	private CellBase	ac;
+	private CellBase	cell;
 	private Mission		mission;
 
 	void Start()
@@ -25,14 +25,14 @@ public class CellAnimationNew : MonoBehaviour
 			explodeanimation.SetActive(false);
 		}
 		ai = parentCell.GetComponent<CellAI>();
-		// ActiveCell wins when both components exist; with neither, ac stays null.
+		// ActiveCell wins when both components exist; with neither, cell stays null.
 		if(parentCell.GetComponent<ActiveCell>() != null)
 		{		
-			ac = parentCell.GetComponent<ActiveCell>().parent();
+			cell = parentCell.GetComponent<ActiveCell>().parent();
 		}
 		else if(parentCell.GetComponent<InactiveCell>() != null)
 		{
-			ac = parentCell.GetComponent<InactiveCell>().parent();
+			cell = parentCell.GetComponent<InactiveCell>().parent();
 		}
 		// Sprites start on the level-1 help image, matching the initial level of 1.
 		for(int i = 0;i < this.changeImageObject.Length; i++)
@@ -57,12 +57,12 @@ public class CellAnimationNew : MonoBehaviour
 
 	void RefreshAnimation()
 	{
-		// Without ai or ac, attack keeps its last value, but the animator and sprites are still
+		// Without ai or cell, attack keeps its last value, but the animator and sprites are still
 		// refreshed.
-		if(ai != null && ac != null)
+		if(ai != null && cell != null)
 		{
-			int at = ai.FilterAttack(ai.GetAllTargetTo(ac)).Count;
-			if(at == 0)
+			int attackerCount = ai.FilterAttack(ai.GetAllTargetTo(cell)).Count;
+			if(attackerCount == 0)
 			{
 				attack = false;
 			}
@@ -77,10 +77,10 @@ public class CellAnimationNew : MonoBehaviour
 	void AttackedByChlory()
 	{
 		// Native-tribe cells never report chlory attacks to the mission.
-		if((ai != null) && (ac != null) && (parentCell.GetComponent<CellBase>().tribe != CELL_TRIBE.NATIVE))
+		if((ai != null) && (cell != null) && (parentCell.GetComponent<CellBase>().tribe != CELL_TRIBE.NATIVE))
 		{		
-			int chloryAt = ai.FilterChloryAttack(ai.GetAllTargetTo(ac));
-			mission.AttackbyChlory(chloryAt);	
+			int chloryAttackerCount = ai.FilterChloryAttack(ai.GetAllTargetTo(cell));
+			mission.AttackbyChlory(chloryAttackerCount);	
 		}
 	}
 
