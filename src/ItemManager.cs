@@ -64,11 +64,11 @@ public class ItemManager : PausibleBehaviour
 		// frame reset before the new one is prepared.
 		if (this.readyItem != null)
 		{
-			foreach (GameObject current in this.readyObjs)
+			foreach (GameObject readyObj in this.readyObjs)
 			{
-				if (current != null)
+				if (readyObj != null)
 				{
-					current.SendMessage("RemoveOnSelectBuff");
+					readyObj.SendMessage("RemoveOnSelectBuff");
 				}
 			}
 			this.CancelItem(this.readyItem.type);
@@ -84,13 +84,13 @@ public class ItemManager : PausibleBehaviour
 			Buff buff = this.buffCache.GetBuff(Buff.Type.BREAK_WALL);
 			buff.item = item;
 			buff.receiver = base.gameObject;
-			foreach (GameObject current2 in allWalls)
+			foreach (GameObject wall in allWalls)
 			{
 				// Null walls are still added to readyObjs; every loop over that list skips nulls.
-				this.readyObjs.Add(current2);
-				if (current2 != null)
+				this.readyObjs.Add(wall);
+				if (wall != null)
 				{
-					current2.SendMessage("AddOnSelectBuff", buff);
+					wall.SendMessage("AddOnSelectBuff", buff);
 				}
 			}
 		}
@@ -98,41 +98,41 @@ public class ItemManager : PausibleBehaviour
 		{
 			List<CellBase> allCells = this.board.GetAllCells();
 			this.readyItem = item;
-			foreach (CellBase current3 in allCells)
+			foreach (CellBase cell in allCells)
 			{
-				if (current3 != null)
+				if (cell != null)
 				{
 					// Seed plus targets the player's tribe, seed minus any other non-neutral
 					// tribe.
-					if (item.type == Item.Type.SEED_PLUS && current3.tribe != CellBase.Tribe.NEUTRALITY && current3.tribe == this.board.ControllableTribe)
+					if (item.type == Item.Type.SEED_PLUS && cell.tribe != CellBase.Tribe.NEUTRALITY && cell.tribe == this.board.ControllableTribe)
 					{
-						this.readyObjs.Add(current3.gameObject);
+						this.readyObjs.Add(cell.gameObject);
 					}
-					else if (item.type == Item.Type.SEED_MINUS && current3.tribe != CellBase.Tribe.NEUTRALITY && current3.tribe != this.board.ControllableTribe)
+					else if (item.type == Item.Type.SEED_MINUS && cell.tribe != CellBase.Tribe.NEUTRALITY && cell.tribe != this.board.ControllableTribe)
 					{
-						this.readyObjs.Add(current3.gameObject);
+						this.readyObjs.Add(cell.gameObject);
 					}
 				}
 			}
-			Buff buff2 = null;
+			Buff buff = null;
 			if (item.type == Item.Type.SEED_PLUS)
 			{
-				buff2 = this.buffCache.GetBuff(Buff.Type.SEED_PLUS);
+				buff = this.buffCache.GetBuff(Buff.Type.SEED_PLUS);
 			}
 			else if (item.type == Item.Type.SEED_MINUS)
 			{
-				buff2 = this.buffCache.GetBuff(Buff.Type.SEED_MINUS);
+				buff = this.buffCache.GetBuff(Buff.Type.SEED_MINUS);
 			}
-			if (buff2 != null)
+			if (buff != null)
 			{
-				buff2.receiver = base.gameObject;
-				buff2.item = item;
+				buff.receiver = base.gameObject;
+				buff.item = item;
 			}
-			foreach (GameObject current4 in this.readyObjs)
+			foreach (GameObject readyObj in this.readyObjs)
 			{
-				if (current4 != null)
+				if (readyObj != null)
 				{
-					current4.SendMessage("AddOnSelectBuff", buff2);
+					readyObj.SendMessage("AddOnSelectBuff", buff);
 				}
 			}
 		}
@@ -141,7 +141,7 @@ public class ItemManager : PausibleBehaviour
 			// Speed items are instant: payment and buffs happen here, and readyItem is left
 			// unchanged.
 			this.UseSunlight(item.index);
-			List<CellBase> allCells2 = this.board.GetAllCells();
+			List<CellBase> allCells = this.board.GetAllCells();
 			if (item.type == Item.Type.SEED_SPEED_UP && this.soundSeedUp)
 			{
 				AudioManager.instance.PlayEffect(this.soundSeedUp);
@@ -150,47 +150,47 @@ public class ItemManager : PausibleBehaviour
 			{
 				AudioManager.instance.PlayEffect(this.soundSeeddown);
 			}
-			foreach (CellBase current5 in allCells2)
+			foreach (CellBase cell in allCells)
 			{
-				if (current5 != null)
+				if (cell != null)
 				{
 					// This broadcast repeats for every non-null cell, restarting the same
 					// ten-second timer each time.
 					base.gameObject.BroadcastMessage("ResetFrameColorDelay", item);
-					if (item.type == Item.Type.SEED_SPEED_DOWN && current5.tribe != this.board.ControllableTribe && current5.tribe != CellBase.Tribe.NEUTRALITY)
+					if (item.type == Item.Type.SEED_SPEED_DOWN && cell.tribe != this.board.ControllableTribe && cell.tribe != CellBase.Tribe.NEUTRALITY)
 					{
-						current5.SendMessage("AddBuff", this.buffCache.GetBuff(Buff.Type.SEED_SPEED_DOWN));
+						cell.SendMessage("AddBuff", this.buffCache.GetBuff(Buff.Type.SEED_SPEED_DOWN));
 					}
-					else if (item.type == Item.Type.SEED_SPEED_UP && current5.tribe == this.board.ControllableTribe && current5.tribe != CellBase.Tribe.NEUTRALITY)
+					else if (item.type == Item.Type.SEED_SPEED_UP && cell.tribe == this.board.ControllableTribe && cell.tribe != CellBase.Tribe.NEUTRALITY)
 					{
-						current5.SendMessage("AddBuff", this.buffCache.GetBuff(Buff.Type.SEED_SPEED_UP));
+						cell.SendMessage("AddBuff", this.buffCache.GetBuff(Buff.Type.SEED_SPEED_UP));
 					}
 				}
 			}
 		}
 		else if (item.type == Item.Type.CHANGE_TO_CHLORY)
 		{
-			List<CellBase> allCells3 = this.board.GetAllCells();
+			List<CellBase> allCells = this.board.GetAllCells();
 			this.readyItem = item;
-			foreach (CellBase current6 in allCells3)
+			foreach (CellBase cell in allCells)
 			{
 				// Conversion targets every cell outside the player's tribe, neutral ones included.
-				if (current6 != null && current6.tribe != this.board.ControllableTribe)
+				if (cell != null && cell.tribe != this.board.ControllableTribe)
 				{
-					this.readyObjs.Add(current6.gameObject);
+					this.readyObjs.Add(cell.gameObject);
 				}
 			}
-			Buff buff3 = this.buffCache.GetBuff(Buff.Type.CHANGE_TO_CHLORY);
-			buff3.item = item;
-			if (buff3 != null)
+			Buff buff = this.buffCache.GetBuff(Buff.Type.CHANGE_TO_CHLORY);
+			buff.item = item;
+			if (buff != null)
 			{
-				buff3.receiver = base.gameObject;
+				buff.receiver = base.gameObject;
 			}
-			foreach (GameObject current7 in this.readyObjs)
+			foreach (GameObject readyObj in this.readyObjs)
 			{
-				if (current7 != null)
+				if (readyObj != null)
 				{
-					current7.SendMessage("AddOnSelectBuff", buff3);
+					readyObj.SendMessage("AddOnSelectBuff", buff);
 				}
 			}
 		}
@@ -285,11 +285,11 @@ public class ItemManager : PausibleBehaviour
 		}
 		// Clears the selected frame so the same item can be picked again.
 		base.gameObject.BroadcastMessage("ResetFrameColor", this.BuffTypeToItemType(buff.type));
-		foreach (GameObject current in this.readyObjs)
+		foreach (GameObject readyObj in this.readyObjs)
 		{
-			if (current != null)
+			if (readyObj != null)
 			{
-				current.SendMessage("RemoveOnSelectBuff", SendMessageOptions.DontRequireReceiver);
+				readyObj.SendMessage("RemoveOnSelectBuff", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		// Clearing after the loop keeps every highlighted object unhighlighted, not just the
@@ -323,22 +323,22 @@ public class ItemManager : PausibleBehaviour
 		if (type == Buff.Type.BREAK_WALL)
 		{
 			List<GameObject> allWalls = this.board.GetAllWalls();
-			foreach (GameObject current in allWalls)
+			foreach (GameObject wall in allWalls)
 			{
-				if (current != null)
+				if (wall != null)
 				{
-					current.SendMessage("RemoveOnSelectBuff");
+					wall.SendMessage("RemoveOnSelectBuff");
 				}
 			}
 		}
 		else
 		{
 			List<CellBase> allCells = this.board.GetAllCells();
-			foreach (CellBase current2 in allCells)
+			foreach (CellBase cell in allCells)
 			{
 				// Unlike the wall loop, this calls without a null check, so every cell returned
 				// must be live.
-				current2.gameObject.SendMessage("RemoveOnSelectBuff");
+				cell.gameObject.SendMessage("RemoveOnSelectBuff");
 			}
 		}
 	}
