@@ -17,7 +17,7 @@ public class SwitchButton : LinkHole
     public AudioClip soundBreak;
     public int id = -1;
 
-    Tentacler t;
+    Tentacler returningTentacler;
 
     void Awake()
     {
@@ -66,8 +66,8 @@ public class SwitchButton : LinkHole
             sprite.spriteId = sprite.GetSpriteIdByName(spriteName + "_on");
 
             // find move component which has same id
-            List<Movement> Movements = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().GetMovementsById(id);
-            foreach (Movement mv in Movements)
+            List<Movement> movements = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().GetMovementsById(id);
+            foreach (Movement mv in movements)
             {
                 if (mv != null)
                 {
@@ -98,7 +98,7 @@ public class SwitchButton : LinkHole
             // A breaking wall ends the link, so the tentacle is sent back a moment later.
             if (bPlayBreakSound == true)
             {
-                t = obj.GetComponent<Tentacler>();
+                returningTentacler = obj.GetComponent<Tentacler>();
                 // Invoke calls the method by name, so renaming ReturnTentacler stops the call.
                 Invoke("ReturnTentacler", 0.1f);
             }
@@ -110,13 +110,13 @@ public class SwitchButton : LinkHole
 
     void ReturnTentacler()
     {
-        if (t != null)
+        if (returningTentacler != null)
         {
-            t.state = Tentacler.State.RETURNING;
+            returningTentacler.state = Tentacler.State.RETURNING;
         }
 
         // This unlinks by hand, which stops the walls when it was the last link.
-        OnUnlinked(t.gameObject);
+        OnUnlinked(returningTentacler.gameObject);
 
         gameObject.transform.position = new Vector3(-3f, -3f, 0f);
     }
@@ -133,8 +133,8 @@ public class SwitchButton : LinkHole
 
             // find move component which has same id
             bool bPlayMoveSound = false;
-            List<Movement> Movements = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().GetMovementsById(id);
-            foreach (Movement mv in Movements)
+            List<Movement> movements = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoard>().GetMovementsById(id);
+            foreach (Movement mv in movements)
             {
                 if (mv != null)
                 {
