@@ -163,11 +163,11 @@ public class BuffManager : PausibleBehaviour {
 			Vector3 buffPos = gameObject.transform.position;
 			// Room for five effects; a break-wall buff with more than five prefabs would overflow
 			// this array.
-			GameObject[] obj =  new GameObject[5];
+			GameObject[] effects =  new GameObject[5];
 			if(buff.type != Buff.Type.BREAK_WALL) {
 				if(buff.effectPrefab != null && buff.effectPrefab.Length>0 && buff.effectPrefab[0] != null) {
-					obj[0] = GameObject.Instantiate(buff.effectPrefab[0],new Vector3(buffPos.x,buffPos.y,buffPos.z - 1f),Quaternion.identity) as GameObject;
-					obj[0].transform.parent = this.transform;
+					effects[0] = GameObject.Instantiate(buff.effectPrefab[0],new Vector3(buffPos.x,buffPos.y,buffPos.z - 1f),Quaternion.identity) as GameObject;
+					effects[0].transform.parent = this.transform;
 				}
 				GameObject.FindGameObjectWithTag("UISkill").SendMessage("getEffectPosition", new Vector3(buffPos.x,buffPos.y,buffPos.z));
 				if(buff.type == Buff.Type.SEED_MINUS) {
@@ -181,10 +181,10 @@ public class BuffManager : PausibleBehaviour {
 				for(int i=0; i<buff.effectPrefab.Length;i++) {
 					// Break-wall effects sit slightly behind the object and are not parented to
 					// it, so they stay after it is destroyed.
-					obj[i] = GameObject.Instantiate(buff.effectPrefab[i],new Vector3(buffPos.x,buffPos.y,buffPos.z+0.001f),Quaternion.identity) as GameObject;
+					effects[i] = GameObject.Instantiate(buff.effectPrefab[i],new Vector3(buffPos.x,buffPos.y,buffPos.z+0.001f),Quaternion.identity) as GameObject;
 				}
 			}
-			return obj[0];
+			return effects[0];
 		}
 		return null;
 	}
