@@ -196,9 +196,9 @@ public class LevelData {
 			challengeTime.z     = float.Parse( array[2] );
 		}
 
-		string boxt = xmlRoot.GetAttribute ("boxType");
-		if (!boxt.Equals (string.Empty)) {
-			boxType = boxt;
+		string boxTypeStr = xmlRoot.GetAttribute ("boxType");
+		if (!boxTypeStr.Equals (string.Empty)) {
+			boxType = boxTypeStr;
 		}
 	}
 		
@@ -739,26 +739,26 @@ public class Line2 {
     }
 
     // 선분과 선분
-    public bool Intersect(Line2 pos, out Vector2 intersectPos) {
+    public bool Intersect(Line2 other, out Vector2 intersectPos) {
         intersectPos    = Vector2.zero;
         // div is the 2D cross product of the two direction vectors. It is zero exactly when the
         // segments are parallel or collinear, so this check must come before the divisions below.
-        float div       = ((pos.pos2.y - pos.pos1.y) 
+        float div       = ((other.pos2.y - other.pos1.y) 
         		                                    * (this.pos2.x - this.pos1.x))
-                                                    - ((pos.pos2.x - pos.pos1.x) 
+                                                    - ((other.pos2.x - other.pos1.x) 
     		                                        * (this.pos2.y - this.pos1.y));
         if (div == 0) {
             return false; // 두 선분이 평행하거나 일치하는 경우
         }
 
-        float undeterminateA    = ((pos.pos2.x - pos.pos1.x) 
-                                                    * (this.pos1.y - pos.pos1.y)) 
-                                                    - ((pos.pos2.y - pos.pos1.y) 
-                                                        * (this.pos1.x - pos.pos1.x));
+        float undeterminateA    = ((other.pos2.x - other.pos1.x) 
+                                                    * (this.pos1.y - other.pos1.y)) 
+                                                    - ((other.pos2.y - other.pos1.y) 
+                                                        * (this.pos1.x - other.pos1.x));
         float undeterminateB    = ((this.pos2.x - this.pos1.x) 
-                                                    * (this.pos1.y - pos.pos1.y)) 
+                                                    * (this.pos1.y - other.pos1.y)) 
                                                     - ((this.pos2.y - this.pos1.y) 
-                                                        * (this.pos1.x - pos.pos1.x));
+                                                        * (this.pos1.x - other.pos1.x));
 
         // ta is the position along this segment and tb the position along the other, each measured
         // 0..1 from pos1 to pos2. For example, this (0,0)-(2,0) against (1,-1)-(1,1) gives div=4,
@@ -772,7 +772,7 @@ public class Line2 {
             return false;
         }
         
-        // The point is rebuilt from this segment and ta alone. Using pos and tb would give the
+        // The point is rebuilt from this segment and ta alone. Using other and tb would give the
         // same point.
         intersectPos.x          = this.pos1.x + ta * (this.pos2.x - this.pos1.x);
         intersectPos.y          = this.pos1.y + ta * (this.pos2.y - this.pos1.y);
