@@ -271,9 +271,9 @@ public class Mission : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Thresholds suggest time is in milliseconds: 3000 is code 101 and each further 1000 adds one
-	/// code, up to 15000 for 113. Slower thresholds include faster ones, so 3500 sets 102 through
-	/// 113.
+	/// time is Timer.time, in hundredths of a second: 3000 (30 seconds) is code 101 and each further
+	/// 1000 adds one code, up to 15000 for 113. Slower thresholds include faster ones, so 3500 sets
+	/// 102 through 113.
 	/// </summary>
 	public void GameEnd(int time, int chloryseed) //게임이 끝난 후 시간으로 체크하는 것들 + 클로리 씨앗 수로 체크하는 것들
 	{
