@@ -30,15 +30,15 @@ public class ActiveCell : CellBase {
         base.PausibleUpdate();
         seedUpTimeSum += Time.deltaTime;
 
-        int enabled = 0;
+        int busyCount = 0;
         foreach (Tentacler tentacler in tentaclerList) {
             if (tentacler.state != Tentacler.State.NONE) {
-                enabled++;
+                busyCount++;
             }
         }
         // Every tentacler not in NONE counts as busy, so the growth interval depends on how many
         // tentacles are out.
-        float rate = characterInformation.GetSeedUpRate(level, seed, enabled);
+        float rate = characterInformation.GetSeedUpRate(level, seed, busyCount);
         
         // Subtracting the interval instead of zeroing keeps the leftover time, but only one seed
         // is added per frame even if several intervals have passed.
@@ -358,10 +358,10 @@ public class ActiveCell : CellBase {
         // to that tentacler's owner's tribe.
         Tentacler tentacler = (Tentacler)aParam[0];
         int seed = (int)aParam[1];
-        ActiveCell opParent= tentacler.parentCell;
+        ActiveCell senderCell= tentacler.parentCell;
         // Assumes the sending cell has a CellAI component.
-        CellAI ai = opParent.gameObject.GetComponent<CellAI>();
-        AddSeed(seed,opParent.tribe,opParent.character,ai.ai, opParent.cellInformation.eventInterval);
+        CellAI ai = senderCell.gameObject.GetComponent<CellAI>();
+        AddSeed(seed,senderCell.tribe,senderCell.character,ai.ai, senderCell.cellInformation.eventInterval);
 
     }
 	void OnTranslate(Vector3 centerPos){
