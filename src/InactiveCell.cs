@@ -93,7 +93,7 @@ public class InactiveCell : CellBase {
                 occupy.tribe = tribe;
                 occupy.character = character;
                 occupy.power = Mathf.Abs(occupy.power);
-                instantiageHalo(tribe);
+                instantiateHalo(tribe);
             }
         }
     }
@@ -117,7 +117,7 @@ public class InactiveCell : CellBase {
     /// <summary>
     /// Replaces any previous halo; a tribe without a prefab leaves no halo.
     /// </summary>
-    private void instantiageHalo(Tribe tribe) {
+    private void instantiateHalo(Tribe tribe) {
 	    if (haloObj != null) {
 		    Destroy(haloObj.gameObject);
 	    }
@@ -153,9 +153,9 @@ public class InactiveCell : CellBase {
     /// </summary>
     private void OnTranslate(Vector3 centerPos) {
         this.centerPos = centerPos;
-        List<Tentacler> list = gameBoard.GetTentaclersTargetTo(this);
-        foreach (Tentacler obj in list) {
-            obj.SendMessage("OnTranslateTarget", linkHole.GetLinkPoint(obj.parentCell.GetCenterPoint()));
+        List<Tentacler> tentaclers = gameBoard.GetTentaclersTargetTo(this);
+        foreach (Tentacler tentacler in tentaclers) {
+            tentacler.SendMessage("OnTranslateTarget", linkHole.GetLinkPoint(tentacler.parentCell.GetCenterPoint()));
         }
     }
 
