@@ -19,9 +19,9 @@ public class CellSelectEffect : MonoBehaviour {
     }
 
     public void OnSelect() {
-        GameObject gameboardobj = GameObject.FindGameObjectWithTag("GameBoard");
-        CutAnimation CA = gameboardobj == null ? null : gameboardobj.GetComponent<CutAnimation>();
-        if(CA != null && !CA.isMouseDown) {
+        GameObject gameBoardObj = GameObject.FindGameObjectWithTag("GameBoard");
+        CutAnimation cutAnimation = gameBoardObj == null ? null : gameBoardObj.GetComponent<CutAnimation>();
+        if(cutAnimation != null && !cutAnimation.isMouseDown) {
 	        if (soundCellSelect != null && soundCellSelect.Length > 0) {
 		        // The range runs three past the clip count, so the last clip is picked more often:
 		        // with 2 clips, indices 0..4 give clip 0 once and clip 1 four times in five.
