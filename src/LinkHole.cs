@@ -2,7 +2,7 @@ using UnityEngine;
 
 public abstract class LinkHole : PausibleBehaviour {
     public int tID = -1;
-    private Collider mcollider;
+    private Collider linkCollider;
 
     protected abstract void OnLinked(GameObject obj);
     protected abstract void OnUnlinked(GameObject obj);
@@ -10,7 +10,7 @@ public abstract class LinkHole : PausibleBehaviour {
 
     public void Awake() {
 	    // Requires a child named "LinkHole" with a Collider.
-	    mcollider = Utils.getChildObj(gameObject, "LinkHole").GetComponent<Collider>();
+	    linkCollider = Utils.getChildObj(gameObject, "LinkHole").GetComponent<Collider>();
     }
 	
     public void Start() {
@@ -26,13 +26,13 @@ public abstract class LinkHole : PausibleBehaviour {
     /// returned.
     /// </summary>
     public Vector3 GetLinkPoint(Vector3 origin) {
-        if (mcollider != null) {
-            Vector3 point = mcollider.bounds.center, result = point;
-            if (mcollider is CapsuleCollider) {
-                CapsuleCollider capsuleCollider = (CapsuleCollider)mcollider;
+        if (linkCollider != null) {
+            Vector3 point = linkCollider.bounds.center, result = point;
+            if (linkCollider is CapsuleCollider) {
+                CapsuleCollider capsuleCollider = (CapsuleCollider)linkCollider;
                 Line2 line = new Line2(origin, point);
-                Vector2 result2 = line.PositionWithAngle(line.Distance() - capsuleCollider.radius, line.Angle());
-                result = Utils.vector2to3(result2, result.z);
+                Vector2 rimPoint = line.PositionWithAngle(line.Distance() - capsuleCollider.radius, line.Angle());
+                result = Utils.vector2to3(rimPoint, result.z);
             }
             return result;
         }
