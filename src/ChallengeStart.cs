@@ -14,7 +14,7 @@ public class ChallengeStart : MonoBehaviour {
 			return;
 		}
 		loading = true;
-		StaticManager.gameType = StaticManager.GameMode.challenge;
+		StaticManager.gameType = GameType.Challenge;
 		if(StaticManager.challengeLevel == 1) {
 			// A new run gets all its retries and time extensions again.
 			StaticManager.challengefail = 0;

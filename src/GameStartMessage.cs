@@ -35,7 +35,7 @@ public class GameStartMessage : MonoBehaviour
 			this.index[i].SendMessage("DoAni", i + 1);
 		}
 		WindowData windowData = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>().Peek();
-		if (StaticManager.gameType == StaticManager.GameMode.stage)
+		if (StaticManager.gameType == GameType.Stage)
 		{
 			this.levelIndex = (int)windowData.GetValue("iLevelIndex");
 		}
@@ -76,7 +76,7 @@ public class GameStartMessage : MonoBehaviour
 		this.index2sp.spriteName = this.index2;
 		this.index3sp.spriteName = this.index3;
 		// Only normal stages are saved as the last level played.
-		if (StaticManager.gameType == StaticManager.GameMode.stage)
+		if (StaticManager.gameType == GameType.Stage)
 		{
 			PreferencesManager.SetLastPlayLevel(this.levelIndex);
 		}

@@ -108,7 +108,7 @@ public class LevelSelection : MonoBehaviour {
 		if(soundClick != null) {
 			AudioManager.instance.PlayEffect(soundClick);
 		}
-		StaticManager.gameType = StaticManager.GameMode.stage;
+		StaticManager.gameType = GameType.Stage;
 		// Chapter is rounded up: level 15 is "c1_15", level 16 is "c2_16".
 		int chapter = level % 15 == 0 ? level / 15 : level / 15 + 1;
 		WindowData data = new WindowData("Temp_Loading");

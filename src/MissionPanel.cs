@@ -26,7 +26,7 @@ public class Missionpanel : MonoBehaviour {
 
 		// The game type is re-read on each appear, and HidePanel later uses it to choose between
 		// the star and medal animation.
-		isNormal = StaticManager.gameType == StaticManager.GameMode.stage;
+		isNormal = StaticManager.gameType == GameType.Stage;
 
 		for(int i = 0;i<mission.Length;i++)
 		{
