@@ -600,34 +600,34 @@ public class ChallengeMaploader : MonoBehaviour
     /// </summary>
     public IAIBase AIStringToInstance(string ai)
     {
-        IAIBase IAI = null;
+        IAIBase instance = null;
 
         if(ai.Equals("mivolia_01"))
-            IAI = new AI_Mivolia_01();
+            instance = new AI_Mivolia_01();
         else if(ai.Equals("raddy_01"))
-            IAI = new AI_Raddy_01();
+            instance = new AI_Raddy_01();
         else if(ai.Equals("raddy_02"))
-            IAI = new AI_Raddy_02();
+            instance = new AI_Raddy_02();
         else if(ai.Equals("fatty_01"))
-            IAI = new AI_Fatty_01();
+            instance = new AI_Fatty_01();
         else if(ai.Equals("mivolia_s"))
-            IAI = new AI_Mivolia_s();
+            instance = new AI_Mivolia_s();
         else if(ai.Equals("nuclia_01"))
-            IAI = new AI_Nuclia_01();
+            instance = new AI_Nuclia_01();
         else if(ai.Equals("nuclia_02"))
-            IAI = new AI_Nuclia_02();
+            instance = new AI_Nuclia_02();
         else if(ai.Equals("mivolia_02"))
-            IAI = new AI_Mivolia_02();
+            instance = new AI_Mivolia_02();
         else if (ai.Equals("mivolia_03"))
-            IAI = new AI_Mivolia_03();
+            instance = new AI_Mivolia_03();
         else if (ai.Equals("super_01"))
-            IAI = new AI_Super_01();
+            instance = new AI_Super_01();
         else if (ai.Equals("super_02"))
-            IAI = new AI_Super_02();
+            instance = new AI_Super_02();
         else if (ai.Equals("super_03"))
-            IAI = new AI_Super_03();
+            instance = new AI_Super_03();
 
-        return IAI;        
+        return instance;        
     }
 
     /// <summary>
