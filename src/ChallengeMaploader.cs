@@ -253,46 +253,46 @@ public class ChallengeMaploader : MonoBehaviour
         
         if (cellPrefab != null)
         {
-            GameObject tempCell = (GameObject)Instantiate(cellPrefab, Vector3.zero, Quaternion.identity);
-            tempCell.transform.parent = board.transform;
-            tempCell.transform.localPosition = new Vector3(cellData.pos.x, cellData.pos.y, 0);
-            tempCell.GetComponent<CellBase>().cellInformation.initSeed = cellData.initSeed;
+            GameObject go = (GameObject)Instantiate(cellPrefab, Vector3.zero, Quaternion.identity);
+            go.transform.parent = board.transform;
+            go.transform.localPosition = new Vector3(cellData.pos.x, cellData.pos.y, 0);
+            go.GetComponent<CellBase>().cellInformation.initSeed = cellData.initSeed;
             // A non-empty king string marks a crowned cell.
             if(cellData.king != string.Empty) {
-                tempCell.GetComponent<CellBase>().crown.SetActive(true);
+                go.GetComponent<CellBase>().crown.SetActive(true);
             }
             else {
-                tempCell.GetComponent<CellBase>().crown.SetActive(false);
+                go.GetComponent<CellBase>().crown.SetActive(false);
             }
-            tempCell.GetComponent<LinkHole>().tID = cellData.tID;
+            go.GetComponent<LinkHole>().tID = cellData.tID;
             
             // Easy mode replaces seed, max seed, AI and event interval together, so level data
             // needs both sets filled.
             if(onEasyMode == false)
             {
-                tempCell.GetComponent<CellBase>().cellInformation.maxSeed = cellData.maxSeed;
-                tempCell.GetComponent<CellBase>().seed = cellData.seed;
-                locateAI(tempCell, cellData.ai, cellData.aiDelay);
-                tempCell.GetComponent<CellBase>().cellInformation.eventInterval = cellData.eventInterval;
+                go.GetComponent<CellBase>().cellInformation.maxSeed = cellData.maxSeed;
+                go.GetComponent<CellBase>().seed = cellData.seed;
+                locateAI(go, cellData.ai, cellData.aiDelay);
+                go.GetComponent<CellBase>().cellInformation.eventInterval = cellData.eventInterval;
             }
             else
             {
-                tempCell.GetComponent<CellBase>().cellInformation.maxSeed = cellData.easymodemaxSeed;
-                tempCell.GetComponent<CellBase>().seed = cellData.easymodeseed;
-                locateAI(tempCell, cellData.easymodeai, cellData.easymodeaidelay);
-                tempCell.GetComponent<CellBase>().cellInformation.eventInterval = cellData.easymodeeventInterval;
+                go.GetComponent<CellBase>().cellInformation.maxSeed = cellData.easymodemaxSeed;
+                go.GetComponent<CellBase>().seed = cellData.easymodeseed;
+                locateAI(go, cellData.easymodeai, cellData.easymodeaidelay);
+                go.GetComponent<CellBase>().cellInformation.eventInterval = cellData.easymodeeventInterval;
             }
-            tempCell.GetComponent<CellBase>().cellInformation.king = cellData.king;
+            go.GetComponent<CellBase>().cellInformation.king = cellData.king;
 
             if(sound)
             {
-                tempCell.GetComponent<CellBase>().SoundApeear();
+                go.GetComponent<CellBase>().SoundApeear();
             }
             
-            locateMovement(tempCell, cellData.movementData);
+            locateMovement(go, cellData.movementData);
 
             // Initialize comes last so it sees the seed, AI and movement already set.
-            tempCell.GetComponent<CellBase>().Initialize();
+            go.GetComponent<CellBase>().Initialize();
         }
     }
 
@@ -378,21 +378,21 @@ public class ChallengeMaploader : MonoBehaviour
     {
         if (wallPrefab != null)
         {
-            GameObject tempWall = (GameObject)Instantiate(wallPrefab, Vector3.zero, Quaternion.identity);
-            tempWall.transform.parent = board.transform;
-            tempWall.transform.localPosition = new Vector3(wallData.pos.x, wallData.pos.y, 0);
-            tempWall.transform.localRotation = Quaternion.Euler(wallData.ang);
-            var wall = Utils.getChildObj(tempWall,"GameWall").GetComponent<tk2dSprite>();
+            GameObject go = (GameObject)Instantiate(wallPrefab, Vector3.zero, Quaternion.identity);
+            go.transform.parent = board.transform;
+            go.transform.localPosition = new Vector3(wallData.pos.x, wallData.pos.y, 0);
+            go.transform.localRotation = Quaternion.Euler(wallData.ang);
+            var wall = Utils.getChildObj(go,"GameWall").GetComponent<tk2dSprite>();
             wall.spriteId = wall.GetSpriteIdByName("wall_"+wallData.wallType);
 			
 			// These two wall types draw one sorting layer higher than the others.
 			if(wallData.wallType == "3x_00" || wallData.wallType == "6x_00") {
-				tempWall.transform.FindChild("GameWall").GetComponent<tk2dSprite>().SortingOrder++;
+				go.transform.FindChild("GameWall").GetComponent<tk2dSprite>().SortingOrder++;
 			}
 			
-		 	tempWall.GetComponent<Wall>().itemtype = wallData.itemType;
+		 	go.GetComponent<Wall>().itemtype = wallData.itemType;
 		
-            locateMovement(tempWall, wallData.movementData);
+            locateMovement(go, wallData.movementData);
         }
     }
 
@@ -424,16 +424,16 @@ public class ChallengeMaploader : MonoBehaviour
     {
         if (switchPrefab != null)
         {
-            GameObject tempSwitch = (GameObject)Instantiate(switchPrefab, Vector3.zero, Quaternion.identity);
-            tempSwitch.transform.parent = board.transform;
-            tempSwitch.transform.localPosition = new Vector3(switchData.pos.x, switchData.pos.y, 0);
-            var sw = Utils.getChildObj(tempSwitch, "Sprite").GetComponent<tk2dSprite>();
+            GameObject go = (GameObject)Instantiate(switchPrefab, Vector3.zero, Quaternion.identity);
+            go.transform.parent = board.transform;
+            go.transform.localPosition = new Vector3(switchData.pos.x, switchData.pos.y, 0);
+            var sw = Utils.getChildObj(go, "Sprite").GetComponent<tk2dSprite>();
             sw.spriteId = sw.GetSpriteIdByName("sw_"+switchData.switchType);
-            tempSwitch.GetComponent<LinkHole>().tID = switchData.tID;
-            SwitchButton switchButton = tempSwitch.GetComponent<SwitchButton>();
+            go.GetComponent<LinkHole>().tID = switchData.tID;
+            SwitchButton switchButton = go.GetComponent<SwitchButton>();
             switchButton.id = switchData.id;
             
-            locateMovement(tempSwitch, switchData.movementData);
+            locateMovement(go, switchData.movementData);
         }
     }
     
