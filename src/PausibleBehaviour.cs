@@ -18,16 +18,16 @@ public abstract class PausibleBehaviour : MonoBehaviour {
 	protected abstract void PausibleUpdate();
 
 	/// <summary>
-	/// Here flag true means resume and false means pause, which is the opposite of Pause(bool).
+	/// Here play true means resume and false means pause, which is the opposite of Pause(bool).
 	/// </summary>
-	public void OnPauseAni(bool flag)
+	public void OnPauseAni(bool play)
 	{
 		Animation[] anis = this.gameObject.GetComponentsInChildren<Animation>();
 		foreach(Animation ani in anis)
 		{
 			foreach(AnimationState state in ani)
 			{
-				if (flag)
+				if (play)
 				{
 					state.speed = 1f;
 				}
@@ -41,7 +41,7 @@ public abstract class PausibleBehaviour : MonoBehaviour {
 		tk2dAnimatedSprite[] sprites = this.gameObject.GetComponentsInChildren<tk2dAnimatedSprite>();
 		foreach(tk2dAnimatedSprite aniSprite in sprites)
 		{
-			if (flag)
+			if (play)
 			{
 				aniSprite.Play();
 			}
@@ -54,7 +54,7 @@ public abstract class PausibleBehaviour : MonoBehaviour {
 		ParticleSystem[] particles = this.gameObject.GetComponentsInChildren<ParticleSystem>();
 		foreach(ParticleSystem particle in particles)
 		{
-			if (flag)
+			if (play)
 			{
 				particle.Play();
 			}
@@ -65,10 +65,10 @@ public abstract class PausibleBehaviour : MonoBehaviour {
 		}
 	}
 
-	public void OnPauseGame(bool flag)
+	public void OnPauseGame(bool run)
 	{
 		// Here true lets PausibleUpdate run; in Pause the meaning is inverted.
-		onStart = flag;
+		onStart = run;
 	}
 
 	public void Pause(bool isPause)

@@ -504,9 +504,9 @@ public class Tentacler : PausibleBehaviour
 		CutTentacler(leftDist);
 	}
 }
-	public void OnPauseAni(bool flag)
+	public void OnPauseAni(bool play)
 	{
-		base.OnPauseAni (flag);
+		base.OnPauseAni (play);
 
 	}
 	public enum State
